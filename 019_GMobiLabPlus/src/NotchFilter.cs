@@ -1,0 +1,76 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace GMobiLabPlus
+{
+  public class NotchFilter : IDisposable
+  {
+    private unsafe void* m_FilterRun;
+    private unsafe void* m_FilterBuffer;
+    private unsafe FidFilter* m_Filter;
+    private int m_Frequency;
+    private double[] m_OutValues;
+
+    /// <summary>
+    /// Discards the filter's running state by replacing its buffer with a fresh one from the same
+    /// run; the filter itself is kept.
+    /// </summary>
+    public unsafe void Reset()
+    {
+      Module1.fid_run_freebuf(this.m_FilterBuffer);
+      this.m_FilterBuffer = Module1.fid_run_newbuf(this.m_FilterRun);
+    }
+
+    private void DisposeManaged()
+    {
+      this.DoDispose(true);
+    }
+
+    private void DisposeUnmanaged()
+    {
+      this.DoDispose(false);
+    }
+
+    protected virtual unsafe void DoDispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+    {
+      if (disposing)
+        GC.SuppressFinalize((object) this);
+      // The buffer acts as the released flag: it is nulled after freeing, so a repeated call frees
+      // nothing a second time.
+      void* filterBuffer = this.m_FilterBuffer;
+      if (filterBuffer != null)
+      {
+        Module1.fid_run_freebuf(filterBuffer);
+        void* filterRun = this.m_FilterRun;
+        if (filterRun != null)
+          Module1.fid_run_free(filterRun);
+        FidFilter* filter = this.m_Filter;
+        if (filter != null)
+          Module1.free(filter);
+        this.m_FilterBuffer = null;
+      }
+      // Cleared on every call, even when nothing was freed.
+      Module1.cp = null;
+    }
+
+    [HandleProcessCorruptedStateExceptions]
+    protected unsafe virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+    {
+      if (A_0)
+      {
+        this.DisposeManaged();
+      }
+      else
+      {
+        this.DisposeUnmanaged();
+      }
+    }
+
+    public void Dispose()
+    {
+      this.Dispose(true);
+      GC.SuppressFinalize((object) this);
+    }
+  }
+}

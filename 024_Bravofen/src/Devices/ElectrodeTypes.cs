@@ -1,0 +1,18 @@
+namespace Bravofen.Devices
+{
+    /// <summary>
+    /// Types of electrodes.
+    /// </summary>
+    public enum ElectrodeTypes
+    {
+        /// <summary>
+        /// Passive electrode.
+        /// </summary>
+        Passive = 0,
+
+        /// <summary>
+        /// Active electrode.
+        /// </summary>
+        Active
+    }
+}

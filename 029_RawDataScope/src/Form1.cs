@@ -1,0 +1,36 @@
+using System;
+using System.Windows.Forms;
+using Bravofen.Common.Common;
+using Bravofen.GScope.Common;
+using Bravofen.GScope.Common.Configuration;
+
+
+
+
+using Bravofen.Common.Communication;
+using Microsoft.Win32;
+using Bravofen.GScope.Configuration;
+using Bravofen.GScope.WinForms;
+using ConfigurationFileConverter;
+
+using CustomControlsCSharp;
+
+using Bravofen.Common.Settings;
+using Bravofen.Filtering;
+
+namespace RawDataScope
+{
+	internal delegate void NavigatorItemSelectionChangedEventHandler<T>(object sender, NavigatorItemSelectionChangedEventArgs<T> e);
+	/// <summary>
+	/// pageStart is the start time of the page to redraw, and reason says what caused the request.
+	/// </summary>
+	public delegate void PageRedrawRequestedDelegate(TimeSpan pageStart, RedrawReason reason);
+	public enum RedrawReason
+	{
+		InitialDraw,
+		Scroll,
+		Resize,
+		CursorPositionChanged,
+		DisplayedTimeRangeChanged
+	}
+}
