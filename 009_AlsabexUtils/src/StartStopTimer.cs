@@ -39,10 +39,9 @@ namespace Alsabex.Utils
 			}
 		}
 
-		public StartStopTimer(int refreshRate, Control control)
+		public StartStopTimer(int refreshRate, Control control) : this(refreshRate)
 		{
 			m_Control = control;
-			new StartStopTimer(refreshRate);
 		}
 
 		public StartStopTimer(int refreshRate)

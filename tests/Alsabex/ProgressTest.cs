@@ -1,0 +1,48 @@
+using System;
+using System.ComponentModel;
+using System.Threading;
+using System.Windows.Forms;
+using Alsabex;
+using Alsabex.CustomControls;
+using Xunit;
+
+namespace Tests.Alsabex
+{
+  public class ProgressTest
+  {
+    [Fact]
+    public void InProgressFormShowsSpinsAndCloses()
+    {
+      var form = new InProgressForm { HeaderText = "Recording" };
+      form.Show();
+      form.Start();
+      for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
+      form.Stop();
+      Assert.True(form.Visible);
+      new Thread(() => form.Close()).Start();
+      for (int i = 0; i < 100 && !form.IsDisposed; i++) { Application.DoEvents(); Thread.Sleep(10); }
+      Assert.True(form.IsDisposed);
+    }
+
+    [Fact]
+    public void CancelableProgressBarRunsReportsAndCancels()
+    {
+      int progress = 0;
+      bool finished = CancelableProgressBar.ShowDialog(null, token => { while (progress < 100) { progress += 10; Thread.Sleep(30); } },
+        () => new ProgressChangedEventArgs(progress, "step"), true, "Working", 0);
+      Assert.True(finished);
+      Assert.Equal(100, progress);
+
+      bool cancelled = false;
+      finished = CancelableProgressBar.ShowDialog(null, token =>
+      {
+        var bar = (CancelableProgressBar)Application.OpenForms["CancelableProgressBar"];
+        while (bar == null) { Thread.Sleep(20); bar = (CancelableProgressBar)Application.OpenForms["CancelableProgressBar"]; }
+        bar.Invoke(new Action(() => ((Button)bar.Controls["btnCancel"]).PerformClick()) );
+        cancelled = token.WaitHandle.WaitOne(5000);
+      }, null, true, "Working", 0);
+      Assert.False(finished);
+      Assert.True(cancelled);
+    }
+  }
+}
