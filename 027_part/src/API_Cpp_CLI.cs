@@ -53,8 +53,6 @@ public abstract class IOElementCLI
 
 public unsafe partial class IOControllerHdf5CLI : IDisposable
 {
-    private Alsabex.IO.IOControllerHdf5* controller_;
-
     protected virtual void Dispose(bool disposing)
     {
         // Native memory is released whether or not disposing is true, since it is not a managed

@@ -2,13 +2,11 @@ using System;
 
 public unsafe partial class IOElementHdf5CLI : IOElementCLI, IDisposable
 {
-    private Alsabex.IO.IOElementHdf5* element_;
-
     /// <summary>
     /// Static, so these locks are shared by all elements.
     /// </summary>
-    static private object read_monitor_ = new object();
-    static private object write_monitor_ = new object();
+    static internal object read_monitor_ = new object();
+    static internal object write_monitor_ = new object();
 
     //protect accesses in multithreading scenarios
     void CloseSynchronized()
