@@ -5,7 +5,6 @@ namespace Bravofen.Filtering
   using System.Runtime.ExceptionServices;
   using System.Runtime.InteropServices;
   using System.Threading;
-  using Native = Bravofen.Filtering.Native;
 
   /// <summary>
   /// Represents a filter applied to time series data. Filtering may be performed in real-time, or off-line.
