@@ -18,6 +18,9 @@ namespace FendaRel
 	/// </summary>
 	public class AsynchronSignalControl : UserControl
 	{
+		private delegate void NewAsynchronSignalDelegate(object source, AsynchronSignal signal);
+		private delegate void DrawBackBufferDelegate(Rectangle drawingRectangle);
+
 		private TimeSpan m_TimeResolution;
 		public TimeSpan TimeResolution
 		{

@@ -16,7 +16,6 @@ using System.Runtime.CompilerServices;
 
 using System.Windows.Forms;
 
-using IO.HDF5;
 
 
 

@@ -18,7 +18,6 @@ using System.Runtime.InteropServices;
 
 using System.Windows.Forms;
 
-using IO.HDF5;
 
 
 

@@ -43,6 +43,16 @@ namespace FendaRel
 			m_RecentlyReadSignals = signals;
 		}
 
+		/// <summary>
+		/// Reads the signals of numberOfSamples samples from startSampleNumber on.
+		/// </summary>
+		public void ReadAsynchronSignals(IoGComponent ioGComponent, ulong startSampleNumber, int numberOfSamples, float samplingFrequency)
+		{
+			TimeSpan startTime = new TimeSpan((long)(startSampleNumber * (double)TimeSpan.TicksPerSecond / samplingFrequency));
+			TimeSpan toTime = new TimeSpan((long)((startSampleNumber + (ulong)numberOfSamples) * (double)TimeSpan.TicksPerSecond / samplingFrequency));
+			ReadAsynchronSignals(ioGComponent, startTime, toTime);
+		}
+
 		public LinkedList<AsynchronSignalDescription> GetActivatedToggleSignalDescriptions(IoGComponent ioGComponent, TimeSpan toTime)
 		{
 			List<AsynchronSignal> signals = null;

@@ -10,7 +10,6 @@ using System.Resources;
 
 using System.Windows.Forms;
 
-using IO.HDF5;
 
 
 

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Resources;
 
 
-using IO.HDF5;
 
 
 

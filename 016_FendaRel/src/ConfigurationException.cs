@@ -4,7 +4,9 @@ namespace FendaRel
 {
 /// <summary>
 /// The message always starts with the fixed prefix, with any detail appended after " - ".
+/// Serializable, so it can leave GComponentConfigurator's synchronization context.
 /// </summary>
+[Serializable]
 public class ConfigurationException : Exception
     {
         /// <summary>
@@ -21,6 +23,10 @@ public class ConfigurationException : Exception
         }
         public ConfigurationException()
             : base(message)
+        {
+        }
+        protected ConfigurationException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context)
         {
         }
     }

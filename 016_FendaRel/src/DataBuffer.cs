@@ -174,7 +174,7 @@ namespace FendaRel
                 for (Int32 currentTargetSampleNumber = 0; currentTargetSampleNumber < numberOfSamples; currentTargetSampleNumber++)
                 {
                     // Sample numbers start at 1, so sample number 1 lands at buffer index 0.
-                    Int32 dataBufferSampleIndex = unchecked((Int32)((startSampleNumber + currentTargetSampleNumber - 1) % m_MaxSampleIndex));
+                    Int32 dataBufferSampleIndex = unchecked((Int32)((startSampleNumber + currentTargetSampleNumber - 1) % m_ChannelBufferSize));
 
                     targetBuffer[currentSourceChannelNumber, currentTargetSampleNumber] = m_DataBuffer[currentSourceChannelNumber, dataBufferSampleIndex];
                 }
@@ -193,7 +193,7 @@ namespace FendaRel
         {
             // Unlike the block Read and the Write methods, which take a row index, channelNumber
             // here is a logical channel number translated through the acquire-to-buffer map.
-            Int32 bufferSampleIndex = (Int32)((sampleNumber - 1) % m_MaxSampleIndex);
+            Int32 bufferSampleIndex = (Int32)((sampleNumber - 1) % m_ChannelBufferSize);
 
             return m_DataBuffer[m_AcquireToBufferChannelMap[channelNumber], bufferSampleIndex];
         }
@@ -242,7 +242,7 @@ namespace FendaRel
             {
                 for (Int32 currentTargetSampleNumber = 0; currentTargetSampleNumber < numberOfSamples; currentTargetSampleNumber++)
                 {
-                    Int32 dataBufferSampleIndex = (Int32)((startSampleNumber + currentTargetSampleNumber - 1) % m_MaxSampleIndex);
+                    Int32 dataBufferSampleIndex = (Int32)((startSampleNumber + currentTargetSampleNumber - 1) % m_ChannelBufferSize);
 
                     // Each value is narrowed to Single, so precision beyond single precision is
                     // lost.
@@ -264,7 +264,7 @@ namespace FendaRel
             {
                 for (Int32 currentTargetSampleNumber = 0; currentTargetSampleNumber < numberOfSamples; currentTargetSampleNumber++)
                 {
-                    Int32 dataBufferSampleIndex = (Int32)((startSampleNumber + currentTargetSampleNumber - 1) % m_MaxSampleIndex);
+                    Int32 dataBufferSampleIndex = (Int32)((startSampleNumber + currentTargetSampleNumber - 1) % m_ChannelBufferSize);
 
                     m_DataBuffer[currentSourceChannelNumber, dataBufferSampleIndex] = samples[currentSourceChannelNumber, currentTargetSampleNumber];
                 }
@@ -280,7 +280,7 @@ namespace FendaRel
         /// <param name="value">The sample to write to the circular buffer.</param>
         public virtual void Write(Int32 channelNumber, Int64 sampleNumber, Single value)
         {
-            m_DataBuffer[channelNumber, unchecked((Int32)((sampleNumber - 1) % m_MaxSampleIndex))] = value;
+            m_DataBuffer[channelNumber, unchecked((Int32)((sampleNumber - 1) % m_ChannelBufferSize))] = value;
         }
 
         /// <summary>

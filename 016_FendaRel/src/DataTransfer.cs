@@ -221,6 +221,16 @@ namespace FendaRel
         }
 
         /// <summary>
+        /// Waits until the background thread has ended, e.g. after Stop.
+        /// </summary>
+        public void Join()
+        {
+            Thread transferThread = m_TransferThread;
+            if (transferThread != null)
+                transferThread.Join();
+        }
+
+        /// <summary>
         /// Indicates whether the back ground thread is still running
         /// </summary>
         public bool IsBusy

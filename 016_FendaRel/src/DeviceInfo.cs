@@ -103,5 +103,16 @@ namespace FendaRel
         }
 
         #endregion
+
+        /// <summary>
+        /// Equal when all fields and device names match, so a clone equals its original.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            DeviceInfo other = obj as DeviceInfo;
+            return other != null && m_CategoryName == other.m_CategoryName && m_NiceName == other.m_NiceName
+                && m_MaxNumberOfDevices == other.m_MaxNumberOfDevices && m_Classification == other.m_Classification
+                && System.Linq.Enumerable.SequenceEqual(m_DeviceNames, other.m_DeviceNames);
+        }
     }
 }

@@ -83,7 +83,7 @@ namespace FendaRel
 
 		/// <summary>
 		/// Returns one entry per input value: the line's ID when the configured edge occurred,
-		/// otherwise -1. Example: previous {false, true}, values {true, true}, a RaiseEdge on line
+		/// otherwise -1. Example: previous {false, true}, values {true, true}, a RaisingEdge on line
 		/// 0 gives {ID0, -1}. More values than descriptions throw an index exception.
 		/// </summary>
 		public virtual Boolean DetectDigitalIO(List<Boolean> digitalIOValues)
@@ -107,7 +107,7 @@ namespace FendaRel
 				if(previousValue != (channelValue ? 1.0 : 0.0))
 				{
 					if((edgeDetection == EdgeDetection.FallingEdge && previousValue > 0.0) || 
-						(edgeDetection == EdgeDetection.RaiseEdge && previousValue == 0.0) || 
+						(edgeDetection == EdgeDetection.RaisingEdge && previousValue == 0.0) || 
 						(edgeDetection == EdgeDetection.RaisingFallingEdge))
 					{
 						this.m_DetectedSignals.Add(signalDescription.ID);
@@ -198,7 +198,7 @@ namespace FendaRel
 						// away from exactly 0 counts as rising. Example: 0 -> 0.5 -> 1 is one
 						// rising edge at the 0.5 sample only.
 						if((edgeDetection == EdgeDetection.FallingEdge && previousValue > 0.0) ||
-							(edgeDetection == EdgeDetection.RaiseEdge && previousValue == 0.0) || 
+							(edgeDetection == EdgeDetection.RaisingEdge && previousValue == 0.0) || 
 							(edgeDetection == EdgeDetection.RaisingFallingEdge))
 						{
 							currentCount++;
@@ -240,7 +240,7 @@ namespace FendaRel
 						result							= true;
 					}
 				}
-				else if (edge == EdgeDetection.RaiseEdge)
+				else if (edge == EdgeDetection.RaisingEdge)
 				{
 					if(previousValue == 0.0)
 					{

@@ -99,9 +99,8 @@ namespace FendaRel
 
 			clone.classification = (GComponentClassification)classification;
 
-			// The fresh clone's menu list is only filled, never created here, so this loop needs a
-			// list from the constructor of this class or its base; a null m_MenuDescriptionList on
-			// this object throws.
+			// A null m_MenuDescriptionList on this object throws.
+			clone.m_MenuDescriptionList = new System.Collections.Generic.List<MenuDescription>();
 			foreach (MenuDescription entry in m_MenuDescriptionList)
 				clone.m_MenuDescriptionList.Add((MenuDescription)entry.Clone());
 

@@ -41,7 +41,8 @@ namespace FendaRel
 			Debug.Assert( className != null );
 	    
             // reference the gcomponent class    
-            return Activator.CreateInstanceFrom(assemblyName, className).Unwrap() as GComponent;
+            // Resolved against the application folder, as ObjectFactory does.
+            return Activator.CreateInstanceFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, assemblyName), className).Unwrap() as GComponent;
 		}
 	}
 }

@@ -73,20 +73,20 @@ namespace FendaRel
 				this.m_OperationMode = value;
 				this.m_ViewerPane.OperationMode = value;
 				// The counter restarts when entering a recording mode from a non-recording one,
-				// e.g. Displaying to RecordingDisplaying. It does not restart on
-				// RecordingDisplaying to RecordingDisplayingPause.
-				if (PreviousOperationMode != OperationModes.Recording && PreviousOperationMode != OperationModes.RecordingDisplaying && PreviousOperationMode != OperationModes.RecordingDisplayingPause)
+				// e.g. StreamRunning to RecordRunning. It does not restart on
+				// RecordRunning to RecordPaused.
+				if (PreviousOperationMode != OperationModes.RecordStarting && PreviousOperationMode != OperationModes.RecordRunning && PreviousOperationMode != OperationModes.RecordPaused)
 				{
-					if (this.OperationMode == OperationModes.Recording || this.OperationMode == OperationModes.RecordingDisplaying || this.OperationMode == OperationModes.RecordingDisplayingPause)
+					if (this.OperationMode == OperationModes.RecordStarting || this.OperationMode == OperationModes.RecordRunning || this.OperationMode == OperationModes.RecordPaused)
 					{
 						this.CurrentOutSampleNumber = 0UL;
 					}
 				}
-				// It also restarts when entering a displaying mode from Undefined, Replay or
-				// Standard, e.g. Replay to ReplayingDisplaying.
-				if (PreviousOperationMode == OperationModes.Undefined || PreviousOperationMode == OperationModes.Replay || PreviousOperationMode == OperationModes.Standard)
+				// It also restarts when entering a displaying mode from Undefined,
+				// PlayPausedEndOfSource or Idle, e.g. PlayPausedEndOfSource to PlayRunning.
+				if (PreviousOperationMode == OperationModes.Undefined || PreviousOperationMode == OperationModes.PlayPausedEndOfSource || PreviousOperationMode == OperationModes.Idle)
 				{
-					if (this.OperationMode == OperationModes.Displaying || this.OperationMode == OperationModes.RecordingDisplaying || this.OperationMode == OperationModes.ReplayingDisplaying)
+					if (this.OperationMode == OperationModes.StreamRunning || this.OperationMode == OperationModes.RecordRunning || this.OperationMode == OperationModes.PlayRunning)
 					{
 						this.CurrentOutSampleNumber = 0UL;
 					}

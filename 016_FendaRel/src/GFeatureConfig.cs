@@ -544,6 +544,25 @@ namespace FendaRel
 			return result;
 		}
 		/// <summary>
+		/// The feature name of a name made by MakeConfigurationName; a name without a leading
+		/// number is returned as it is.
+		/// </summary>
+		public static string ExtractFeatureName(string configurationName)
+		{
+			return ExtractFeatureNumber(configurationName).HasValue ? configurationName.Substring(configurationName.IndexOf(' ') + 1) : configurationName;
+		}
+		/// <summary>
+		/// The feature number of a name made by MakeConfigurationName, or null.
+		/// </summary>
+		public static Nullable<int> ExtractFeatureNumber(string configurationName)
+		{
+			int space = configurationName.IndexOf(' ');
+			int number;
+			if (space > 0 && int.TryParse(configurationName.Substring(0, space), out number))
+				return number;
+			return null;
+		}
+		/// <summary>
 		/// Nothing is released here; the lists are left to the garbage collector.
 		/// </summary>
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
