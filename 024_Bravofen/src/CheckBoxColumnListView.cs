@@ -83,19 +83,16 @@ namespace Bravofen
                 // colours.
                 if (this.Focused || !this.HideSelection)
                 {
-                    e.SubItem.ForeColor = _selectionHighlightingForegroundColor;
-                    e.SubItem.BackColor = _selectionHighlightingBackgroundColor;
+                    SetSubItemColors(e.SubItem, _selectionHighlightingForegroundColor, _selectionHighlightingBackgroundColor);
                 }
                 else
                 {
-                    e.SubItem.BackColor = this.BackColor;
-                    e.SubItem.ForeColor = this.ForeColor;
+                    SetSubItemColors(e.SubItem, this.ForeColor, this.BackColor);
                 }
             }
             else
             {
-                e.SubItem.BackColor = this.BackColor;
-                e.SubItem.ForeColor = this.ForeColor;
+                SetSubItemColors(e.SubItem, this.ForeColor, this.BackColor);
             }
 
             e.DrawBackground();
@@ -110,6 +107,22 @@ namespace Bravofen
                 var checkBoxState = e.Item.Checked ? CheckBoxState.CheckedNormal : CheckBoxState.UncheckedNormal;
                 Size glyphSize = CheckBoxRenderer.GetGlyphSize(e.Graphics, checkBoxState);
                 CheckBoxRenderer.DrawCheckBox(e.Graphics, new Point(e.Bounds.X + (e.Bounds.Width - glyphSize.Width) / 2, e.Bounds.Y + (e.Bounds.Height - glyphSize.Height) / 2), checkBoxState);
+            }
+        }
+
+        /// <summary>
+        /// Only changed colours are written: Mono repaints the list on every assignment, even of
+        /// the same colour (.NET skips those), which would never end inside owner drawing.
+        /// </summary>
+        private static void SetSubItemColors(ListViewItem.ListViewSubItem subItem, Color foreColor, Color backColor)
+        {
+            if (subItem.ForeColor != foreColor)
+            {
+                subItem.ForeColor = foreColor;
+            }
+            if (subItem.BackColor != backColor)
+            {
+                subItem.BackColor = backColor;
             }
         }
 

@@ -47,6 +47,8 @@ namespace Alsabex.Utils
 
         public override void PreShow()
         {
+            this._targetComponent = (TComponent)this.TargetGComponent;
+            this._targetConfiguration = (TConfiguration)this._targetComponent.GetConfiguration();
             this.InitializeTargetForm();
         }
 

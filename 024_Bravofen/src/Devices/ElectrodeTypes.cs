@@ -13,6 +13,11 @@ namespace Bravofen.Devices
         /// <summary>
         /// Active electrode.
         /// </summary>
-        Active
+        Active,
+
+        /// <summary>
+        /// Ground or reference electrode.
+        /// </summary>
+        Ground
     }
 }

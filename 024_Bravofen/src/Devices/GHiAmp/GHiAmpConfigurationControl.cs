@@ -934,7 +934,7 @@ namespace Bravofen.Devices.GHiAmp
             this.statusLabel = new System.Windows.Forms.ToolStripStatusLabel();
             this.gbOptions = new System.Windows.Forms.GroupBox();
             this.cbTrigger = new System.Windows.Forms.CheckBox();
-            this.lvChannelSettings = new Bravofen.Devices.GHiAmp.CheckBoxColumnListView();
+            this.lvChannelSettings = new Bravofen.CheckBoxColumnListView();
             this.channelHeader = new System.Windows.Forms.ColumnHeader();
             this.acquireHeader = new System.Windows.Forms.ColumnHeader();
             this.bipolarHeader = new System.Windows.Forms.ColumnHeader();

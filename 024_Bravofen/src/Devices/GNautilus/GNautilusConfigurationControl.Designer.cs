@@ -63,7 +63,7 @@ namespace Bravofen.Devices.GNautilus
             this.chbLinkQuality = new System.Windows.Forms.CheckBox();
             this.chbCounter = new System.Windows.Forms.CheckBox();
             this.chbAccelerationData = new System.Windows.Forms.CheckBox();
-            this.lvChannelSettings = new Bravofen.Devices.GNautilus.CheckBoxColumnListView();
+            this.lvChannelSettings = new Bravofen.CheckBoxColumnListView();
             this.numberHeader = new System.Windows.Forms.ColumnHeader();
             this.channelHeader = new System.Windows.Forms.ColumnHeader();
             this.acquisitionHeader = new System.Windows.Forms.ColumnHeader();

@@ -224,6 +224,8 @@ namespace Bravofen.Devices.GNautilus
             GNautilusAnalogChannelConfiguration c = new GNautilusAnalogChannelConfiguration();
             c.Acquire = true;
             c.Available = true;
+            c.BandpassFilter = FilterInfo.CreateNoFilter();
+            c.NotchFilter = FilterInfo.CreateNoFilter();
 
             // A new dictionary is always created, so channels from an earlier configuration never
             // carry over into the default one.

@@ -28,7 +28,7 @@ namespace Bravofen.Devices.GUsbAmp
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.lvChannelSettings = new TalreTo.Forms.CheckBoxColumnListView();
+			this.lvChannelSettings = new Bravofen.CheckBoxColumnListView();
 			this.channelHeader = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
 			this.acquireHeader = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
 			this.bipolarHeader = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
@@ -734,7 +734,7 @@ namespace Bravofen.Devices.GUsbAmp
 		private System.Windows.Forms.CheckBox cbCommonReferenceA;
 		private System.Windows.Forms.ToolStripStatusLabel statusLabel;
 
-		protected TalreTo.Forms.CheckBoxColumnListView lvChannelSettings;
+		protected Bravofen.CheckBoxColumnListView lvChannelSettings;
 		protected System.Windows.Forms.ComboBox cbSampleRate;
 		private System.Windows.Forms.Label lblFrameLength;
 		private System.Windows.Forms.ComboBox cbFrameLength;

@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using TalreTo.Forms;
-
 namespace Bravofen.Devices.GUsbAmp
 {
 	public partial class GUsbAmpConfigurationControl : ConfigurationControl

@@ -1,5 +1,3 @@
-using Bravofen.UI.Common.Dictionaries;
-using Bravofen.UI.Common.Filters;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

@@ -1,4 +1,3 @@
-using Bravofen.Chain.Common.Configurations;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -369,7 +368,7 @@ namespace Bravofen.Devices.GUsbAmp
         /// <param name="isActiveElectrode">A boolean value that should be checked if electrode is active</param>
         public override void SetImpedance(UInt16 channel, double impedance, bool isActiveElectrode)
         {
-            var sensorType = isActiveElectrode ? Bravofen.Chain.Common.ElectrodeTypes.Active : Bravofen.Chain.Common.ElectrodeTypes.Passive;
+            var sensorType = isActiveElectrode ? ElectrodeTypes.Active : ElectrodeTypes.Passive;
 
             // Channel controls belong to the UI thread. Calls from other threads are re-run there
             // through Invoke, which returns once the call has completed.
