@@ -7,7 +7,7 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using System.Reflection;
 using gSCOPE_qtLib;
-using stdole;
+using IFontDisp = stdole.IFontDisp;
 namespace AxgSCOPE_qtLib
 {
 	/// <summary>

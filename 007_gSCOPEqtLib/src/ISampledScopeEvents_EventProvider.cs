@@ -10,7 +10,7 @@ namespace gSCOPE_qtLib
 	/// decides which event it serves.
 	/// </summary>
 	[ComVisible(false)]
-	internal sealed class ISampledScopeEvents_EventProvider : ISampledScopeEvents_Event, IDisposable
+	internal sealed partial class ISampledScopeEvents_EventProvider : ISampledScopeEvents_Event, IDisposable
 	{
 		/// <summary>
 		/// Set once by the constructor. It is used only to look up the connection point lazily in

@@ -13,7 +13,7 @@ namespace gSCOPE_qtLib
     [global::System.Runtime.InteropServices.ClassInterfaceAttribute(global::System.Runtime.InteropServices.ClassInterfaceType.None)]
     [global::System.Runtime.InteropServices.ComSourceInterfacesAttribute("gSCOPE_qtLib.ISampledScopeEvents\0\0")]
     [global::System.Runtime.InteropServices.TypeLibTypeAttribute(((short)(1026)))]
-    public class SampledScopeClass : ISampledScope, SampledScope, ISampledScopeEvents_Event
+    public partial class SampledScopeClass : ISampledScope, SampledScope, ISampledScopeEvents_Event
     {
         
         // Methods

@@ -10,7 +10,7 @@ namespace gSCOPE_qtLib
 	/// The DispIds 46 to 62 must match the component.
 	/// </summary>
 	[ComImport, Guid("A29819D0-2E73-11E2-81C1-0800200C9A66"), TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
-	public interface IScopeDrawingModuleImpl
+	public partial interface IScopeDrawingModuleImpl
 	{
 		[DispId(46)]
 		[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]

@@ -14,7 +14,7 @@ namespace gSCOPE_qtLib {
  ComSourceInterfaces(typeof(IScopeDrawingModuleImplEvents))
 ]
 [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Interoperability", "CA1405:ComVisibleTypeBaseTypesShouldBeComVisible")]
-public class ScopeDrawingModuleImplClass: IScopeDrawingModuleImpl, ScopeDrawingModuleImpl, IScopeDrawingModuleImplEvents_Event
+public partial class ScopeDrawingModuleImplClass: IScopeDrawingModuleImpl, ScopeDrawingModuleImpl, IScopeDrawingModuleImplEvents_Event
 {
 /// <summary>
 /// DispIds are fixed by the component's type library and late-bound callers use them, so

@@ -18,7 +18,7 @@ namespace gSCOPE_qtLib {
  ComSourceInterfaces(typeof(IVectorScopeEvents))
 ]
 [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Interoperability", "CA1405:ComVisibleTypeBaseTypesShouldBeComVisible")]
-public class VectorScopeClass: IVectorScope, VectorScope, IVectorScopeEvents_Event
+public partial class VectorScopeClass: IVectorScope, VectorScope, IVectorScopeEvents_Event
 {
 /// <summary>
 /// DispIds restart at 1 here because each coclass has its own dispatch table.

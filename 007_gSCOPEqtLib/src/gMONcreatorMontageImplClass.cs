@@ -18,7 +18,7 @@ namespace gSCOPE_qtLib {
  ComSourceInterfaces(typeof(IgMONcreatorMontageImplEvents))
 ]
 [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Interoperability", "CA1405:ComVisibleTypeBaseTypesShouldBeComVisible")]
-public class gMONcreatorMontageImplClass: IgMONcreatorMontageImpl, gMONcreatorMontageImpl, IgMONcreatorMontageImplEvents_Event
+public partial class gMONcreatorMontageImplClass: IgMONcreatorMontageImpl, gMONcreatorMontageImpl, IgMONcreatorMontageImplEvents_Event
 {
 /// <summary>
 /// A relative path is resolved by the native component, not by this process's .NET code.

@@ -240,7 +240,7 @@ namespace gSCOPE_qtLib
 	/// runtime.
 	/// </summary>
 	[ClassInterface(ClassInterfaceType.None), ComImport, Guid("FC84FE60-2F11-11E2-81C1-0800200C9A66"), ComSourceInterfaces("gSCOPE_qtLib.IDataFetcherEvents\0\0"), TypeLibType(TypeLibTypeFlags.FAggregatable | TypeLibTypeFlags.FCanCreate)]
-	public class DataFetcherClass : IDataFetcher, DataFetcher, IDataFetcherEvents_Event
+	public partial class DataFetcherClass : IDataFetcher, DataFetcher, IDataFetcherEvents_Event
 	{
 		[DispId(1)]
 		[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
@@ -273,7 +273,7 @@ namespace gSCOPE_qtLib
 	/// ended by a double null.
 	/// </summary>
 	[ClassInterface(ClassInterfaceType.None), ComImport, ComSourceInterfaces("gSCOPE_qtLib.IGScopeCOMErrorHandlingEvents\0\0"), Guid("5C84B748-D66E-43E3-AACD-E2F1858B6627"), TypeLibType(TypeLibTypeFlags.FAggregatable | TypeLibTypeFlags.FCanCreate)]
-	public class GScopeCOMErrorHandlingClass : IGScopeCOMErrorHandling, GScopeCOMErrorHandling, IGScopeCOMErrorHandlingEvents_Event
+	public partial class GScopeCOMErrorHandlingClass : IGScopeCOMErrorHandling, GScopeCOMErrorHandling, IGScopeCOMErrorHandlingEvents_Event
 	{
 		[DispId(1)]
 		[return: MarshalAs(UnmanagedType.BStr)]

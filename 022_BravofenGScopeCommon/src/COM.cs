@@ -68,8 +68,9 @@ namespace Bravofen.GScope.Common
         public static void ReleaseCOMObject(object o)
         {
             // This drops every reference the wrapper holds, not just one. Any other managed
-            // reference to the same object fails on its next use.
-            Marshal.FinalReleaseComObject(o);
+            // reference to the same object fails on its next use. A managed object has no wrapper.
+            if (Marshal.IsComObject(o))
+                Marshal.FinalReleaseComObject(o);
         }
         #endregion
 

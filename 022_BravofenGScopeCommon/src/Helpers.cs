@@ -123,7 +123,7 @@ namespace Bravofen.GScope.Common
         /// <returns>
         ///     The given generic array converted into a byte array.
         /// </returns>
-        public static byte[] GetBytes<T>(T[] src)
+        public static byte[] GetBytes<T>(this T[] src)
         {
             if (src == null)
                 throw new ArgumentNullException("src");
@@ -145,7 +145,7 @@ namespace Bravofen.GScope.Common
         /// <returns>
         ///     The given byte array converted into a typed array.
         /// </returns>
-        public static T[] ToTypedArray<T>(byte[] src)
+        public static T[] ToTypedArray<T>(this byte[] src)
         {
             if (src == null)
                 throw new ArgumentNullException("src");
@@ -179,7 +179,7 @@ namespace Bravofen.GScope.Common
         ///         string yourForeColor = yourRichTextBox.ForeColor.ToHex(includeAlpha: true);
         ///     </code>
         /// </example>
-        public static string ToHex(this Color color, bool includeAlpha)
+        public static string ToHex(this Color color, bool includeAlpha = false)
         {
             // The alpha byte comes first, so opaque red with alpha gives "#FFFF0000" and without
             // alpha gives "#FF0000".

@@ -14,6 +14,8 @@ using Bravofen.GScope.Common;
 
 using AxgSCOPE_qtLib;
 
+using FocusPolicy = Bravofen.GScope.Common.FocusPolicy;
+
 namespace Bravofen.GScope.WinForms
 {
     /// <summary>
@@ -326,10 +328,8 @@ namespace Bravofen.GScope.WinForms
                 _sdi = CreateSDI();
 
                 // Create an initialize the 'DataFetcher' module
-                var type = Marshal.GetTypeFromCLSID(new Guid("FC84FE60-2F11-11E2-81C1-0800200C9A66"));
-                // The module is created by its CLSID via COM activation, and the result is cast to
-                // the interop interface.
-                _dataFetcher = (DataFetcher)Activator.CreateInstance(type);
+                // The module is created through its coclass interface, which names the coclass.
+                _dataFetcher = new DataFetcher();
 
                 // Initialize the DataFetcher module with process ID, subsystem ID and destination ID
                 COM.InvokeCOM(() => { _dataFetcher.COMinitialize(_processId, subsysIdHash, _destinationId); });
@@ -412,7 +412,7 @@ namespace Bravofen.GScope.WinForms
         {
             // The drawing module is updated before the field. If the COM call throws, the stored
             // policy keeps its previous value.
-            _drawingModule.COMsetFocusPolicy(focusPolicy);
+            _drawingModule.COMsetFocusPolicy((gSCOPE_qtLib.FocusPolicy)focusPolicy);
 
             _focusPolicy = focusPolicy;
         }

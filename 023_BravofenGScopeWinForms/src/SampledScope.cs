@@ -190,7 +190,7 @@ namespace Bravofen.GScope.WinForms
         {
             // Defaults used by CreateSDI when the properties are not changed before
             // initialization: 8 channels at 256 Hz, passed in frames of 8 samples.
-            _uiConfiguration = Common.SampledScope.UIConfiguration.Classic;
+            _uiConfiguration = Common.SampledScope.UIConfiguration.Simulink;
             _channelCount = 8;
             _samplingRate = 256;
             _frameSize = 8;
@@ -1071,7 +1071,7 @@ namespace Bravofen.GScope.WinForms
         {
             switch (autoScaleMode)
             {
-                case AutoScaleMode.Global:
+                case Common.SampledScope.AutoScaleMode.Global:
                     COM.InvokeCOM(
                         () =>
                         {
@@ -1079,7 +1079,7 @@ namespace Bravofen.GScope.WinForms
                         }
                     );
                     break;
-                case AutoScaleMode.Individual:
+                case Common.SampledScope.AutoScaleMode.Individual:
                     COM.InvokeCOM(
                         () =>
                         {
@@ -1087,7 +1087,7 @@ namespace Bravofen.GScope.WinForms
                         }
                     );
                     break;
-                case AutoScaleMode.AutoOffset:
+                case Common.SampledScope.AutoScaleMode.OffsetOnly:
                     COM.InvokeCOM(
                         () =>
                         {

@@ -311,23 +311,23 @@ namespace Bravofen.GScope.WinForms
         public VectorScope()
         {
             // Defaults give one second per vector: 256 samples at 256 Hz.
-            this._uiConfiguration = Bravofen.GScope.Common.VectorScope.UIConfiguration.Extended;
+            this._uiConfiguration = Bravofen.GScope.Common.VectorScope.UIConfiguration.SimulinkEP;
             this._samplingRate = 256;
             this._vectorSize = this._samplingRate;
             this._offsetSamples = 0;
 
             this._plots = new List<Bravofen.GScope.Common.VectorScope.PlotConfiguration>();
             // Default layout: 8 plots of 3 channels with consecutive numbers, so plot i holds
-            // channels 3i, 3i+1 and 3i+2 (plot 2 holds 6, 7, 8); the first two are positive bars
-            // and the third is digital.
+            // channels 3i, 3i+1 and 3i+2 (plot 2 holds 6, 7, 8); the first two show data and the
+            // third shows significance.
             for (var i = 0; i < 8; i++)
             {
                 this._plots.Add(new Bravofen.GScope.Common.VectorScope.PlotConfiguration());
                 this._plots[i].Channels = new[]
                 {
-                    new Bravofen.GScope.Common.VectorScope.ChannelConfiguration((uint)(i * 3), Bravofen.GScope.Common.DataDisplayType.BarPositive), 
-                    new Bravofen.GScope.Common.VectorScope.ChannelConfiguration((uint)(i * 3 + 1), Bravofen.GScope.Common.DataDisplayType.BarPositive), 
-                    new Bravofen.GScope.Common.VectorScope.ChannelConfiguration((uint)(i * 3 + 2), Bravofen.GScope.Common.DataDisplayType.Digital)
+                    new Bravofen.GScope.Common.VectorScope.ChannelConfiguration((uint)(i * 3), Bravofen.GScope.Common.DataDisplayType.DataMinMax), 
+                    new Bravofen.GScope.Common.VectorScope.ChannelConfiguration((uint)(i * 3 + 1), Bravofen.GScope.Common.DataDisplayType.DataMinMax), 
+                    new Bravofen.GScope.Common.VectorScope.ChannelConfiguration((uint)(i * 3 + 2), Bravofen.GScope.Common.DataDisplayType.SignificanceMinMax)
                 };
             }
         }
@@ -341,9 +341,8 @@ namespace Bravofen.GScope.WinForms
         /// </returns>
         protected override object CreateScopeModule()
         {
-            // The scope module is a COM object created by its class ID, and the cast fails here if
-            // the registered class is not a VectorScope.
-            return (gSCOPE_qtLib.VectorScope)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("28296529-4DA1-49FC-8E0B-8B03B55D88ED")));
+            // The scope module is created through its coclass interface, which names the coclass.
+            return new gSCOPE_qtLib.VectorScope();
         }
 
         /// <summary>
