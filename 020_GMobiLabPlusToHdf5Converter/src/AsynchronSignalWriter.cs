@@ -97,11 +97,11 @@ namespace GMobiLabPlusToHdf5Converter
 
                 if (metaData.DigitalIODirection[digitalIoNo] == '1')
                 {
-                    description.Direction = DigitalIODirection.Input;
+                    description.Direction = DigitalIODirection.In;
                 }
                 else
                 {
-                    description.Direction = DigitalIODirection.Output;
+                    description.Direction = DigitalIODirection.Out;
                 }
 
                 description.ChannelNumber = digitalIoNo;
@@ -153,9 +153,8 @@ namespace GMobiLabPlusToHdf5Converter
                     var signal = new FendaRel.AsynchronSignal();
                     // The sample number is stored in the Ticks field, not as a real time span.
                     signal.TimeOfOccurence = TimeSpan.FromTicks((long)sampleNumber);
-                    // This is the masked bit, not 0 or 1. For example, bit 3 set gives the value
-                    // 8.
-                    signal.Value = value;
+                    // 1 for a line that went high, 0 for one that went low.
+                    signal.Value = (value != 0) ? 1 : 0;
                     // Maps each bit of the sampled byte to its description ID. These IDs must
                     // match the ones written by Init for the events to resolve to the right type.
                     switch (digitalIoChannelNo)

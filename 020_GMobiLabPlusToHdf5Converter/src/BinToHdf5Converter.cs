@@ -189,8 +189,11 @@ namespace GMobiLabPlusToHdf5Converter
             TextReader textReader = new StreamReader(fileStream);
             while (endOfLoop)
             {
-                // A file with no "EOH" line makes ReadLine return null, and Length then throws.
                 string header = textReader.ReadLine();
+                if (header == null)
+                {
+                    throw new FileFormatException("Wrong file format: end of header (EOH) not found");
+                }
                 beginOfRawData += header.Length + 2;   // 2 for "CR" & "NL"  
                 if (header.EndsWith("EOH"))
                 {
@@ -241,11 +244,11 @@ namespace GMobiLabPlusToHdf5Converter
             taskDescription.SamplingFrequency = (int)metaData.SampleRate;
             taskDescription.NumberOfAcquiredChannels = GetNumberOfAcquiredChannels(metaData);
             taskDescription.ChannelProperties = new List<ChannelProperties>();
-            // Channel i is read from position 7 - i, so the rightmost character is taken as
-            // channel 1 here. GetSensitivity reads the same string left to right.
+            // Channel i is position i of the string, read left to right as GetSensitivity does,
+            // and its description is header line i.
             for (int i = 0; i < 8; i++)
             {
-                if (metaData.AnalogChannels[7 - i].Equals('1'))
+                if (metaData.AnalogChannels[i].Equals('1'))
                 { 
                     ChannelProperties channelProperties = MakeChannelProperties(metaData, i);
                     taskDescription.ChannelProperties.Add(channelProperties);

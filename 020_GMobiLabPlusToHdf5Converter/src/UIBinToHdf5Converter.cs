@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using System.Threading;

@@ -209,7 +209,7 @@ namespace Hdf5Database
                 }
 
                 if (selectedFile.contains("Samples"))
-                    sampleCount = (selectedFile.size("Samples"))[0] - 1;
+                    sampleCount = Math.Max((selectedFile.size("Samples"))[0], 1) - 1;
 
                 // Skipped for zero frequency to avoid division by zero; whole seconds only, e.g.
                 // 10,001 samples at 1000 Hz gives 10 s.

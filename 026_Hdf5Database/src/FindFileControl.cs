@@ -87,7 +87,7 @@ namespace Hdf5Database
         
         public DataObject GetClipBoardContent()
         {
-            if (m_MatchingDataSetsGridView.Rows.Count <= 1)
+            if (m_MatchingDataSetsGridView.Rows.Count == 0)
             {
                 return new DataObject();
             }
@@ -136,7 +136,7 @@ namespace Hdf5Database
                 DataGridViewTextBoxCell filenameCell = m_MatchingDataSetsGridView.SelectedRows[0].Cells[(int)GridRowIndex.Filename] as DataGridViewTextBoxCell;
                 // Rebuilds the full path from the current DatabaseDirectory and the relative name
                 // in the Filename cell. The result is null unless exactly one row is selected.
-                selectedFile = new FileInfo(DatabaseDirectory.FullName + @"\" + filenameCell.Value);
+                selectedFile = new FileInfo(Path.Combine(DatabaseDirectory.FullName, (string)filenameCell.Value));
             }
             return selectedFile;
         }
@@ -144,8 +144,8 @@ namespace Hdf5Database
         private string GetRelativePath(FileInfo fileInfo, DirectoryInfo baseDirectory)
         {
             // Strips the base path as a prefix, so the file must lie under baseDirectory. For
-            // "C:\Data" and "C:\Data\sub\r.h5" the result is "\sub\r.h5".
-            return fileInfo.FullName.Substring(baseDirectory.FullName.Length);
+            // "C:\Data" and "C:\Data\sub\r.h5" the result is "sub\r.h5".
+            return fileInfo.FullName.Substring(baseDirectory.FullName.Length).TrimStart(Path.DirectorySeparatorChar);
         }
 
         private void MatchingDataSetsGridView_SortCompare(object sender, DataGridViewSortCompareEventArgs e)

@@ -96,13 +96,13 @@ public unsafe partial class IOElementHdf5CLI
                 WriteBlock(key, type, rows, new[] { offset, 0ul }, new[] { nr_samples, (ulong)channels });
     }
 
-    // fills destination[channel, 0..nr_samples-1]; allocates it if null or of another shape
+    // fills destination[channel, 0..nr_samples-1]; allocates it if null, of other channels or too short
     T[,] Read2D<T>(string key, T[,] destination, ulong offset, ulong nr_samples, long type)
     {
         lock (read_monitor_)
         {
             int channels = (int)size(key)[1], n = (int)nr_samples;
-            if (destination == null || destination.GetLength(0) != channels || destination.GetLength(1) != n)
+            if (destination == null || destination.GetLength(0) != channels || destination.GetLength(1) < n)
                 destination = new T[channels, n];
             T[] rows = new T[n * channels];
             ReadBlock(key, type, rows, new[] { offset, 0ul }, new[] { nr_samples, (ulong)channels });

@@ -87,7 +87,9 @@ namespace IoHdf5GComponent {
       m_FirstName.Text = c.SubjectDescription.FirstName;
       m_LastName.Text = c.SubjectDescription.LastName;
       DateTime birtday = c.SubjectDescription.DayOfBirth;
-      m_DayOfBirth.Value = birtday;
+      // An unknown birth date (DateTime(0), e.g. of a converted file) lies before MinDate.
+      if (birtday >= m_DayOfBirth.MinDate)
+        m_DayOfBirth.Value = birtday;
       // Clears the flag set by assigning the loaded date, so only a later user edit counts as
       // entering the date of birth.
       m_DayOfBirthValueChanged = false;
@@ -424,12 +426,14 @@ namespace IoHdf5GComponent {
       this.m_Comment.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-      this.m_Comment.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
       this.m_Comment.AutoSizeRowsMode = System.Windows.Forms.DataGridViewAutoSizeRowsMode.AllCells;
       this.m_Comment.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
       this.m_Comment.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.m_Key,
             this.m_Value});
+      // Set after the columns are added: Mono's grid fails to size the new-row cells of a column
+      // added while AllCells is set.
+      this.m_Comment.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
       this.m_Comment.Location = new System.Drawing.Point(100, 112);
       this.m_Comment.Name = "m_Comment";
       this.m_Comment.Size = new System.Drawing.Size(377, 152);
@@ -845,9 +849,8 @@ namespace IoHdf5GComponent {
 
     void buttonOkClick(object sender, System.EventArgs e) {
       if (isPathValid()) {
-        // Mandatory fields are checked only for the administrator role. Other roles save without
-        // the check.
-        if (m_IoGComponent.UserRole == UserRoles.Administrator) {
+        // Mandatory fields are checked for every role but the administrator, who sets them.
+        if (m_IoGComponent.UserRole != UserRoles.Administrator) {
           bool ok = true;
           string errmsg = "Please fill in the following field(s):";
           // Every missing field is added to one message, so the user sees all gaps at once before

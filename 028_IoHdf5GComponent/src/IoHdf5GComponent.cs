@@ -280,7 +280,7 @@ namespace IoHdf5GComponent
                     {
                         m_Logger.LogMessage("IoHdf5GComponent::RecordDataThreadProc max time reached at: (" + hsn + ")");
                         StopRecording();
-                        this.raise_OnStopRecording(GIoTrigger.None, "");
+                        this.raise_OnStopRecording(GIoTrigger.MaxRecTimeReached, "");
                     }
                 }
 
@@ -347,9 +347,9 @@ namespace IoHdf5GComponent
                 throw new Exception("IoHdf5GComponent initreplay while replay ->logical error");
             }
 
-            // Clears any earlier replay state before a new file is opened. The earlier replay
-            // element is not closed here.
+            // Clears any earlier replay state and closes the earlier replay file.
             StopReplay();
+            CloseReplay();
 
             try
             {
@@ -392,12 +392,13 @@ namespace IoHdf5GComponent
                 m_AsynchronReaderWriter.InitReplay(m_ReplayFilename, m_ReplayDataBuffer.TaskDescription.SamplingFrequency, m_MetaInfo.FileVersion);
                 m_MetaInfo.AsynchronSignalDescriptions = m_AsynchronReaderWriter.AsynchronSignalDescriptions;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                // Failures are reported through the stop-replay event with GIoTrigger.Error
-                // instead of being rethrown.
+                // The file is closed again and the failure passed on to the caller, which
+                // reports a corrupt data file.
                 StopReplay();
-                this.raise_OnStopReplay(GIoTrigger.Error, e.ToString());
+                CloseReplay();
+                throw;
             }
         }
 
@@ -412,12 +413,10 @@ namespace IoHdf5GComponent
             }
             catch (Exception)
             {
-                // When opening fails, the error event is raised here and the null check below then
-                // throws.
-                this.raise_OnStopRecording(GIoTrigger.Error, "Could not open file : " + m_RecordFilename);
+                // When opening fails, the error event is raised and the recording is not started.
+                this.raise_OnStopRecording(GIoTrigger.IoError, "Could not open file : " + m_RecordFilename);
+                return;
             }
-            m_AsynchronReaderWriter.IOController = m_IOController;
-            m_AsynchronReaderWriter.InitRecording(m_RecordFilename, m_DataBuffer.TaskDescription.SamplingFrequency, IoHdf5GComponent.VERSION);
             IDataBuffer data = m_DataBuffer;
 
             if (null == data)
@@ -428,6 +427,8 @@ namespace IoHdf5GComponent
             {
                 throw new Exception("IoHdf5GComponent StartRecording can not create IO_element");
             }
+            m_AsynchronReaderWriter.IOController = m_IOController;
+            m_AsynchronReaderWriter.InitRecording(m_RecordFilename, data.TaskDescription.SamplingFrequency, IoHdf5GComponent.VERSION);
 
             m_RecordIOElelment.giveTransferRateHint(data.TaskDescription.SamplingFrequency);
 
@@ -447,12 +448,12 @@ namespace IoHdf5GComponent
             StartRecordThread();
 
             // Trigger OnStartRecording event to notify GUI in case of automatic start
-            this.raise_OnStartRecording(GIoTrigger.Auto);
+            this.raise_OnStartRecording(GIoTrigger.GComponentCommand);
         }
         public override void StopRecordingHandler()
         {
             // Trigger OnStopRecording event to notify GUI in case of automatic stop
-            this.raise_OnStopRecording(GIoTrigger.Auto, "");
+            this.raise_OnStopRecording(GIoTrigger.GComponentCommand, "");
 
             // The stop event is raised before the file is closed.
             StopRecording();
@@ -468,7 +469,7 @@ namespace IoHdf5GComponent
             DateTime currentTime = DateTime.Now;
             m_LastTickerCall = currentTime;
             m_ReplayTimer.Change(0, UPDATEINTERVALL);
-            this.raise_OnStartReplay(GIoTrigger.Auto);
+            this.raise_OnStartReplay(GIoTrigger.GComponentCommand);
         }
 
         public override void PauseReplayHandler()
@@ -477,14 +478,14 @@ namespace IoHdf5GComponent
             // Change(-1, -1) stops the timer without disposing it, so replay can be resumed.
             m_ReplayTimer.Change(-1, -1);
             m_AsynchronReaderWriter.PauseReplay();
-            this.raise_OnPauseReplay(GIoTrigger.Auto);
+            this.raise_OnPauseReplay(GIoTrigger.GComponentCommand);
         }
 
         public override void StopReplayHandler()
         {
             StopReplay();
 
-            this.raise_OnStopReplay(GIoTrigger.Auto,"");
+            this.raise_OnStopReplay(GIoTrigger.GComponentCommand,"");
         }
 
         public override string GetFileName()
@@ -582,7 +583,7 @@ namespace IoHdf5GComponent
             if (null == m_RecordFilenameUserPart)
             {
                 // Set default filename path
-                m_RecordFilename = m_IOConfiguration.DefaultPath + "\\" + m_IOConfiguration.DefaultFileName + tDate + ".hdf5";
+                m_RecordFilename = System.IO.Path.Combine(m_IOConfiguration.DefaultPath, m_IOConfiguration.DefaultFileName + tDate + ".hdf5");
             }
             else
             {
@@ -622,12 +623,13 @@ namespace IoHdf5GComponent
             m_OperationMode = operationMode;
             m_AsynchronReaderWriter.SetOperationMode(operationMode);
 
-            // Switching from a replay-type mode to Visualization or Recording closes the replay
-            // file. Other transitions keep it open.
-            if (operationMode == OperationModes.Visualization || operationMode == OperationModes.Recording)
+            // Switching from a replay mode to a live mode (no device, idle, display or recording)
+            // closes the replay file. Other transitions keep it open.
+            if (operationMode == OperationModes.NoDevice || operationMode == OperationModes.Idle
+                || operationMode == OperationModes.StreamRunning || operationMode == OperationModes.RecordRunning)
             {
-                if (OperationModes.DataAnalysis == lastOperationMode || OperationModes.ReplayStimulation == lastOperationMode
-                    || OperationModes.RealtimeClosedLoopParadigmDataVisualization == lastOperationMode)
+                if (OperationModes.PlayRunning == lastOperationMode || OperationModes.PlayPaused == lastOperationMode
+                    || OperationModes.PlayPausedEndOfSource == lastOperationMode)
                 {
                     CloseReplay();
                 }
@@ -814,7 +816,7 @@ namespace IoHdf5GComponent
             {
                 m_Logger.LogMessage("IoHdf5GComponent::RecordDataThreadProc Execption at:" + start_sample + " (" + m_SamplePositionWrite + ")");
                 this.StopRecording();
-                this.raise_OnStopRecording(GIoTrigger.Error, e.ToString());
+                this.raise_OnStopRecording(GIoTrigger.IoError, e.ToString());
             }
 
             // Advances the write offset by the block length, so the next block is appended
@@ -865,7 +867,7 @@ namespace IoHdf5GComponent
         * called directly or through garbage coll to free unmanaged code
         * remove object from finalizing queue
        */
-        public override sealed void Dispose()
+        public void Dispose()
         {
             Dispose(true);
             // The finalizer is skipped because the resources have already been released.

@@ -79,7 +79,7 @@ namespace IoHdf5GComponent {
         
          public virtual float[,] Read(long start_sample_number, int number_of_samples) {
                 float[,] buffer=null;
-                io_element_.read("Samples", buffer, (ulong)start_sample_number, (ulong)number_of_samples);
+                io_element_.readByRef("Samples", ref buffer, (ulong)start_sample_number, (ulong)number_of_samples);
                return buffer;
         }
 
