@@ -10,7 +10,7 @@ namespace DAQSimulator
     /// <summary>
     /// Configuration Tab 
     /// </summary>
-    public class ConfigurationTab : TabPage
+    public partial class ConfigurationTab : TabPage
     {
         private Container components = null;
         private System.Windows.Forms.GroupBox AmplifierSettingsGroupBox;

@@ -132,7 +132,7 @@ namespace DAQSimulator
 
                 SelectedDeviceInfo.CategoryName = Name;
                 SelectedDeviceInfo.NiceName = Description.NiceName;
-                SelectedDeviceInfo.Classification = GComponentClassification.DAQDevice;
+                SelectedDeviceInfo.Classification = GComponentClassification.SimulatorDaqBoardBased;
                 SelectedDeviceInfo.MaxNumberOfDevices = -1;
                 SelectedDeviceInfo.DeviceNames = devNames;
             }
@@ -209,7 +209,7 @@ namespace DAQSimulator
 
             deviceInfo.CategoryName = Name;
             deviceInfo.NiceName = Description.NiceName;
-            deviceInfo.Classification = GComponentClassification.DAQDevice;
+            deviceInfo.Classification = GComponentClassification.SimulatorDaqBoardBased;
             deviceInfo.MaxNumberOfDevices = -1;
             deviceInfo.DeviceNames = deviceNames;
             return deviceInfo;
@@ -217,7 +217,7 @@ namespace DAQSimulator
 
         public override void SelectedDevices(DeviceInfo selectedDevices)
         {
-            if (State != GComponentState.Initialized)
+            if (State != GComponentState.INITIALIZED)
             {
                 // Device selection is only accepted while the component is in the Initialized
                 // state.

@@ -119,7 +119,7 @@ namespace DAQSimulator2
         {
             DeviceInfo info = new DeviceInfo();
             info.CategoryName = Name;
-            info.Classification = GComponentClassification.DAQ;
+            info.Classification = GComponentClassification.SimulatorDaqBoardBased;
             info.NiceName = Description.NiceName;
             // A value of -1 is passed for MaxNumberOfDevices, in the same way as in Configure.
             info.MaxNumberOfDevices = -1;
@@ -133,9 +133,9 @@ namespace DAQSimulator2
 
         public override void SelectedDevices(DeviceInfo selectedDevices)
         {
-            // A device selection is accepted only before the component reaches the Introduced
-            // state check passes. Otherwise an exception is thrown.
-            if (State != GComponentState.Introduced)
+            // A device selection is accepted only in the INITIALIZED state, that is before the
+            // component is activated. Otherwise an exception is thrown.
+            if (State != GComponentState.INITIALIZED)
             {
                 throw new Exception("DAQ Simulator 2 GComponent not in INITIALIZED state");
             }
@@ -172,7 +172,7 @@ namespace DAQSimulator2
                 }
                 SelectedDeviceInfo.CategoryName = Name;
                 SelectedDeviceInfo.NiceName = Description.NiceName;
-                SelectedDeviceInfo.Classification = GComponentClassification.DAQ;
+                SelectedDeviceInfo.Classification = GComponentClassification.SimulatorDaqBoardBased;
                 SelectedDeviceInfo.MaxNumberOfDevices = -1;
             }
 

@@ -1,21 +1,15 @@
 using System;
 using System.Windows.Forms;
-using Bravofen.Common.Common;
 using Bravofen.GScope.Common;
-using Bravofen.GScope.Common.Configuration;
 
 
 
 
-using Bravofen.Common.Communication;
 using Microsoft.Win32;
-using Bravofen.GScope.Configuration;
 using Bravofen.GScope.WinForms;
 using ConfigurationFileConverter;
 
-using CustomControlsCSharp;
 
-using Bravofen.Common.Settings;
 using Bravofen.Filtering;
 
 namespace RawDataScope

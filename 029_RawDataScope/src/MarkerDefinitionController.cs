@@ -40,14 +40,14 @@ namespace RawDataScope
 			{
 				foreach (AsynchronSignalDescription signalDescription in signalDescriptions)
 				{
-					MarkerType markerType = MarkerType.ValueOnly;
+					MarkerType markerType = MarkerType.Point;
 					if (signalDescription.IsToggleSignal)
 					{
-						markerType = MarkerType.AndHide;
+						markerType = MarkerType.Toggle;
 					}
 					else if (signalDescription.IsCombinedSignal)
 					{
-						markerType = MarkerType.Extended;
+						markerType = MarkerType.ValuePoint;
 					}
 
 					// Removing first lets a re-registered ID move to the end, matching the

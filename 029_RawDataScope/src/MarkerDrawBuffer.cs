@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Bravofen.GScope.Common;
+using SampledScope = Bravofen.GScope.Common.SampledScope;
 
 namespace RawDataScope
 {

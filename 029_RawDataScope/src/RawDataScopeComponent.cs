@@ -219,8 +219,8 @@ namespace RawDataScope
                 if (registeredFilters != null && registeredFilters.Count > 0)
                     pipeSettlingTime = registeredFilters.Max(x => ((DigitalFilter)x).SettlingTime);
 
-                // convert to sample count
-                _visualizationFilterSettlingSamples = (long)Math.Ceiling(pipeSettlingTime.TotalSeconds * _dataBuffer.TaskDescription.SamplingFrequency);
+                // convert to sample count; without filters it is 0, also before the first data buffer
+                _visualizationFilterSettlingSamples = pipeSettlingTime == TimeSpan.Zero ? 0 : (long)Math.Ceiling(pipeSettlingTime.TotalSeconds * _dataBuffer.TaskDescription.SamplingFrequency);
             }
             catch (Exception exc)
             {
@@ -393,46 +393,46 @@ namespace RawDataScope
             _rawDataScopeForm.OperationMode = operationMode;
             switch (operationMode)
             {
-                case OperationModes.Initialized:
+                case OperationModes.NoDevice:
                     // Turning the filters off also resets every selection to "none", which fires
                     // the filter-changed handlers.
                     VisualizationFiltersEnabled = false;
                     _initializeChannelPropertiesFromConfiguration = false;
                     // Leaving any replay mode clears the event navigator and restores the live
                     // configuration that was backed up before replay.
-                    if (_previousOperationMode == OperationModes.Replay
-                        || _previousOperationMode == OperationModes.ReplayActive
-                        || _previousOperationMode == OperationModes.ReplayPaused)
+                    if (_previousOperationMode == OperationModes.PlayPausedEndOfSource
+                        || _previousOperationMode == OperationModes.PlayRunning
+                        || _previousOperationMode == OperationModes.PlayPaused)
                     {
                         _rawDataScopeForm.AsynchronSignalNavigator.Clear();
                         RestoreBackupConfiguration();
                     }
                     break;
 
-                case OperationModes.Stopped:
+                case OperationModes.Idle:
                     VisualizationFiltersEnabled = true;
 
-                    if (_previousOperationMode == OperationModes.Replay
-                        || _previousOperationMode == OperationModes.ReplayActive
-                        || _previousOperationMode == OperationModes.ReplayPaused)
+                    if (_previousOperationMode == OperationModes.PlayPausedEndOfSource
+                        || _previousOperationMode == OperationModes.PlayRunning
+                        || _previousOperationMode == OperationModes.PlayPaused)
                     {
                         _rawDataScopeForm.AsynchronSignalNavigator.Clear();
                         RestoreBackupConfiguration();
                     }
                     break;
 
-                case OperationModes.Replay:
+                case OperationModes.PlayPausedEndOfSource:
                     VisualizationFiltersEnabled = true;
 
-                    // Entering replay from Stopped or Initialized copies the task description into
+                    // Entering replay from Idle or NoDevice copies the task description into
                     // the display configuration before replay is set up.
-                    if (_previousOperationMode == OperationModes.Stopped || _previousOperationMode == OperationModes.Initialized)
+                    if (_previousOperationMode == OperationModes.Idle || _previousOperationMode == OperationModes.NoDevice)
                         if (_dataBuffer != null)
                             _rawDataScopeForm.ApplyTaskDescriptionToConfiguration(_dataBuffer.TaskDescription);
 
-                    // Coming from ReplayActive keeps the page and only moves the cursor back to
+                    // Coming from PlayRunning keeps the page and only moves the cursor back to
                     // the current position. Any other route sets up replay again from time zero.
-                    if (_previousOperationMode != OperationModes.ReplayActive)
+                    if (_previousOperationMode != OperationModes.PlayRunning)
                     {
                         InitReplay();
                         RedrawPage(TimeSpan.Zero);
@@ -440,7 +440,7 @@ namespace RawDataScope
                     }
                     else
                     {
-                        // we just returned to the Replay mode from the ReplayActive mode
+                        // we just returned to the PlayPausedEndOfSource mode from the PlayRunning mode
                         _rawDataScopeForm.ClearSignalsFromCurrentPosition();
                         _rawDataScopeForm.SetCursorRelativePosition(FromSecondsAccurate((double)_currentSamplePosition / AcquisitionTaskDescription.SamplingFrequency));
                     }
@@ -456,12 +456,12 @@ namespace RawDataScope
 
         private void PrepareDisplay()
         {
-            // Resuming from Paused keeps the position, the time base and the drawn signals.
-            if (_previousOperationMode != OperationModes.Paused)
+            // Resuming from RecordPaused keeps the position, the time base and the drawn signals.
+            if (_previousOperationMode != OperationModes.RecordPaused)
             {
-                // The filter state is kept when a run continues from Started, Recording or
-                // ReplayActive, and reset otherwise.
-                if (_previousOperationMode != OperationModes.Started && _previousOperationMode != OperationModes.Recording && _previousOperationMode != OperationModes.ReplayActive)
+                // The filter state is kept when a run continues from StreamRunning, RecordRunning or
+                // PlayRunning, and reset otherwise.
+                if (_previousOperationMode != OperationModes.StreamRunning && _previousOperationMode != OperationModes.RecordRunning && _previousOperationMode != OperationModes.PlayRunning)
                     _visualizationFilterPipe.Reset();
 
                 _currentSamplePosition = 0;
@@ -472,9 +472,9 @@ namespace RawDataScope
 
         public override void StartDisplayHandler()
         {
-            if (_previousOperationMode != OperationModes.Paused)
+            if (_previousOperationMode != OperationModes.RecordPaused)
             {
-                if (_operationMode == OperationModes.Started || _operationMode == OperationModes.Recording)
+                if (_operationMode == OperationModes.StreamRunning || _operationMode == OperationModes.RecordRunning)
                 {
                     PrepareDisplay();
                     _dataTransfer.Start();
@@ -484,13 +484,13 @@ namespace RawDataScope
 
         public override void PauseDisplayHandler()
         {
-            if (_operationMode == OperationModes.Stopped || _operationMode == OperationModes.ReplayPaused)
+            if (_operationMode == OperationModes.Idle || _operationMode == OperationModes.PlayPaused)
             {
                 _dataTransfer.Stop();
 
                 // The cursor time is taken before the redraw, because RedrawPage moves
                 // _currentSamplePosition to the end of the page.
-                if (_operationMode == OperationModes.ReplayPaused)
+                if (_operationMode == OperationModes.PlayPaused)
                 {
                     var cursorPosition = FromSecondsAccurate((double)_currentSamplePosition / AcquisitionTaskDescription.SamplingFrequency);
 
@@ -507,9 +507,9 @@ namespace RawDataScope
 
         public override void StartRecordingHandler()
         {
-            // A switch from Started to Recording restarts the transfer on a cleared display, so
+            // A switch from StreamRunning to RecordRunning restarts the transfer on a cleared display, so
             // the recording starts at position zero.
-            if (_operationMode == OperationModes.Recording && _previousOperationMode == OperationModes.Started)
+            if (_operationMode == OperationModes.RecordRunning && _previousOperationMode == OperationModes.StreamRunning)
             {
                 _dataTransfer.Stop();
                 PrepareDisplay();
@@ -560,7 +560,7 @@ namespace RawDataScope
         {
             _dataTransfer.Stop();
 
-            if (_operationMode == OperationModes.Replay || _operationMode == OperationModes.ReplayActive || _operationMode == OperationModes.ReplayPaused)
+            if (_operationMode == OperationModes.PlayPausedEndOfSource || _operationMode == OperationModes.PlayRunning || _operationMode == OperationModes.PlayPaused)
             {
                 _rawDataScopeForm.ClearSignalsFromCurrentPosition();
                 _rawDataScopeForm.SetCursorRelativePosition(FromSecondsAccurate((double)_currentSamplePosition / AcquisitionTaskDescription.SamplingFrequency));
@@ -576,8 +576,8 @@ namespace RawDataScope
         private void DataBufferController_NewDataBufferReady(IDataBuffer dataBuffer)
         {
             // The live configuration is backed up only when the new buffer does not come from a
-            // replay. Replay restores this backup when it returns to Initialized or Stopped.
-            if (_operationMode != OperationModes.Replay && _operationMode != OperationModes.ReplayActive && _operationMode != OperationModes.ReplayPaused)
+            // replay. Replay restores this backup when it returns to NoDevice or Idle.
+            if (_operationMode != OperationModes.PlayPausedEndOfSource && _operationMode != OperationModes.PlayRunning && _operationMode != OperationModes.PlayPaused)
                 BackupConfiguration();
 
             // Until the flag path replaces it, this holds the previous buffer's task description,
@@ -602,7 +602,7 @@ namespace RawDataScope
             _replayBuffer = _ioComponent.GetRandomAccessDataBuffer();
 
             _dataTransfer.SetSourceBuffer(dataBuffer);
-            _rawDataScopeForm.ConfigureDataTransfer(dataBuffer, taskDescription, dataBuffer.Source == DataSource.HDD);
+            _rawDataScopeForm.ConfigureDataTransfer(dataBuffer, taskDescription, dataBuffer.Source == DataSource.IO);
 
             // Channel settings are always applied to the buffer's task description. After the flag
             // path has run, this happens a second time.
@@ -631,7 +631,7 @@ namespace RawDataScope
             // sample in the block.
             _currentSamplePosition += numberOfSamples;
 
-            if (_operationMode == OperationModes.ReplayActive)
+            if (_operationMode == OperationModes.PlayRunning)
             {
                 // Current time
                 var curTime = FromSecondsAccurate((double)_currentSamplePosition / _dataBuffer.TaskDescription.SamplingFrequency);
@@ -960,21 +960,21 @@ namespace RawDataScope
             ConfigureVisualizationFilterPipe();
             // Only an idle or paused replay is redrawn at once. Live modes use the new pipe from
             // the next block.
-            if (OperationMode == OperationModes.Replay || OperationMode == OperationModes.ReplayPaused)
+            if (OperationMode == OperationModes.PlayPausedEndOfSource || OperationMode == OperationModes.PlayPaused)
                 RedrawPage(_rawDataScopeForm.CurrentPageStart);
         }
 
         private void ToolStrip_SelectedHighpassFilterChanged(object sender, EventArgs e)
         {
             ConfigureVisualizationFilterPipe();
-            if (OperationMode == OperationModes.Replay || OperationMode == OperationModes.ReplayPaused)
+            if (OperationMode == OperationModes.PlayPausedEndOfSource || OperationMode == OperationModes.PlayPaused)
                 RedrawPage(_rawDataScopeForm.CurrentPageStart);
         }
 
         private void ToolStrip_SelectedNotchFilterChanged(object sender, EventArgs e)
         {
             ConfigureVisualizationFilterPipe();
-            if (OperationMode == OperationModes.Replay || OperationMode == OperationModes.ReplayPaused)
+            if (OperationMode == OperationModes.PlayPausedEndOfSource || OperationMode == OperationModes.PlayPaused)
                 RedrawPage(_rawDataScopeForm.CurrentPageStart);
         }
         #endregion
@@ -984,10 +984,10 @@ namespace RawDataScope
         {
             // Closing is refused while data is flowing or paused mid-run, because the transfer
             // keeps drawing into this form.
-            if (_operationMode == OperationModes.Started
-                || _operationMode == OperationModes.Recording
-                || _operationMode == OperationModes.Paused
-                || _operationMode == OperationModes.ReplayActive)
+            if (_operationMode == OperationModes.StreamRunning
+                || _operationMode == OperationModes.RecordRunning
+                || _operationMode == OperationModes.RecordPaused
+                || _operationMode == OperationModes.PlayRunning)
                 // raw data scope cannot be closed in these operation modes
                 e.Cancel = true;
         }

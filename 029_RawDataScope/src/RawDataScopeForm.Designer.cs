@@ -108,7 +108,7 @@ namespace RawDataScope
             this.rawDataScope.Size = new System.Drawing.Size(444, 387);
             this.rawDataScope.SubsysId = "gRecorder_RawDataScope_DataFetcher";
             this.rawDataScope.TabIndex = 0;
-            this.rawDataScope.UIConfiguration = Bravofen.GScope.Common.SampledScope.UIConfiguration.Full;
+            this.rawDataScope.UIConfiguration = Bravofen.GScope.Common.SampledScope.UIConfiguration.Recorder;
             this.rawDataScope.UniqueId = "gRecorder_RawDataScope";
             this.rawDataScope.MovableCursorMoved += new Bravofen.GScope.Common.MovableCursorEventHandler(this.rawDataScope_MovableCursorMoved);
             this.rawDataScope.MovableCursorMoving += new Bravofen.GScope.Common.MovableCursorEventHandler(this.rawDataScope_MovableCursorMoving);

@@ -205,7 +205,7 @@ namespace RawDataScope
                 // Page count and page length depend on the displayed time, so the scrollbar is
                 // reconfigured after every change.
                 UpdateHorizontalScrollbar();
-                if(_operationMode == OperationModes.AcquisitionReading || _operationMode == OperationModes.AcquisitionReadingTrigger)
+                if(_operationMode == OperationModes.PlayPausedEndOfSource || _operationMode == OperationModes.PlayPaused)
                 {
                     // Only the reading modes request a new page for the current position here.
                     OnPageRedrawRequested(horizontalScrollBar.TimePosition, RedrawReason.DisplayedTimeRangeChanged);
@@ -310,7 +310,7 @@ namespace RawDataScope
             rawDataScope.SetFocusPolicy(FocusPolicy.WheelFocus);
             rawDataScope.SetStartAtEvenTimeOnResize(false);
 
-            OperationMode = OperationModes.Acquisition;
+            OperationMode = OperationModes.Idle;
             ShowAsynchronSignals = true;
             TotalTimeRange = TimeSpan.Zero;
             AutoScaleContinuous = false;
@@ -399,16 +399,17 @@ namespace RawDataScope
             Resizing = true;
             try
             {
-                // Signals are not drawn in IdleTrigger and AcquisitionReadingTriggerInactive.
-                DrawSignals = _operationMode != OperationModes.IdleTrigger && _operationMode != OperationModes.AcquisitionReadingTriggerInactive;
+                // Signals are always drawn: the trigger modes that hid them have no counterpart in
+                // OperationModes.
+                DrawSignals = true;
 
-                // Hiding the scope in Idle uncovers Panel1, where the no-device text is painted.
-                rawDataScope.Visible = _operationMode != OperationModes.Idle;
+                // Hiding the scope in NoDevice uncovers Panel1, where the no-device text is painted.
+                rawDataScope.Visible = _operationMode != OperationModes.NoDevice;
                 switch(operationMode)
                 {
-                    case OperationModes.Idle:
+                    case OperationModes.NoDevice:
                         ClearSignals();
-                        rawDataScope.SetSDIState(SDIState.StoppedAndInitialized);
+                        rawDataScope.SetSDIState(SDIState.Stopped);
                         asynchronSignalNavigator.Enabled = false;
                         horizontalScrollBar.Enabled = false;
                         timeSpanControl.Time = null;
@@ -416,37 +417,27 @@ namespace RawDataScope
                         // events.
                         DrawNoDeviceBackground();
                         break;
-                    case OperationModes.IdleTrigger:
-                    case OperationModes.Acquisition:
-                        rawDataScope.SetSDIState(SDIState.StoppedAndInitialized);
+                    // Live: device idle, streaming or recording.
+                    case OperationModes.Idle:
+                    case OperationModes.StreamRunning:
+                    case OperationModes.RecordStarting:
+                    case OperationModes.RecordRunning:
+                    case OperationModes.RecordPaused:
+                        rawDataScope.SetSDIState(SDIState.Stopped);
                         asynchronSignalNavigator.Enabled = false;
                         horizontalScrollBar.Enabled = false;
                         timeSpanControl.Time = null;
                         break;
-                    case OperationModes.IdleReading:
-                    case OperationModes.AcquisitionTrigger:
-                        rawDataScope.SetSDIState(SDIState.Stopped);
-                        horizontalScrollBar.Enabled = false;
-                        timeSpanControl.Time = null;
-                        break;
-                    case OperationModes.AcquisitionReadingTriggerInactive:
-                        rawDataScope.SetSDIState(SDIState.StoppedAndInitialized);
-                        horizontalScrollBar.Enabled = false;
-                        timeSpanControl.Time = null;
-                        break;
-                    case OperationModes.AcquisitionReading:
+                    // Reading a file page by page.
+                    case OperationModes.PlayPausedEndOfSource:
+                    case OperationModes.PlayPaused:
                         rawDataScope.SetSDIState(SDIState.Running);
                         asynchronSignalNavigator.Enabled = true;
                         horizontalScrollBar.Enabled = true;
                         break;
-                    case OperationModes.AcquisitionReplay:
+                    case OperationModes.PlayRunning:
                         rawDataScope.SetSDIState(SDIState.Stopped);
                         asynchronSignalNavigator.Enabled = false;
-                        horizontalScrollBar.Enabled = true;
-                        break;
-                    case OperationModes.AcquisitionReadingTrigger:
-                        rawDataScope.SetSDIState(SDIState.Running);
-                        asynchronSignalNavigator.Enabled = true;
                         horizontalScrollBar.Enabled = true;
                         break;
                     default:
@@ -469,7 +460,7 @@ namespace RawDataScope
 
             // Scope channel count and rate are updated before channels are configured, because the
             // channel setup is keyed by scope channel index.
-            rawDataScope.Update(channelCount, samplingRate);
+            rawDataScope.Update(channelCount, samplingRate, rawDataScope.FrameSize);
 
             horizontalScrollBar.SamplingFrequencyHz = samplingRate;
 
@@ -556,14 +547,14 @@ namespace RawDataScope
                     channelNames.Add(iCh, channelLabel.GetLabel());
                     try
                     {
-                        // A type that cannot be parsed is stored as ChannelType.Unknown instead of
+                        // A type that cannot be parsed is stored as ChannelType.None instead of
                         // aborting the whole configuration.
                         channelTypes.Add(iCh, Helpers.ParseEnumFromDescription<ChannelType>(channelProperties.ChannelType));
                     }
                     catch
                     {
                         // in case the type of a dynamic channel is still unknown
-                        channelTypes.Add(iCh, ChannelType.Unknown);
+                        channelTypes.Add(iCh, ChannelType.None);
                     }
                     // Range is half the sensitivity span, and the scope offset is the span centre
                     // plus the channel Offset. Example: low 0, high 50, Offset 5 gives range 25
@@ -653,7 +644,7 @@ namespace RawDataScope
         {
             // The channel count is applied before the XML, keeping the current rate. The count
             // comes from GetAppearanceConfiguration.
-            rawDataScope.Update(channelCount, rawDataScope.SamplingRate);
+            rawDataScope.Update(channelCount, rawDataScope.SamplingRate, rawDataScope.FrameSize);
             rawDataScope.SetConfigurationXml(appearanceConfiguration);
         }
         
@@ -709,7 +700,7 @@ namespace RawDataScope
             }
 
             // update scrollbar during replay
-            if (_operationMode == OperationModes.AcquisitionReplay)
+            if (_operationMode == OperationModes.PlayRunning)
             {
                 // take number of samples in full pages
                 ulong samplesPerPageRange = (ulong)Math.Floor(DisplayedTimeRange.TotalSeconds * rawDataScope.SamplingRate);
@@ -943,7 +934,7 @@ namespace RawDataScope
 
         private void pnlMain_Panel1_Paint(object sender, PaintEventArgs e)
         {
-            if (OperationMode == OperationModes.Idle)
+            if (OperationMode == OperationModes.NoDevice)
             {
                 DrawNoDeviceBackground(e.Graphics);
             }
@@ -957,8 +948,8 @@ namespace RawDataScope
             {
                 switch (_operationMode)
                 {
-                    case OperationModes.AcquisitionReading:
-                    case OperationModes.AcquisitionReadingTrigger:
+                    case OperationModes.PlayPausedEndOfSource:
+                    case OperationModes.PlayPaused:
                         OnPageRedrawRequested(horizontalScrollBar.TimePosition, RedrawReason.Resize);
                         if (timeSpanControl.Time != null)
                         {
@@ -1051,7 +1042,7 @@ namespace RawDataScope
         private void horizontalScrollBar_Scroll(object sender, ScrollEventArgs e)
         {
             // disable during asynchron replay
-            if (_operationMode != OperationModes.AcquisitionReplay)
+            if (_operationMode != OperationModes.PlayRunning)
             {
                 asynchronSignalNavigator.ClearSelection();
                 switch (e.Type)

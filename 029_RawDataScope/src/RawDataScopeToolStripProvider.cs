@@ -62,7 +62,7 @@ namespace RawDataScope
 		/// <summary>
 		/// Gets or sets the list of lowpass filters. This list can only contain
 		/// DigitalFilterDescription objects whose Type equals FilterType.Lowpass
-		/// or FilterType.Empty (Empty means no filter).
+		/// or FilterType.None (None means no filter).
 		/// </summary>
 		public IList<DigitalFilterDescription> LowpassFilters
 		{
@@ -77,7 +77,7 @@ namespace RawDataScope
 		/// <summary>
 		/// Gets or sets the list of highpass filters. This list can only contain
 		/// DigitalFilterDescription objects whose Type equals FilterType.Highpass
-		/// or FilterType.Empty (Empty means no filter).
+		/// or FilterType.None (None means no filter).
 		/// </summary>
 		public IList<DigitalFilterDescription> HighpassFilters
 		{
@@ -87,7 +87,7 @@ namespace RawDataScope
 		/// <summary>
 		/// Gets or sets the list of notch filters. This list can only contain
 		/// DigitalFilterDescription objects whose Type equals FilterType.Notch
-		/// or FilterType.Empty (Empty means no filter).
+		/// or FilterType.None (None means no filter).
 		/// </summary>
 		public IList<DigitalFilterDescription> NotchFilters
 		{

@@ -31,9 +31,9 @@ namespace RawDataScope
 			var digitalFilterDescriptionList = DigitalFilterDescriptionList.FromFile(filename);
 
 			// Empty entries go into every list, so each combo box can offer a no-filter choice.
-			_lowpassFilters = digitalFilterDescriptionList.FilterDescriptions.Where(x => x.Type == FilterType.Empty || x.Type == FilterType.Lowpass).ToList();
-			_highpassFilters = digitalFilterDescriptionList.FilterDescriptions.Where(x => x.Type == FilterType.Empty || x.Type == FilterType.Highpass).ToList();
-			_notchFilters = digitalFilterDescriptionList.FilterDescriptions.Where(x => x.Type == FilterType.Empty || x.Type == FilterType.Notch).ToList();
+			_lowpassFilters = digitalFilterDescriptionList.FilterDescriptions.Where(x => x.Type == FilterType.None || x.Type == FilterType.Lowpass).ToList();
+			_highpassFilters = digitalFilterDescriptionList.FilterDescriptions.Where(x => x.Type == FilterType.None || x.Type == FilterType.Highpass).ToList();
+			_notchFilters = digitalFilterDescriptionList.FilterDescriptions.Where(x => x.Type == FilterType.None || x.Type == FilterType.Notch).ToList();
 		}
 	}
 }
