@@ -34,7 +34,7 @@ namespace DAQ
 		public List<String> RecentlyUsedFiles { get; set; }
 		public bool IsFullScreen { get; set; }
 		public FendaRel.Version FileVersion { get; set; }
-		public UserRoles UserRole { get; private set; }
+		public UserRoles UserRole { get; set; }
 
 		#endregion
 

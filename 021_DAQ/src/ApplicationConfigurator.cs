@@ -7,7 +7,6 @@ using System.Threading;
 
 using FendaRel;
 using ConfigurationFileConverter;
-using Utils;
 
 namespace DAQ
 {
@@ -15,7 +14,7 @@ namespace DAQ
     /// This class is the one who configures the GComponents in the FendaRel enviroment. 
     /// It holds the application configuration and the resource controllers in static members.
     /// </summary>
-    public class ApplicationConfigurator : IDisposable
+    public partial class ApplicationConfigurator : IDisposable
     {
         /// <summary>
         /// This object holds all the GComponents and their configurations

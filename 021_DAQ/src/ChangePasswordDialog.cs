@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
-using Bravofen.GroupAnalysis.DataAcquisitionUI;
-using Bravofen.GroupAnalysis.AmplifierLinkSystem;
 
 using DAQ;
 

@@ -437,9 +437,9 @@ namespace DAQ
                     try
                     {
                         daqcomponent.SetConfigDirectory(ApplicationConfigurator.ConfigDirectory);
-                        if (daqcomponent.State == GComponentState.NotInitialized)
+                        if (daqcomponent.State == GComponentState.LOADED)
                         {
-                            // Initialization runs only for components still in NotInitialized, so
+                            // Initialization runs only for components still in LOADED, so
                             // repeated calls do not initialize the same component twice.
                             m_GComponentConfigurator.InitializeGComponent(component.Name);
                         }
@@ -472,7 +472,7 @@ namespace DAQ
                     try
                     {
                         daqcomponent.SetConfigDirectory(ApplicationConfigurator.ConfigDirectory);
-                        if (daqcomponent.State == GComponentState.NotInitialized)
+                        if (daqcomponent.State == GComponentState.LOADED)
                         {
                             gcompConfigurator.InitializeGComponent(component.Name);
                         }

@@ -245,27 +245,27 @@ namespace DAQ
 			}
 			// STANDARD is handled before the switch. Modes not listed in the switch leave the mode
 			// label unchanged.
-			if (mode == OperationModes.STANDARD)
+			if (mode == OperationModes.Idle)
 			{
 				m_ModeLabel.Text = m_ModeText + "Standard";
 				return;
 			}
 			switch (mode)
 			{
-				case OperationModes.SYNCHRONIZED:
-				case OperationModes.MASTER:
+				case OperationModes.RecordStarting:
+				case OperationModes.RecordRunning:
 					m_ModeLabel.Text = m_ModeText + "Recording";
 					break;
 
-				case OperationModes.REPLAY_STANDARD:
-				case OperationModes.REPLAY_INTEGRATED_SYNCHRONIZED:
-				case OperationModes.REPLAY_MASTER:
+				case OperationModes.PlayPausedEndOfSource:
+				case OperationModes.PlayRunning:
+				case OperationModes.PlayPaused:
 					m_ModeLabel.Text = m_ModeText + "Replay";
 					break;
 
 				// No device also blanks the channel and sampling labels with "---". The next data
 				// buffer overwrites them again.
-				case OperationModes.NONE:
+				case OperationModes.NoDevice:
 					m_ModeLabel.Text = m_ModeText + "No Device";
 					m_TotalChannelLabel.Text = m_TotalChannelText + "---";
 					m_SamplingLabel.Text = m_SamplingText + "---";

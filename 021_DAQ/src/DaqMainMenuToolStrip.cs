@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.IO;
 
 using FendaRel;
-using UtilsCSharp;
 
 namespace DAQ
 {
@@ -913,7 +912,7 @@ namespace DAQ
             if (GComponentConfigurator != null)
             {
                 foreach (FendaRel.GComponent gComponent in
-                         GComponentConfigurator.GetGComponentsByClassification(FendaRel.GComponentClassification.DaqBoard))
+                         GComponentConfigurator.GetGComponentsByClassification(FendaRel.GComponentClassification.DataConnector))
                 {
                     EnableDisableGComponentMenus(gComponent, enable);
                 }
@@ -955,9 +954,9 @@ namespace DAQ
                     GComponentConfigurator.GetGComponent("VideoGComponent");
                 if (gComponent != null)
                 {
-                    // Video component menus are enabled only in webcam mode and only when
+                    // Video component menus are enabled only when video is on and only when
                     // enabling. In any other case they are disabled, even if enable is true.
-                    if (m_VideoMode == VideoModes.WebCam && enable)
+                    if (m_VideoMode != VideoModes.Off && enable)
                     {
                         EnableDisableGComponentMenus(gComponent, true);
                     }
@@ -1004,56 +1003,56 @@ namespace DAQ
                     }
                     #endregion
                     #region Standard Mode
-                case OperationModes.Standard :
+                case OperationModes.Idle :
                     {
                         DisableItemsStandardMode();
                         break;
                     }
                     #endregion
                     #region Displaying mode
-                case OperationModes.Displaying :
+                case OperationModes.StreamRunning :
                     {
                         DisableItemsDisplayingMode();
                         break;
                     }
                     #endregion
                     #region Record setup mode
-                case OperationModes.RecordingSetup :
+                case OperationModes.RecordStarting :
                     {
                         DisableItemsRecordingMode();
                         break;
                     }
                     #endregion
                     #region Record and Display
-                case OperationModes.RecordingDisplaying :
+                case OperationModes.RecordRunning :
                     {
                         DisableItemsRecordingDisplayingMode();
                         break;
                     }
                     #endregion
                     #region Record and Display and Pause
-                case OperationModes.RecordingDisplayingPause :
+                case OperationModes.RecordPaused :
                     {
                         DisableItemsRecordingDisplayingPauseMode();
                         break;
                     }
                     #endregion
                     #region Replay setup mode
-                case OperationModes.ReplayingSetup :
+                case OperationModes.PlayPausedEndOfSource :
                     {
                         DisableItemsReplayMode();
                         break;
                     }
                     #endregion
                     #region Replay and Display
-                case OperationModes.ReplayingDisplaying :
+                case OperationModes.PlayRunning :
                     {
                         DisableItemsReplayingDisplayingMode();
                         break;
                     }
                     #endregion
                     #region Replay and Display and Pause
-                case OperationModes.ReplayingDisplayingPause :
+                case OperationModes.PlayPaused :
                     {
                         DisableItemsReplayingDisplayingPauseMode();
                         break;
@@ -1082,7 +1081,7 @@ namespace DAQ
             // reuse it too.
             m_VideoMode = videoMode;
 
-            if (videoMode == VideoModes.WebCam)
+            if (videoMode != VideoModes.Off)
             {
                 EnableDisableVideoViewerMenus(true);
             }

@@ -1012,7 +1012,8 @@ namespace DAQ
 			{
 				this.SuspendLayout();
 				// find rightmost control and stick toolstrip behind if found
-				Point nextToolStripLocation = new Point(0, this.Rows[0].Bounds.Height);
+				// Rows is empty until the panel is first shown (Mono), so row 0 is read only when it exists.
+				Point nextToolStripLocation = new Point(0, this.Rows.Length >= 1 ? this.Rows[0].Bounds.Height : 0);
 				if (this.Rows.Length >= 1)
 				{
 					foreach (ToolStripPanelRow row in this.Rows)
@@ -1086,9 +1087,9 @@ namespace DAQ
 		{
 			switch (operationMode)
 			{
-				case OperationModes.Play:
-				case OperationModes.PlayBusy:
-				case OperationModes.PauseBusy:
+				case OperationModes.StreamRunning:
+				case OperationModes.RecordRunning:
+				case OperationModes.RecordStarting:
 					if (ShowDigitalInOut == false)
 					{
 						ShowDigitalInOutButton_Click(this, System.EventArgs.Empty);
@@ -1205,7 +1206,7 @@ namespace DAQ
 			m_VideoToolStripComboBox.Enabled = false;
 			m_ShowDigitalInOutButton.Enabled = false;
 
-			// Runs before the per-mode switch. In Play, PlayBusy and PauseBusy it forces the
+			// Runs before the per-mode switch. In StreamRunning, RecordRunning and RecordStarting it forces the
 			// digital markers on, toggling the button image and raising
 			// ShowDigitalInOutButtonClicked.
 			AdaptShowDigitalSignals(m_OperationMode);
@@ -1215,7 +1216,7 @@ namespace DAQ
 			// adapt available controls
 			switch (operationModes)
 			{
-				case OperationModes.Closed:
+				case OperationModes.NoDevice:
 					m_PlayToolStripButton.Enabled = false;
 					m_RecordToolStripButton.Enabled = false;
 					m_PauseToolStripButton.Enabled = false;
@@ -1224,43 +1225,43 @@ namespace DAQ
 					m_SaveToolStripButton.Enabled = true;
 					m_VideoToolStripComboBox.Enabled = true;
 
-					DisablePositionControls();
-					break;
-
-				case OperationModes.Open:
-					m_PauseToolStripButton.Enabled = false;
-					m_StopToolStripButton.Enabled = false;
-					m_OpenToolStripButton.Enabled = true;
-					m_SaveToolStripButton.Enabled = true;
-					m_VideoToolStripComboBox.Enabled = true;
-					DisablePositionControls();
-					break;
-
-				case OperationModes.Play:
-					m_PlayToolStripButton.Enabled = false;
-					m_StopToolStripButton.Enabled = false;
-					DisablePositionControls();
-					break;
-
-				case OperationModes.Pause:
-					m_RecordToolStripButton.Enabled = false;
-					m_PauseToolStripButton.Enabled = false;
-					DisablePositionControls();
-					break;
-
-				case OperationModes.PlayBusy:
-					m_PlayToolStripButton.Enabled = false;
-					m_RecordToolStripButton.Enabled = false;
-					DisablePositionControls();
-					break;
-
-				case OperationModes.PauseBusy:
-					m_PlayToolStripButton.Enabled = false;
-					m_RecordToolStripButton.Enabled = false;
 					DisablePositionControls();
 					break;
 
 				case OperationModes.Idle:
+					m_PauseToolStripButton.Enabled = false;
+					m_StopToolStripButton.Enabled = false;
+					m_OpenToolStripButton.Enabled = true;
+					m_SaveToolStripButton.Enabled = true;
+					m_VideoToolStripComboBox.Enabled = true;
+					DisablePositionControls();
+					break;
+
+				case OperationModes.StreamRunning:
+					m_PlayToolStripButton.Enabled = false;
+					m_StopToolStripButton.Enabled = false;
+					DisablePositionControls();
+					break;
+
+				case OperationModes.RecordPaused:
+					m_RecordToolStripButton.Enabled = false;
+					m_PauseToolStripButton.Enabled = false;
+					DisablePositionControls();
+					break;
+
+				case OperationModes.RecordRunning:
+					m_PlayToolStripButton.Enabled = false;
+					m_RecordToolStripButton.Enabled = false;
+					DisablePositionControls();
+					break;
+
+				case OperationModes.RecordStarting:
+					m_PlayToolStripButton.Enabled = false;
+					m_RecordToolStripButton.Enabled = false;
+					DisablePositionControls();
+					break;
+
+				case OperationModes.PlayPausedEndOfSource:
 					m_RecordToolStripButton.Enabled = false;
 					m_PauseToolStripButton.Enabled = false;
 					m_StopToolStripButton.Enabled = false;
@@ -1269,14 +1270,14 @@ namespace DAQ
 					EnablePositionControls();
 					break;
 
-				case OperationModes.IdleBusy:
+				case OperationModes.PlayRunning:
 					m_PlayToolStripButton.Enabled = false;
 					m_RecordToolStripButton.Enabled = false;
 					m_StopToolStripButton.Enabled = false;
 					DisablePositionControls();
 					break;
 
-				case OperationModes.Record:
+				case OperationModes.PlayPaused:
 					m_RecordToolStripButton.Enabled = false;
 					m_PauseToolStripButton.Enabled = false;
 					m_StopToolStripButton.Enabled = false;
@@ -1624,10 +1625,10 @@ namespace DAQ
 				return;
 			}
 			
-			// These are the modes where a window under 1 s is refused. In Idle, IdleBusy and
-			// Record the value can go down to the control minimum of 0.1.
-			bool userMode = (m_OperationMode == OperationModes.Play) || (m_OperationMode == OperationModes.Pause) || (m_OperationMode == OperationModes.PlayBusy)
-				|| (m_OperationMode == OperationModes.PauseBusy) || (m_OperationMode == OperationModes.Closed) || (m_OperationMode == OperationModes.Open);
+			// These are the modes where a window under 1 s is refused. In PlayPausedEndOfSource,
+			// PlayRunning and PlayPaused the value can go down to the control minimum of 0.1.
+			bool userMode = (m_OperationMode == OperationModes.StreamRunning) || (m_OperationMode == OperationModes.RecordPaused) || (m_OperationMode == OperationModes.RecordRunning)
+				|| (m_OperationMode == OperationModes.RecordStarting) || (m_OperationMode == OperationModes.NoDevice) || (m_OperationMode == OperationModes.Idle);
 
 			if (userMode && seconds < minimumXAxisScaling)
 			{

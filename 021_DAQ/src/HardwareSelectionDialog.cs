@@ -53,6 +53,10 @@ namespace DAQ
             {
                 return m_UserRole;
             }
+            set
+            {
+                m_UserRole = value;
+            }
         }
 
         /// <summary>
@@ -254,7 +258,8 @@ namespace DAQ
 
             try
             {
-                foreach (DeviceInfo deviceInfo in DAQBoardController.AttachedBoards)
+                // AttachedBoards is null when no board is attached.
+                foreach (DeviceInfo deviceInfo in DAQBoardController.AttachedBoards ?? new DeviceList())
                 {
                     // Fill the list of available hardware.
                     m_AvailableDeviceList.Add(deviceInfo);

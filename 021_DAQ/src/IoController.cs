@@ -153,7 +153,7 @@ namespace DAQ
 
         void ConfigurationLoadedHandler(ConfigurationCollection configuration)
         {
-            ConfigurationElement configurationElement = null;
+            ConfigurationDataBase configurationElement = null;
 
             // The element for this component's name goes to Configure without a null check.
             configurationElement = configuration.Get(m_IoGComponent.Name);            

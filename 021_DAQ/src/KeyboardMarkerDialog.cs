@@ -6,7 +6,6 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using FendaRel;
-using Utils;
 
 
 
@@ -304,8 +303,8 @@ namespace DAQ
                 asyncDesc.SourceDevice = m_AsynchronSignalSourceDescription;
                 // Edge, direction and source device are not editable in this dialog. Every saved
                 // marker gets the same fixed values.
-                asyncDesc.Edge = EdgeDetection.RisingEdge;
-                asyncDesc.Direction = DigitalIODirection.Input;
+                asyncDesc.Edge = EdgeDetection.RaisingEdge;
+                asyncDesc.Direction = DigitalIODirection.In;
 
                 descList.Add(asyncDesc);
             }

@@ -99,12 +99,12 @@ namespace DAQ
 		}
 
 		/// <summary>
-		/// Keys act only in Connected, Display and Test; buttons also act in Recording. Returns
-		/// true for the first enabled signal whose key matches.
+		/// Keys act only in StreamRunning, RecordRunning and RecordPaused; buttons also act in
+		/// RecordStarting. Returns true for the first enabled signal whose key matches.
 		/// </summary>
 		public Boolean KeyPressed(Keys keyData)
 		{
-            if(m_OperationMode == OperationModes.Connected || m_OperationMode == OperationModes.Display || m_OperationMode == OperationModes.Test)
+            if(m_OperationMode == OperationModes.StreamRunning || m_OperationMode == OperationModes.RecordRunning || m_OperationMode == OperationModes.RecordPaused)
             {
 			    foreach(var signalDescription in m_Configuration.AsynchronSignalDescriptionList)
 			    {
@@ -226,10 +226,10 @@ namespace DAQ
 		/// </summary>
 		private DAQDeviceGComponent GetCurrentDaqDevice()
 		{
-			var daqDevices = ComponentConfigurator.GetGComponentsByClassification(GComponentClassification.Device);
+			var daqDevices = ComponentConfigurator.GetGComponentsByClassification(GComponentClassification.DataConnector);
 			foreach(var daqDevice in daqDevices)
 			{
-				if(daqDevice.State == GComponentState.Connected)
+				if(daqDevice.State == GComponentState.ACTIVATED)
 				{
 					m_CurrentDaqDevice = daqDevice as DAQDeviceGComponent;
 					break;
@@ -240,8 +240,8 @@ namespace DAQ
 
 		private void MarkerButtonClickedHandler(Object sender, EventArgs e)
 		{
-			if(m_OperationMode == OperationModes.Connected || m_OperationMode == OperationModes.Recording ||
-			   m_OperationMode == OperationModes.Test || m_OperationMode == OperationModes.Display)
+			if(m_OperationMode == OperationModes.StreamRunning || m_OperationMode == OperationModes.RecordStarting ||
+			   m_OperationMode == OperationModes.RecordPaused || m_OperationMode == OperationModes.RecordRunning)
 			{
 				var signalDescription = (sender as MarkerToolStripButton).SignalDescription;
 				GenerateEvent(signalDescription);
@@ -309,24 +309,24 @@ namespace DAQ
 		}
 
 		/// <summary>
-		/// Connected to Display only resets toggles. Leaving Connected or Test for another mode
-		/// keeps the device, clock and toggle states.
+		/// StreamRunning to RecordRunning only resets toggles. Leaving StreamRunning or RecordPaused
+		/// for another mode keeps the device, clock and toggle states.
 		/// </summary>
 		private void SetOperationMode(OperationModes operationMode)
 		{
 			var oldOperationMode = m_OperationMode;
 			m_OperationMode = operationMode;
-			if(oldOperationMode == OperationModes.Connected)
+			if(oldOperationMode == OperationModes.StreamRunning)
 			{
-				if(operationMode == OperationModes.Display)
+				if(operationMode == OperationModes.RecordRunning)
 				{
 					ResetToggleSignals();
 				}
 			}
-			else if(oldOperationMode != OperationModes.Test)
+			else if(oldOperationMode != OperationModes.RecordPaused)
 			{
-				if(operationMode == OperationModes.Connected || operationMode == OperationModes.Display || 
-	                operationMode == OperationModes.Recording)
+				if(operationMode == OperationModes.StreamRunning || operationMode == OperationModes.RecordRunning || 
+	                operationMode == OperationModes.RecordStarting)
 				{
 					m_CurrentDaqDevice = GetCurrentDaqDevice();
 					ResetToggleSignals();
@@ -350,7 +350,7 @@ namespace DAQ
 		{
 		}
 
-		public sealed override void Dispose()
+		public void Dispose()
 		{
 			Dispose(true);
 			GC.SuppressFinalize(this);

@@ -129,7 +129,7 @@ namespace DAQ
                     catch (Exception except)
                     {
                         MessageBoxes.DisplayErrorMessageBox(m_ResourceController.GetStringResource(
-                            "ErrorLoadingStartConfiguration") + args[1] +
+                            "ErrorLoadingStartConfiguration") + (args.Length > 1 ? args[1] : "") +
                                                             "\n\rReason:" + except.Message + "\n\r" +
                                                             m_ResourceController.GetStringResource(
                                                                 "PressOkLoadLastConfiguration"));
@@ -202,7 +202,7 @@ namespace DAQ
                 // Idle and review modes only ask for confirmation, and Cancel is the default
                 // button.
                 case OperationModes.NoDevice:
-                case OperationModes.Off:
+                case OperationModes.Idle:
                 {
                     if (
                         MessageBox.Show(m_ResourceController.GetStringResource("PressOkToClose"), "Info",
@@ -214,7 +214,7 @@ namespace DAQ
                     }
                     break;
                 }
-                case OperationModes.Display:
+                case OperationModes.StreamRunning:
                     {
                         MessageBox.Show(m_ResourceController.GetStringResource("StopDisplayingBeforeClosing"),
                                         "Stop",
@@ -222,17 +222,17 @@ namespace DAQ
                         e.Cancel = true;
                         break;
                     }
-                case OperationModes.DisplayRecord:
-                case OperationModes.Play:
-                case OperationModes.Record:
+                case OperationModes.RecordPaused:
+                case OperationModes.RecordRunning:
+                case OperationModes.RecordStarting:
                 {
                     MessageBox.Show(m_ResourceController.GetStringResource("StopRecordingBeforClosing"), "Stop",
                                     MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     e.Cancel = true;
                     break;
                 }
-                case OperationModes.Review:
-                case OperationModes.Pause:
+                case OperationModes.PlayPausedEndOfSource:
+                case OperationModes.PlayPaused:
                     {
                         if ( MessageBox.Show(m_ResourceController.GetStringResource("PressOkToClose"), "Info",
                                         MessageBoxButtons.OKCancel,
@@ -287,7 +287,7 @@ namespace DAQ
 
             m_IoController.SetOperationMode(mode);
 
-            if (mode == OperationModes.Off)
+            if (mode == OperationModes.Idle)
             {
                 double realXAxisScaling = m_ToolStrip.XAxisScaling;
                 // Leaving for Off restores the online time scale when the tool strip still shows a
@@ -358,10 +358,10 @@ namespace DAQ
             // bind recently used file list management
             m_RecentlyUsedFilesController.FileListChanged += m_MainMenuToolStrip.RecentlyUsedFilesChangedHandler;
 
-            // Every start is in the Physician role. ConfigurationLoadedHandler raises it to
+            // Every start is in the User role. ConfigurationLoadedHandler raises it to
             // Administrator when the configuration says so.
-            UserRoleChangedHandler(UserRoles.Physician); // set the user role to "physician"
-            m_MainMenuToolStrip.UserRole = UserRoles.Physician; // sync the gui user roles status display
+            UserRoleChangedHandler(UserRoles.User); // set the user role to "user"
+            m_MainMenuToolStrip.UserRole = UserRoles.User; // sync the gui user roles status display
         }
 
         private void CustomInitialization()
@@ -606,7 +606,7 @@ namespace DAQ
                 return;
             }
 
-            if (mode == OperationModes.Display)
+            if (mode == OperationModes.StreamRunning)
             {
                 Text = ApplicationConfigurator.ApplicationNiceName +
                        " Display Mode: Data are not Recorded!";
@@ -660,22 +660,22 @@ namespace DAQ
                 // acquisition broke. Only live display pauses; the recording modes stop recording.
                 switch (m_OperationModeController.PreviousMode)
                 {
-                    case OperationModes.Display:
+                    case OperationModes.StreamRunning:
                         {
                             OnPauseDisplay?.Invoke();
                             break;
                         }
-                    case OperationModes.DisplayRecord:
+                    case OperationModes.RecordPaused:
                         {
                             OnStopRecording?.Invoke();
                             break;
                         }
-                    case OperationModes.Play:
+                    case OperationModes.RecordRunning:
                         {
                             OnStopRecording?.Invoke();
                             break;
                         }
-                    case OperationModes.Record:
+                    case OperationModes.RecordStarting:
                         {
                             OnStopRecording?.Invoke();
                             break;
@@ -745,7 +745,7 @@ namespace DAQ
             {
                 // After a device-wide default is loaded the marker component may be inactive. It
                 // is initialized and activated before it is configured.
-                if (m_KeyboardMarkerGComponent.State != GComponentState.Active)
+                if (m_KeyboardMarkerGComponent.State != GComponentState.ACTIVATED)
                 {
                     m_GComponentConfigurator.InitializeGComponent(m_KeyboardMarkerGComponent.Name);
                     m_GComponentConfigurator.ActivateGComponent(m_KeyboardMarkerGComponent.Name);
@@ -810,9 +810,8 @@ namespace DAQ
         {
             switch (m_OperationModeController.CurrentMode)
             {
-                case OperationModes.Review:
-                case OperationModes.Replay:
-                case OperationModes.Pause:
+                case OperationModes.PlayPausedEndOfSource:
+                case OperationModes.PlayPaused:
                     {
                         // An open file is closed before Close is called, so FormClosing sees the
                         // mode after FileClosed.
@@ -1060,8 +1059,8 @@ namespace DAQ
             Cursor oldCursor;
             switch (m_OperationModeController.CurrentMode)
             {
-                case OperationModes.Display:
-                case OperationModes.Play:
+                case OperationModes.StreamRunning:
+                case OperationModes.RecordRunning:
                 {
                     oldCursor = Cursor;
                     OnStartDisplay?.Invoke();
@@ -1069,7 +1068,7 @@ namespace DAQ
                     {
                         // Only live display asks the board for a start dialog; Play skips it. A
                         // null dialog means the board has nothing to ask.
-                        if (m_OperationModeController.CurrentMode == OperationModes.Display)
+                        if (m_OperationModeController.CurrentMode == OperationModes.StreamRunning)
                         {
                             Cursor = System.Windows.Forms.Cursors.WaitCursor;
                             displayStartDialog =
@@ -1107,7 +1106,7 @@ namespace DAQ
                     }
                     break;
                 }
-                case OperationModes.Replay:
+                case OperationModes.PlayRunning:
                 {
                     OnStartReplay?.Invoke();
                     break;
@@ -1255,9 +1254,9 @@ namespace DAQ
                         m_OperationModeController.NewAction(OperationModeChangeAction.Record);
 
                         // we are displaying, we only want to start recording ...
-                        if (m_OperationModeController.PreviousMode == OperationModes.Display)
+                        if (m_OperationModeController.PreviousMode == OperationModes.StreamRunning)
                         {
-                            // ApplyOperationMode switches to DisplayRecord mode. In that mode, some actions are disabled while still displaying.
+                            // ApplyOperationMode switches to RecordRunning mode. In that mode, some actions are disabled while still displaying.
                             // Call ApplyOperationMode after StopDisplay to avoid problems because the drawing connection is closed already.
                             m_ViewerController.SetMode(m_OperationModeController.CurrentMode); // set viewer to record mode
                             DAQBoardController.PauseDisplay();
@@ -1331,8 +1330,8 @@ namespace DAQ
 
         private void SelectHardwareHandler()
         {
-            // Physicians cannot change the hardware; only other roles reach the dialog.
-            if (m_HardwareSelectionDialog.UserRole == UserRoles.Physician)
+            // Users cannot change the hardware; only other roles reach the dialog.
+            if (m_HardwareSelectionDialog.UserRole == UserRoles.User)
             {
                 MessageBoxes.DisplayInfoMessageBox("Please switch to administrator mode to change hardware selection!");
                 return;

@@ -4,18 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
 
-using Hdf5DataBaseHandler;
-using Hdf5DataBaseParameters;
-
-using Utils.CollectionExtenders;
-using Utils.CSharpLanguageEnhancements;
-
-using GComponent;
-using GHDF5StorageManager;
-using GHDF5StorageManager.Extenders;
 using GMobiLabPlusToHdf5Converter;
-
-using hdf5lib_dalsa;
 
 namespace DAQ
 {

@@ -54,6 +54,7 @@ public class SplashScreen : Form {
 		m_Thread = new Thread(new ThreadStart(ShowForm));
 		// A background thread does not keep the process alive if the splash is never closed.
 		m_Thread.IsBackground = true;
+		m_Thread.SetApartmentState(ApartmentState.STA);
 		m_Thread.Start();
     }
 

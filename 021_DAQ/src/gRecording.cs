@@ -3,11 +3,8 @@ namespace DAQ {
     using FendaRel;
     using System.Collections.Generic;
     using System.Windows.Forms;
-    using FendaRel.IO;
-    using GFeaturePanes.GDisplayPanel;
     using Bravofen.GScope.Common;
     using System.IO;
-    using Hdf5;
 
     /// <summary>
     /// Handles the communication between the main window and the menu items of the IFendaRelComponent interface.

@@ -1,0 +1,10 @@
+namespace DAQ
+{
+    internal partial class IoController
+    {
+        public void StartRecordingHandler()
+        {
+            m_IoGComponent.StartRecordingHandler();
+        }
+    }
+}
