@@ -1206,8 +1206,8 @@ namespace DAQ
 			m_VideoToolStripComboBox.Enabled = false;
 			m_ShowDigitalInOutButton.Enabled = false;
 
-			// Runs before the per-mode switch. In StreamRunning, RecordRunning and RecordStarting it forces the
-			// digital markers on, toggling the button image and raising
+			// Runs before the per-mode switch. In StreamRunning, RecordRunning and RecordStarting it
+			// forces the digital markers on, toggling the button image and raising
 			// ShowDigitalInOutButtonClicked.
 			AdaptShowDigitalSignals(m_OperationMode);
 

@@ -1,0 +1,334 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DAQ;
+using FendaRel;
+using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+namespace Tests.Main
+{
+    [CollectionDefinition("Main window")]
+    public class MainWindowCollection : ICollectionFixture<MainWindow>
+    {
+    }
+
+    /// <summary>
+    /// Runs the tests of a class in the order of their names: they go through one main window,
+    /// step by step, as a user would.
+    /// </summary>
+    public class ByName : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
+        }
+    }
+
+    /// <summary>
+    /// The jobs of the main window, one after the other in one window.
+    /// </summary>
+    [Collection("Main window")]
+    [TestCaseOrderer("Tests.Main.ByName", "Tests")]
+    public class MainFormTests
+    {
+        private readonly MainWindow m_Window;
+
+        public MainFormTests(MainWindow window)
+        {
+            m_Window = window;
+        }
+
+        private static string NewDirectory()
+        {
+            string directory = Path.Combine(Path.GetTempPath(), "main-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(directory);
+            return directory;
+        }
+
+        private void Click(string menuItem)
+        {
+            m_Window.Do(() => m_Window.MenuItem(menuItem).PerformClick());
+        }
+
+        /// <summary>
+        /// Answers the password dialog with the password (and OK).
+        /// </summary>
+        private void Password(string password)
+        {
+            m_Window.Answer("Administrator Mode", f =>
+            {
+                MainWindow.Find<TextBox>(f, "m_PasswordTextBox").Text = password;
+                MainWindow.Find<Button>(f, "m_OKButton").PerformClick();
+            });
+        }
+
+        private NumericUpDown UpDown(string name)
+        {
+            return (NumericUpDown)((ToolStripControlHost)m_Window.ToolItem(name)).Control;
+        }
+
+        [Fact]
+        public void A_OpensWithTheComponentsTheirMenusAndTheStrips()
+        {
+            // the program's own boxes (Info, Warning, Error) would tell of a failed start
+            Assert.DoesNotContain(m_Window.StartMessages, m => m.StartsWith("Info") || m.StartsWith("Warning") || m.StartsWith("Error"));
+            m_Window.Do(() =>
+            {
+                GComponentConfigurator configurator = ApplicationConfigurator.GetGComponentConfigurator();
+                Assert.Equal(new[] { "IoHdf5GComponent", "KeyboardMarker", "RawDataScope", "DAQSimulator", "DAQSimulator2" },
+                             configurator.GetLoadedComponents().Select(c => c.Name));
+                Assert.Equal(GComponentState.ACTIVATED, configurator.GetGComponentState("IoHdf5GComponent"));
+                Assert.Equal(GComponentState.ACTIVATED, configurator.GetGComponentState("RawDataScope"));
+
+                // the forms' menus: record setup (hidden), markers, the viewer's settings and its View entry
+                Assert.False(m_Window.MenuItem("Recording...").Available);
+                Assert.NotNull(m_Window.MenuItem("Markers..."));
+                Assert.NotNull(m_Window.MenuItem("Channels..."));
+                Assert.Equal("Raw Data Viewer", m_Window.MenuItem("RawDataScope").Text);
+                // the factory settings show the viewer
+                Assert.True(m_Window.MenuItem("RawDataScope").Checked);
+
+                StatusStrip status = m_Window.Form.Controls.OfType<StatusStrip>().Single();
+                Assert.Equal("Mode: No Device", status.Items[0].Text);
+                // the factory settings' channels and seconds (as the user sees them)
+                Assert.Equal(8m, decimal.Parse(UpDown("ChannelValueToolStripNumericUpDown").Text));
+                Assert.Equal(10m, decimal.Parse(UpDown("SecondsToolStripNumericUpDown").Text));
+                Assert.Equal("g.Recorder", m_Window.Form.Text);
+            });
+        }
+
+        [Fact]
+        public void B_AdministratorModeNeedsThePasswordWhichCanBeChanged()
+        {
+            // a wrong password is refused, the dialog stays until cancelled
+            Password("wrong");
+            Func<string> refused = m_Window.Press("Invalid Password");
+            m_Window.Press("Administrator Mode", DialogResult.Cancel);
+            Click("administratorModeToolStripMenuItem");
+            Assert.Equal("The password is not valid.", refused());
+            Assert.False(m_Window.Get(() => m_Window.MenuItem("administratorModeToolStripMenuItem").Checked));
+
+            // the (empty) password is changed from the dialog, then the new one is asked for
+            m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_ChangePasswordButton").PerformClick());
+            m_Window.Answer("Change Password", f =>
+            {
+                MainWindow.Type(MainWindow.Find<TextBox>(f, "m_OldPasswordTextBox"), '\r');
+                MainWindow.Find<TextBox>(f, "m_NewPasswordTextBox").Text = "secret";
+                TextBox retype = MainWindow.Find<TextBox>(f, "m_RetypeNewPasswordTextBox");
+                retype.Text = "secret";
+                MainWindow.Type(retype, '\r');
+                MainWindow.Find<Button>(f, "m_OKButton").PerformClick();
+            });
+            Password("secret");
+            Click("administratorModeToolStripMenuItem");
+            m_Window.AssertAnswered();
+            m_Window.Do(() =>
+            {
+                Assert.True(m_Window.MenuItem("administratorModeToolStripMenuItem").Checked);
+                Assert.Equal(UserRoles.Administrator, ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("KeyboardMarker").UserRole);
+
+                m_Window.MenuItem("UserModeMenu").PerformClick();
+                Assert.True(m_Window.MenuItem("UserModeMenu").Checked);
+                Assert.Equal(UserRoles.User, ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("KeyboardMarker").UserRole);
+            });
+        }
+
+        [Fact]
+        public void C_ASavedSetupIsLoadedAgain()
+        {
+            string file = Path.Combine(NewDirectory(), "setup.xml");
+            NumericUpDown seconds = m_Window.Get(() => UpDown("SecondsToolStripNumericUpDown"));
+            m_Window.Do(() => seconds.Value = 3);
+            m_Window.ChooseFile(file);
+            Click("SaveSetupAsToolStripMenuItem");
+            Assert.True(File.Exists(file + ".typeinfo"));
+
+            m_Window.Do(() => seconds.Value = 7);
+            m_Window.ChooseFile(file);
+            Click("LoadSetupToolStripMenuItem");
+            m_Window.AssertAnswered();
+            Assert.Equal(3m, m_Window.Get(() => decimal.Parse(seconds.Text)));
+            Assert.Equal("setup.xml", m_Window.Get(() => ApplicationConfigurator.Configuration.CurrentSettingsFileName));
+        }
+        [Fact]
+        public void D_AConfigurationOfAnOlderVersionIsConvertedOnLoad()
+        {
+            // version 1.9, when the raw data viewer was called RawDataViewer
+            string directory = NewDirectory();
+            string old = Path.Combine(directory, "old.xml");
+            File.WriteAllText(old,
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+                "<ArrayOfConfigurationDataBase xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">\n" +
+                "  <ConfigurationDataBase xsi:type=\"ApplicationConfiguration\">\n" +
+                "    <Name>gRecorder</Name><ChannelsToDisplay>4</ChannelsToDisplay><XAxisScaling>6</XAxisScaling><ZoomValue>100</ZoomValue>\n" +
+                "    <Viewers><DaqViewerConfiguration><Name>RawDataViewer</Name><Show>false</Show></DaqViewerConfiguration></Viewers>\n" +
+                "    <FileVersion><Major>1</Major><Minor>9</Minor><Build>0</Build><Revision>0</Revision></FileVersion>\n" +
+                "  </ConfigurationDataBase>\n" +
+                "</ArrayOfConfigurationDataBase>\n");
+            File.WriteAllText(old + ".typeinfo",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+                "<ArrayOfTypeInfo><TypeInfo><AssemblyName>gRecorder.exe</AssemblyName><ClassName>DAQ.ApplicationConfiguration</ClassName></TypeInfo></ArrayOfTypeInfo>\n");
+            string converted = Path.Combine(directory, "converted.xml");
+
+            m_Window.ChooseFile(old);
+            m_Window.ChooseFile(converted, "Save converted configuration");
+            Click("LoadSetupToolStripMenuItem");
+
+            m_Window.AssertAnswered();
+            Assert.Contains("<Name>RawDataScope</Name>", File.ReadAllText(converted));
+            m_Window.Do(() =>
+            {
+                Assert.Equal("RawDataScope", ApplicationConfigurator.Configuration.Viewers.Single().Name);
+                // the viewer window follows the loaded configuration
+                Assert.False(m_Window.MenuItem("RawDataScope").Checked);
+                Assert.Equal(6f, ApplicationConfigurator.Configuration.XAxisScaling);
+            });
+        }
+
+        [Fact]
+        public void E_AMarkerDefinedForAKeyReachesTheSignalControllerWhenTheKeyIsPressedDuringTheDisplay()
+        {
+            // hardware and markers are an administrator's settings
+            Password("secret");
+            Click("administratorModeToolStripMenuItem");
+            m_Window.Answer("Select Hardware", f =>
+            {
+                TreeView available = MainWindow.Find<TreeView>(f, "AvailableHardwareTreeView");
+                available.SelectedNode = available.Nodes["DAQSimulator"];
+                MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
+                MainWindow.Find<Button>(f, "OkButton").PerformClick();
+            });
+            Click("selectHardwareToolStripMenuItem");
+            m_Window.Answer("Marker Definition", f =>
+            {
+                MainWindow.Find<TextBox>(f, "m_KeyTextBox").Text = "a";
+                MainWindow.Find<TextBox>(f, "m_DescriptionTextBox").Text = "Stimulus";
+                MainWindow.Find<Button>(f, "m_AddButton").PerformClick();
+                MainWindow.Find<Button>(f, "m_OKButton").PerformClick();
+            });
+            Click("Markers...");
+            m_Window.AssertAnswered();
+
+            var signals = new List<AsynchronSignal>();
+            AsynchronSignalController.GetInstance().NewAsynchronSignal += (source, signal) => signals.Add(signal);
+            Click("PlayToolStripMenuItem");
+            try
+            {
+                m_Window.Do(() =>
+                {
+                    Assert.Equal("g.Recorder Display Mode: Data are not Recorded!", m_Window.Form.Text);
+                    m_Window.Key(Keys.A);
+                });
+                AsynchronSignal marker = Assert.Single(signals);
+                Assert.Equal("a", AsynchronSignalController.GetInstance().GetAsynchronSignalDescription(marker.DescriptionID).Name);
+                Assert.Equal(1, marker.Value);
+                // the simulator's samples flow
+                Assert.True(DataBufferController.GetDataBuffer().HighestValidSampleNumber > 0);
+            }
+            finally
+            {
+                Click("PauseToolStripMenuItem");
+            }
+            m_Window.AssertAnswered();
+        }
+
+        [Fact]
+        public void F_AnElectrodeMontageFileIsLoaded()
+        {
+            string directory = NewDirectory();
+            string montage = Path.Combine(directory, "montage.xml");
+            File.WriteAllText(montage, "<Montage><Electrode Name=\"Cz\" Channel=\"1\" /></Montage>");
+
+            m_Window.ChooseFile(montage);
+            Click("LoadElectrodeMontageToolStripMenuItem");
+
+            m_Window.AssertAnswered();
+            // the directory is remembered only once the montage has reached the components
+            Assert.Equal(directory, m_Window.Get(() => ApplicationConfigurator.Configuration.CurrentElectrodeMontageDirectoryName));
+        }
+
+        [Fact]
+        public void G_ARecordedFileIsOpenedShowsItsInfoIsClosedAndIsListedAmongTheRecentFiles()
+        {
+            // recording and reviewing are licensed: the stand-in refuses them
+            Func<string> recordRefused = m_Window.Press("Info");
+            Click("RecordToolStripMenuItem");
+            Func<string> findRefused = m_Window.Press("Info");
+            Click("FindToolStripMenuItem");
+            Assert.Equal("Recording is not allowed by the licence.", recordRefused());
+            Assert.Equal("Reviewing data files is not allowed by the licence.", findRefused());
+
+            // a recording of the simulator made by the IO component the program loaded
+            var io = (IoGComponent)m_Window.Get(() => ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("IoHdf5GComponent"));
+            string directory = NewDirectory();
+            Click("PlayToolStripMenuItem");
+            m_Window.Do(() =>
+            {
+                io.SetRecordFilename(Path.Combine(directory, "run.hdf5"));
+                io.StartRecordingHandler();
+            });
+            System.Threading.Thread.Sleep(1500);
+            m_Window.Do(io.StopRecordingHandler);
+            Click("PauseToolStripMenuItem");
+            string file = Directory.GetFiles(directory, "*.hdf5").Single();
+
+            m_Window.OpenBehindLicence(file);
+            string info = null;
+            m_Window.Answer("File Info", f =>
+            {
+                info = MainWindow.Find<TextBox>(f, "m_InfoTextBox").Text;
+                MainWindow.Find<Button>(f, "m_CloseButton").PerformClick();
+            });
+            Click("FileInfoToolStripMenuItem");
+            Assert.Contains("File: " + file, info);
+            Assert.Contains("Sampling[Hz]: 128", info);
+            Assert.Equal("Mode: Replay", m_Window.Get(() => m_Window.Form.Controls.OfType<StatusStrip>().Single().Items[0].Text));
+
+            Click("CloseToolStripMenuItem");
+            m_Window.AssertAnswered();
+            m_Window.Do(() =>
+            {
+                Assert.Equal("Mode: Standard", m_Window.Form.Controls.OfType<StatusStrip>().Single().Items[0].Text);
+                Assert.True(m_Window.MenuItem(file).Enabled);
+            });
+        }
+
+        [Fact]
+        public void H_TheAboutDialogShowsTheVersion()
+        {
+            string version = null;
+            m_Window.Answer("About g.Recorder", f =>
+            {
+                version = MainWindow.Find<Label>(f, "m_VersionLabel").Text;
+                MainWindow.Find<Button>(f, "m_CloseButton").PerformClick();
+            });
+            Click("aboutgRecorderToolStripMenuItem");
+            m_Window.AssertAnswered();
+            Assert.StartsWith("g.Recorder Version", version);
+        }
+
+        /// <summary>
+        /// Without a licence (FeatureTest.Failed) the window closes without the question whether
+        /// to close (MainForm_FormClosing); the settings are saved all the same.
+        /// </summary>
+        [Fact]
+        public void Z_ExitSavesTheSettings()
+        {
+            string settings = Path.Combine(MainWindow.SettingsDirectory, ApplicationConfigurator.DefaultSettingsFileName);
+            Click("ExitToolStripMenuItem");
+
+            m_Window.AssertAnswered();
+            Assert.True(m_Window.Form.IsDisposed);
+            ConfigurationCollection saved = ConfigurationStore.LoadConfiguration(settings);
+            var configuration = (ApplicationConfiguration)saved.Get("gRecorder");
+            Assert.Equal(6f, configuration.XAxisScaling);
+            Assert.Equal("DAQSimulator", configuration.ConfiguredBoard.CategoryName);
+            Assert.Equal("a", ((KeyboardMarkerConfiguration)saved.Get("KeyboardMarker")).AsynchronSignalDescriptionList.Single().Name);
+            Assert.EndsWith(".hdf5", configuration.RecentlyUsedFiles.Single());
+        }
+    }
+}
