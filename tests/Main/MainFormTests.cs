@@ -74,8 +74,8 @@ namespace Tests.Main
         [Fact]
         public void A_OpensWithTheComponentsTheirMenusAndTheStrips()
         {
-            // the program's own boxes (Info, Warning, Error) would tell of a failed start
-            Assert.DoesNotContain(m_Window.StartMessages, m => m.StartsWith("Info") || m.StartsWith("Warning") || m.StartsWith("Error"));
+            // no box at all while the window starts (neither the program's nor the viewer's)
+            Assert.Empty(m_Window.StartMessages);
             m_Window.Do(() =>
             {
                 GComponentConfigurator configurator = ApplicationConfigurator.GetGComponentConfigurator();

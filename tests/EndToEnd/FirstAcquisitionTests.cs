@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Alsabex.Utils;
+using Bravofen.Filtering;
+using DAQ;
+using FendaRel;
+using SDInet;
+using Tests.Main;
+using Xunit;
+using ScopeControl = Bravofen.GScope.WinForms.SampledScope;
+
+namespace Tests.EndToEnd
+{
+    [CollectionDefinition("First acquisition")]
+    public class FirstAcquisitionCollection : ICollectionFixture<MainWindow>
+    {
+    }
+
+    /// <summary>
+    /// The first acquisition from the main window, step by step in one window: the simulator is
+    /// chosen and set to 200 Hz, channels 1 and 2, a 5 Hz sine of 50 uV on 10 uV; it is shown,
+    /// recorded and replayed in the raw data viewer.
+    /// </summary>
+    [Collection("First acquisition")]
+    [TestCaseOrderer("Tests.Main.ByName", "Tests")]
+    public class FirstAcquisitionTests
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        private static readonly string s_Directory = Path.Combine(Path.GetTempPath(), "first-acquisition-" + Guid.NewGuid().ToString("N"));
+        private readonly MainWindow m_Window;
+
+        public FirstAcquisitionTests(MainWindow window)
+        {
+            m_Window = window;
+        }
+
+        private void Click(string menuItem)
+        {
+            m_Window.Do(() => m_Window.MenuItem(menuItem).PerformClick());
+        }
+
+        private static object Member(object owner, string name)
+        {
+            return owner.GetType().GetField(name, Any).GetValue(owner);
+        }
+
+        private static object Call(object owner, string name, params object[] arguments)
+        {
+            return owner.GetType().GetMethod(name, Any).Invoke(owner, arguments);
+        }
+
+        private Form Viewer
+        {
+            get { return ((ViewerGComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("RawDataScope")).GetDisplayForm(); }
+        }
+
+        private ScopeControl Scope
+        {
+            get { return MainWindow.Find<ScopeControl>(Viewer, "rawDataScope"); }
+        }
+
+        private ScopeData Sdi
+        {
+            get { return ScopeDataRegistry.Find(Scope.SubsysId, Scope.UniqueId); }
+        }
+
+        private string Status(int item)
+        {
+            return m_Window.Get(() => m_Window.Form.Controls.OfType<StatusStrip>().Single().Items[item].Text);
+        }
+
+        private static double Sine(long sample)
+        {
+            return 10 + 50 * Math.Sin(2 * Math.PI * 5 * sample / 200);
+        }
+
+        /// <summary>
+        /// The scope's last samples of both channels are the configured sine at their time.
+        /// </summary>
+        private bool ScopeHoldsTheSine()
+        {
+            ScopeData sdi = Sdi;
+            double[,] data = sdi.Data;
+            long position = (long)Math.Round(sdi.RelativeTime * 200);
+            if (data == null || data.GetLength(0) != 2)
+                return false;
+            for (int s = 0; s < data.GetLength(1); s++)
+                if (Math.Abs(data[0, s] - Sine(position + s)) > 1e-3 || data[1, s] != data[0, s])
+                    return false;
+            return true;
+        }
+
+        [Fact]
+        public void A_TheSimulatorIsChosenInTheHardwareDialogAndConfiguredThroughItsDialog()
+        {
+            // hardware is an administrator's setting; a first start has the empty password
+            m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_OKButton").PerformClick());
+            Click("administratorModeToolStripMenuItem");
+
+            string[] offered = null;
+            m_Window.Answer("Select Hardware", f =>
+            {
+                TreeView available = MainWindow.Find<TreeView>(f, "AvailableHardwareTreeView");
+                offered = available.Nodes.Cast<TreeNode>().Select(n => n.Name + ": " + n.Nodes.Count).ToArray();
+                available.SelectedNode = available.Nodes["DAQSimulator"].Nodes["Serial Number 1"];
+                MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
+                MainWindow.Find<Button>(f, "OkButton").PerformClick();
+            });
+            Click("selectHardwareToolStripMenuItem");
+            m_Window.Answer("DAQ Simulator Configuration", f =>
+            {
+                MainWindow.Find<ComboBox>(f, "SampleRateComboBox").Text = "200";
+                MainWindow.Find<ComboBox>(f, "AmplitudeComboBox").Text = "50";
+                MainWindow.Find<ComboBox>(f, "DcOffsetComboBox").Text = "10";
+                MainWindow.Find<ComboBox>(f, "SignalFrequencyComboBox").Text = "5";
+                for (int channel = 3; channel <= 16; channel++)
+                    MainWindow.Find<CheckBox>(f, "channel" + channel + "CheckBox").Checked = false;
+                MainWindow.Find<Button>(f, "OkButton").PerformClick();
+            });
+            Click("DAQ Simulator...");
+
+            m_Window.AssertAnswered();
+            Assert.Equal(new[] { "DAQSimulator: 12", "DAQSimulator2: 16" }, offered);
+            Assert.Equal("Mode: Standard", Status(0));
+            Assert.Equal("Sampling[Hz]: 200", Status(1));
+            Assert.Equal("Total Chan.: 2", Status(2));
+        }
+
+        [Fact]
+        public void B_PlayShowsTheSimulatorsSamplesInTheViewerPauseStopsThemAndPlayGoesOn()
+        {
+            Click("PlayToolStripMenuItem");
+            Assert.True(SpinWait.SpinUntil(ScopeHoldsTheSine, 3000));
+
+            Click("PauseToolStripMenuItem");
+            Assert.Equal("Mode: Standard", Status(0));
+            Assert.Null(Sdi.Data);
+
+            Click("PlayToolStripMenuItem");
+            Assert.True(SpinWait.SpinUntil(ScopeHoldsTheSine, 3000));
+            Click("PauseToolStripMenuItem");
+            m_Window.AssertAnswered();
+        }
+
+        [Fact]
+        public void C_TimeScaleZoomAutoscaleAndChannelsSetOnTheMainToolStripReachTheViewer()
+        {
+            var renderer = (gSCOPE_qtLib.SampledScopeStandIn)typeof(global::Bravofen.GScope.WinForms.GScopeControl).GetMethod("GetScopeModule", Any).Invoke(Scope, null);
+            m_Window.Do(() =>
+            {
+                ((NumericUpDown)((ToolStripControlHost)m_Window.ToolItem("SecondsToolStripNumericUpDown")).Control).Value = 1;
+                m_Window.ToolItem("AutoScaleToolStripButton").PerformClick();
+                // a one-off autoscale sets the zoom back to 100 %
+                m_Window.ToolItem("autoScaleIndividualToolStripButton").PerformClick();
+                m_Window.ToolItem("ZoomInToolStripButton").PerformClick();
+                ((NumericUpDown)((ToolStripControlHost)m_Window.ToolItem("ChannelValueToolStripNumericUpDown")).Control).Value = 1;
+            });
+
+            m_Window.AssertAnswered();
+            Assert.Equal(1.0, Scope.GetDisplayedTime());
+            Assert.Equal(2.0, renderer.ZoomFactors[0]);
+            Assert.True(renderer.ContinuousAutoscale);
+            Assert.Equal("Individual", renderer.Autoscale);
+            Assert.Equal(1u, Scope.GetDisplayedChannelsCount());
+        }
+
+        [Fact]
+        public void D_RecordIsRefusedByTheLicenceAndBehindTheCheckTheFileHoldsTheSamplesAndTheMarker()
+        {
+            Func<string> refused = m_Window.Press("Info");
+            Click("RecordToolStripMenuItem");
+            Assert.Equal("Recording is not allowed by the licence.", refused());
+
+            m_Window.Answer("Marker Definition", f =>
+            {
+                MainWindow.Find<TextBox>(f, "m_KeyTextBox").Text = "b";
+                MainWindow.Find<TextBox>(f, "m_DescriptionTextBox").Text = "Blink";
+                MainWindow.Find<Button>(f, "m_AddButton").PerformClick();
+                MainWindow.Find<Button>(f, "m_OKButton").PerformClick();
+            });
+            Click("Markers...");
+
+            // What RecordHandler does behind its FeatureTest line when nothing is displayed.
+            Directory.CreateDirectory(s_Directory);
+            m_Window.Answer("Recording", f =>
+            {
+                MainWindow.Find<TextBox>(f, "m_DefaultPath").Text = s_Directory;
+                MainWindow.Find<Button>(f, "m_OkButton").PerformClick();
+            });
+            m_Window.Do(() =>
+            {
+                MainForm form = m_Window.Form;
+                object modes = Member(form, "m_OperationModeController");
+                Assert.Equal(DialogResult.OK, ((Form)Call(Member(form, "m_MenuController"), "GetForm", "Recording...")).ShowDialog());
+                Call(modes, "NewAction", Enum.Parse(modes.GetType().Assembly.GetType("DAQ.OperationModeChangeAction"), "Record"));
+                Call(form, "ApplyOperationMode", modes.GetType().GetProperty("CurrentMode").GetValue(modes));
+                ((DaqEventDelegate)Member(form, "OnStartRecording"))();
+                ((DaqEventDelegate)Member(form, "OnStartDisplay"))();
+                DAQBoardController.StartRecording();
+                DAQBoardController.StartDisplay();
+                ((StartStopTimer)Member(form, "m_RecordingTimer")).Start();
+            });
+            Assert.Equal("Mode: Recording", Status(0));
+            Thread.Sleep(2000);
+            m_Window.Do(() => m_Window.Key(Keys.B));
+            Thread.Sleep(2300);
+            Click("StopToolStripMenuItem");
+            m_Window.AssertAnswered();
+            Assert.Equal("Mode: Standard", Status(0));
+
+            using (var hdf5 = new IOControllerHdf5CLI())
+            {
+                IOElementCLI raw = hdf5.openReadOnly(Directory.GetFiles(s_Directory, "*.hdf5").Single(), "RawData");
+                int count = (int)raw.size("Samples")[0];
+                float[,] samples = null;
+                raw.readByRef("Samples", ref samples, 0, (ulong)count);
+                raw.close();
+                Assert.InRange(count, 700, 1200);
+                for (int s = 0; s < count; s++)
+                    Assert.Equal(Sine(s), samples[1, s], 3);
+
+                IOElementCLI markers = hdf5.openReadOnly(Directory.GetFiles(s_Directory, "*.hdf5").Single(), "AsynchronData");
+                int[,] time = null, type = null;
+                markers.readByRef("Time", ref time, 0, 1);
+                markers.readByRef("TypeID", ref type, 0, 1);
+                var types = (List<AsynchronSignalDescription>)markers.read("AsynchronSignalTypes", typeof(AsynchronSignalDescriptionList));
+                markers.close();
+                // fired meanwhile: a second or more after the start and before the stop
+                Assert.InRange(time[0, 0], 200, count - 200);
+                Assert.Equal("b", types.Single(d => d.ID == type[0, 0]).Name);
+            }
+        }
+
+        [Fact]
+        public void E_TheRecordingIsReplayedPagedJumpedInAndTheNavigatorListsItsMarker()
+        {
+            m_Window.OpenBehindLicence(Directory.GetFiles(s_Directory, "*.hdf5").Single());
+            Assert.Equal("Mode: Replay", Status(0));
+            Assert.Equal(0.0, Sdi.RelativeTime);
+            Assert.True(ScopeHoldsTheSine());
+
+            m_Window.Do(() =>
+            {
+                ScrollBar scrollBar = MainWindow.Find<ScrollBar>(Viewer, "horizontalScrollBar");
+                typeof(ScrollBar).GetMethod("OnScroll", Any).Invoke(scrollBar, new object[] { new ScrollEventArgs(ScrollEventType.EndScroll, 10) });
+            });
+            Assert.Equal(1.0, Sdi.RelativeTime, 6);
+            Assert.True(ScopeHoldsTheSine());
+
+            m_Window.Do(() =>
+            {
+                m_Window.ToolItem("m_HoursTextBox").Text = "0";
+                m_Window.ToolItem("m_MinutesTextBox").Text = "0";
+                m_Window.ToolItem("m_SecondsTextBox").Text = "3";
+                m_Window.ToolItem("jumpToButton").PerformClick();
+            });
+            Assert.InRange(Sdi.RelativeTime, 2.01, 3.0);
+            Assert.True(ScopeHoldsTheSine());
+
+            ListView navigator = MainWindow.Find<ListView>(Viewer, "lvAsynchronSignals");
+            Assert.Equal("b", m_Window.Get(() => navigator.Items.Cast<ListViewItem>().Single().SubItems[1].Text));
+            m_Window.AssertAnswered();
+        }
+
+        [Fact]
+        public void F_AVisualizationFilterChosenOnTheViewersToolStripChangesTheSamplesHandedToTheScope()
+        {
+            // the page holds 5 whole periods: their mean is the offset, which the highpass removes
+            Func<double> mean = () => Sdi.Data.Cast<double>().Average();
+            Assert.Equal(10, mean(), 3);
+            m_Window.Do(() =>
+            {
+                var highpass = (ToolStripComboBox)m_Window.ToolItem("highpassToolStripComboBox");
+                highpass.SelectedItem = highpass.Items.Cast<DigitalFilterDescription>().First(x => x.LowerCutoffFrequency == 1);
+            });
+
+            m_Window.AssertAnswered();
+            Assert.InRange(mean(), -3, 3);
+        }
+    }
+}
