@@ -27,6 +27,8 @@ namespace Tests.Alsabex
     [Fact]
     public void CancelableProgressBarRunsReportsAndCancels()
     {
+      // Called from the UI thread, as the viewers do: the worker reports back through its context.
+      SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
       int progress = 0;
       bool finished = CancelableProgressBar.ShowDialog(null, token => { while (progress < 100) { progress += 10; Thread.Sleep(30); } },
         () => new ProgressChangedEventArgs(progress, "step"), true, "Working", 0);
