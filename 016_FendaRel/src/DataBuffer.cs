@@ -34,7 +34,6 @@ namespace FendaRel
             HighestValidSampleNumber = 0;
 
             m_MaxChannelIndex = numberOfAcquiredChannels - 1;
-            m_MaxSampleIndex = m_ChannelBufferSize - 1;
             // Must run after m_MaxChannelIndex is set, because the map loop uses it as its bound.
             InitAcquireToBufferChannelMap();
 
@@ -346,7 +345,6 @@ namespace FendaRel
         private Single[,] m_DataBuffer;
         private FilterFunction m_FilterFunctions;
         private Int32 m_MaxChannelIndex;
-        private Int32 m_MaxSampleIndex;
         private Int32 m_ChannelBufferSize;
         private AcquisitionTaskDescription m_TaskDescription;
         private DAQDeviceDescription m_DeviceDescription;

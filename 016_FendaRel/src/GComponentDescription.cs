@@ -100,7 +100,7 @@ namespace FendaRel
 			clone.classification = (GComponentClassification)classification;
 
 			// A null m_MenuDescriptionList on this object throws.
-			clone.m_MenuDescriptionList = new System.Collections.Generic.List<MenuDescription>();
+			clone.m_MenuDescriptionList = new List<MenuDescription>();
 			foreach (MenuDescription entry in m_MenuDescriptionList)
 				clone.m_MenuDescriptionList.Add((MenuDescription)entry.Clone());
 

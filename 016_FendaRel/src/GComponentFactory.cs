@@ -41,8 +41,7 @@ namespace FendaRel
 			Debug.Assert( className != null );
 	    
             // reference the gcomponent class    
-            // Resolved against the application folder, as ObjectFactory does.
-            return Activator.CreateInstanceFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, assemblyName), className).Unwrap() as GComponent;
+            return ObjectFactory.LoadObject(assemblyName, className) as GComponent;
 		}
 	}
 }

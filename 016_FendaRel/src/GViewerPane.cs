@@ -12,8 +12,8 @@ namespace FendaRel
 	/// Pane on which a GFeature draws its output: a channel label on the left, the graph (a back
 	/// buffer swept from left to right, one page of TimeOnScreen at a time) and, in replay, a
 	/// scroll bar. Positions on the page are in drawing units; each output value moves the
-	/// position by OutputDrawWidth, and CalculateXValue scales units to pixels. While an IO element
-	/// is set, every output value is also written to it; in replay the pane reads its pages back.
+	/// position by OutputDrawWidth, and CalculateXValue scales units to pixels. In replay the pane
+	/// reads its pages back from its IO element.
 	/// </summary>
 	public class GViewerPane : UserControl
 	{
@@ -21,7 +21,6 @@ namespace FendaRel
 		private const string ColorsKey = "Colors";
 		private const string NumberOfValuesKey = "NumberOfValues";
 
-		protected GFeature m_Feature;
 		protected GViewerPaneConfig m_GViewerPaneConfig;
 		protected Graphics m_BackBuffer;
 		protected float m_OldX;
@@ -44,15 +43,12 @@ namespace FendaRel
 		// values of the current page, one list entry per output value
 		private List<List<pair<float, uint>>> m_PageValues = new List<List<pair<float, uint>>>();
 		private TimeSpan m_PageStartTime;
-		private ulong m_OutputNumber;
 		private IOElementCLI m_IOElement;
 		private IoGComponent m_IoGComponent;
-		private OperationModes m_OperationMode;
 		private bool m_EnablePreviousOutputLink;
 
 		public GViewerPane(GFeature feature)
 		{
-			m_Feature = feature;
 			m_GViewerPaneConfig = new GViewerPaneConfig();
 			m_OldY = new int[0];
 			m_Grid = new VerticalGrid();
@@ -87,7 +83,7 @@ namespace FendaRel
 		/// </summary>
 		public int XOffset { get { return m_Label.Width; } }
 
-		public virtual OperationModes OperationMode { get { return m_OperationMode; } set { m_OperationMode = value; } }
+		public virtual OperationModes OperationMode { get; set; }
 
 		/// <summary>
 		/// True shows times as time of day from StartTimeUTC, false as time since the start.
@@ -126,15 +122,14 @@ namespace FendaRel
 		}
 
 		/// <summary>
-		/// While set, each output value is written to the element; null ends the recording of the
-		/// pane and writes the number of values written.
+		/// The element the pane's pages are read from in replay; null ends a recording and writes
+		/// its number of values (none: the pane writes no values itself).
 		/// </summary>
 		public void SetIOElement(IOElementCLI ioElement)
 		{
 			if (m_IOElement != null && ioElement == null && m_IoGComponent == null)
-				m_IOElement.write(NumberOfValuesKey, (long)m_OutputNumber);
+				m_IOElement.write(NumberOfValuesKey, 0L);
 			m_IOElement = ioElement;
-			m_OutputNumber = 0;
 		}
 
 		/// <summary>
@@ -157,34 +152,6 @@ namespace FendaRel
 
 		public virtual void DisplayStopped()
 		{
-		}
-
-		/// <summary>
-		/// Draws one output value per channel at the current position and moves on by
-		/// OutputDrawWidth; a full page raises PageFinished and starts the next one.
-		/// </summary>
-		public virtual void DrawValues(List<pair<float, uint>> valueColorPairs)
-		{
-			if (m_BackBuffer == null)
-				GViewerPane_Resize(this, EventArgs.Empty);
-			if (CurrentPosition >= PageUnits())
-				NextPage();
-			DrawValuesAtCurrentPosition(valueColorPairs, false);
-			m_PageValues.Add(valueColorPairs);
-			if (m_IOElement != null && m_IoGComponent == null)
-			{
-				float[,] values = new float[valueColorPairs.Count, 1];
-				int[,] colors = new int[valueColorPairs.Count, 1];
-				for (int channel = 0; channel < valueColorPairs.Count; channel++)
-				{
-					values[channel, 0] = valueColorPairs[channel].first;
-					colors[channel, 0] = (int)valueColorPairs[channel].second;
-				}
-				m_IOElement.write(ValuesKey, values, m_OutputNumber, 1);
-				m_IOElement.write(ColorsKey, colors, m_OutputNumber, 1);
-			}
-			m_OutputNumber++;
-			Invalidate();
 		}
 
 		public void NewAsynchronSignal(object source, AsynchronSignal signal)
@@ -291,7 +258,7 @@ namespace FendaRel
 			CurrentPosition = 0;
 			m_OldX = 0;
 			foreach (List<pair<float, uint>> values in m_PageValues)
-				DrawValuesAtCurrentPosition(values, true);
+				DrawValuesAtCurrentPosition(values);
 			Invalidate();
 		}
 
@@ -347,11 +314,6 @@ namespace FendaRel
 			return m_GViewerPaneConfig.TimeOnScreen * 60 * m_GViewerPaneConfig.SamplesPerSecond;
 		}
 
-		private float PageUnits()
-		{
-			return (float)(OutputsPerPage() * m_GViewerPaneConfig.OutputDrawWidth);
-		}
-
 		private TimeSpan PageLength()
 		{
 			return TimeSpan.FromMinutes(m_GViewerPaneConfig.TimeOnScreen);
@@ -367,7 +329,7 @@ namespace FendaRel
 			return positions;
 		}
 
-		private void DrawValuesAtCurrentPosition(List<pair<float, uint>> valueColorPairs, bool oldValues)
+		private void DrawValuesAtCurrentPosition(List<pair<float, uint>> valueColorPairs)
 		{
 			if (m_OldY.Length < valueColorPairs.Count)
 				Array.Resize(ref m_OldY, valueColorPairs.Count);
@@ -376,25 +338,14 @@ namespace FendaRel
 				// the first value of a page has no predecessor to join
 				if (CurrentPosition == 0 && !m_StartDrawingFirstValue)
 					m_OldY[channel] = CalculateYValue(valueColorPairs[channel].first);
-				DrawValueColorPairDelegate handler = oldValues ? OnDrawOldValue : OnDrawValue;
-				if (handler != null)
-					handler(valueColorPairs[channel], channel);
+				if (OnDrawOldValue != null)
+					OnDrawOldValue(valueColorPairs[channel], channel);
 				DrawValueColorPair(valueColorPairs[channel], channel);
 				m_OldY[channel] = CalculateYValue(valueColorPairs[channel].first);
 			}
 			CurrentPosition += m_GViewerPaneConfig.OutputDrawWidth;
 			m_OldX = CurrentPosition;
-			UpdateGrid(CalculateXValue(CurrentPosition), m_OutputNumber);
-		}
-
-		private void NextPage()
-		{
-			TimeSpan pageEnd = m_PageStartTime + PageLength();
-			if (PageFinished != null)
-				PageFinished(this, new PageEventArgs(m_PageStartTime, pageEnd));
-			m_PageStartTime = pageEnd;
-			m_PageValues.Clear();
-			DrawOldValues();
+			UpdateGrid(CalculateXValue(CurrentPosition), 0);
 		}
 
 		private void ShowPage(TimeSpan pageStart)

@@ -10,8 +10,6 @@ namespace FendaRel
 	/// </summary>
 	public abstract class ViewerGComponent : GComponent
 	{
-		private bool m_TimeScaleAbsolute;
-
 		/// <summary>
 		/// Raised when the viewer moves to another position in a replayed file.
 		/// </summary>
@@ -42,7 +40,7 @@ namespace FendaRel
 		/// <summary>
 		/// True shows the time axis as time of day, false as time since the start.
 		/// </summary>
-		public virtual bool TimeScaleAbsolute { get { return m_TimeScaleAbsolute; } set { m_TimeScaleAbsolute = value; } }
+		public virtual bool TimeScaleAbsolute { get; set; }
 
 		public virtual void StartDisplayHandler() {}
 		public virtual void PauseDisplayHandler() {}

@@ -243,7 +243,7 @@ namespace DAQ
 				m_ModeLabel.Text = m_ModeText + "Streaming";
 				return;
 			}
-			// STANDARD is handled before the switch. Modes not listed in the switch leave the mode
+			// Idle is handled before the switch. Modes not listed in the switch leave the mode
 			// label unchanged.
 			if (mode == OperationModes.Idle)
 			{

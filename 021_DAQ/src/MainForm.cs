@@ -290,7 +290,7 @@ namespace DAQ
             if (mode == OperationModes.Idle)
             {
                 double realXAxisScaling = m_ToolStrip.XAxisScaling;
-                // Leaving for Off restores the online time scale when the tool strip still shows a
+                // Leaving for Idle restores the online time scale when the tool strip still shows a
                 // different value, such as one set during replay.
                 if (realXAxisScaling != m_ToolStrip.OnlineXAxisScaling)
                 {
@@ -1066,7 +1066,7 @@ namespace DAQ
                     OnStartDisplay?.Invoke();
                     try
                     {
-                        // Only live display asks the board for a start dialog; Play skips it. A
+                        // Only live display asks the board for a start dialog; RecordRunning skips it. A
                         // null dialog means the board has nothing to ask.
                         if (m_OperationModeController.CurrentMode == OperationModes.StreamRunning)
                         {

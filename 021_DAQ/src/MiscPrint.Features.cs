@@ -50,52 +50,50 @@ namespace DAQ
             GViewerPaneConfig pane_config = (GViewerPaneConfig)io_element.read(FEATUREPANECONFIGKEY, typeof(GViewerPaneConfig));
 
             // A pane of the printed height places values and labels as the viewer does.
-            GViewerPane pane = new GViewerPane(null);
-            pane.Config(pane_config);
-            pane.Size = new Size(pane.XOffset + 1, feature_length);
-
-            Matrix position = graphics.Transform;
-            drawChannelLabel(graphics, position.Clone(), feature_length, height_channel_annotation, config.ChannelToObserve, pane);
-            graphics.Transform = position;
-
-            // one cm (HEIGHTYAXISANNOTATION) per 1/cm_per_hour_ hours, as drawXAxis
-            double units_per_second = HEIGHTYAXISANNOTATION * cm_per_hour_ / 3600.0;
-            drawAxis(graphics, (int)((time_end - time_start).TotalSeconds * units_per_second), feature_length, 1.0f);
-            drawXAxis(graphics, time_start, time_end, feature_length);
-
-            long stored;
-            io_element.read(FEATURENUMBEROFVALUESKEY, out stored);
-            long first = (long)(time_start.TotalSeconds * sample_rate_);
-            long count = Math.Min((long)((time_end - time_start).TotalSeconds * sample_rate_), stored - first);
-            if (count < 2)
+            using (GViewerPane pane = new GViewerPane(null))
             {
-                pane.Dispose();
-                return;
-            }
+                pane.Config(pane_config);
+                pane.Size = new Size(pane.XOffset + 1, feature_length);
 
-            float[,] values = null;
-            int[,] colors = null;
-            io_element.readByRef(FEATUREVALUESKEY, ref values, (ulong)first, (ulong)count);
-            io_element.readByRef(FEATURECOLORSKEY, ref colors, (ulong)first, (ulong)count);
+                Matrix position = graphics.Transform;
+                drawChannelLabel(graphics, position.Clone(), feature_length, height_channel_annotation, config.ChannelToObserve, pane);
+                graphics.Transform = position;
 
-            for (int channel = 0; channel < values.GetLength(0); channel++)
-            {
-                List<float> channel_values = new List<float>();
-                for (int i = 0; i < count; i++)
-                    channel_values.Add(values[channel, i]);
-                List<float> y = pane.TranslateToGraphicsCoordinates(channel_values);
+                // one cm (HEIGHTYAXISANNOTATION) per 1/cm_per_hour_ hours, as drawXAxis
+                double units_per_second = HEIGHTYAXISANNOTATION * cm_per_hour_ / 3600.0;
+                drawAxis(graphics, (int)((time_end - time_start).TotalSeconds * units_per_second), feature_length, 1.0f);
+                drawXAxis(graphics, time_start, time_end, feature_length);
 
-                for (int i = 1; i < count; i++)
+                long stored;
+                io_element.read(FEATURENUMBEROFVALUESKEY, out stored);
+                long first = (long)(time_start.TotalSeconds * sample_rate_);
+                long count = Math.Min((long)((time_end - time_start).TotalSeconds * sample_rate_), stored - first);
+                if (count < 2)
+                    return;
+
+                float[,] values = null;
+                int[,] colors = null;
+                io_element.readByRef(FEATUREVALUESKEY, ref values, (ulong)first, (ulong)count);
+                io_element.readByRef(FEATURECOLORSKEY, ref colors, (ulong)first, (ulong)count);
+
+                for (int channel = 0; channel < values.GetLength(0); channel++)
                 {
-                    using (Pen pen = new Pen(getColor(pane_config, colors[channel, i])))
+                    List<float> channel_values = new List<float>();
+                    for (int i = 0; i < count; i++)
+                        channel_values.Add(values[channel, i]);
+                    List<float> y = pane.TranslateToGraphicsCoordinates(channel_values);
+
+                    for (int i = 1; i < count; i++)
                     {
-                        graphics.DrawLine(pen,
-                            (float)((i - 1) / sample_rate_ * units_per_second), -(feature_length - y[i - 1]),
-                            (float)(i / sample_rate_ * units_per_second), -(feature_length - y[i]));
+                        using (Pen pen = new Pen(getColor(pane_config, colors[channel, i])))
+                        {
+                            graphics.DrawLine(pen,
+                                (float)((i - 1) / sample_rate_ * units_per_second), -(feature_length - y[i - 1]),
+                                (float)(i / sample_rate_ * units_per_second), -(feature_length - y[i]));
+                        }
                     }
                 }
             }
-            pane.Dispose();
         }
 
         /// <summary>

@@ -1,29 +1,29 @@
 using System.Collections.Generic;
 using FendaRel;
+using IoHdf5 = IoHdf5GComponent.IoHdf5GComponent;
 
 namespace DAQ
 {
     public partial class SelectFeatures
     {
         /// <summary>
-        /// Lists the features stored in the open data file, as the feature viewer saves them: the
-        /// section "SavedFeatues" holds "NumberOfFeatures" and "NameOfFeatureNr" + i, each name
-        /// being the feature's own section with its "NiceName" and "Channel".
+        /// Lists the features stored in the open data file, as the feature viewer saves them; each
+        /// feature's own section holds its "NiceName" and "Channel".
         /// </summary>
         private void GetListFromIO(ref List<string> featureNames, ref List<string> displayNames)
         {
             IoGComponent ioGComponent = ApplicationConfigurator.GetGComponentConfigurator().GetGComponent(SupportedIoGComponentName) as IoGComponent;
-            IOElementCLI savedFeatures = ioGComponent.OpenReplayIOSection("SavedFeatues");
+            IOElementCLI savedFeatures = ioGComponent.OpenReplayIOSection(IoHdf5.SAVEDFEATURESKEY);
             // a recording made without the feature viewer has no features
-            if (savedFeatures == null || !savedFeatures.contains("NumberOfFeatures"))
+            if (savedFeatures == null || !savedFeatures.contains(IoHdf5.NRFEATURESKEY))
                 return;
 
             int numberOfFeatures;
-            savedFeatures.read("NumberOfFeatures", out numberOfFeatures);
+            savedFeatures.read(IoHdf5.NRFEATURESKEY, out numberOfFeatures);
             for (int i = 0; i < numberOfFeatures; i++)
             {
                 string featureName = null;
-                savedFeatures.read("NameOfFeatureNr" + i, ref featureName);
+                savedFeatures.read(IoHdf5.FEATUREUNIQUENAME + i, ref featureName);
 
                 IOElementCLI feature = ioGComponent.OpenReplayIOSection(featureName);
                 string niceName = null;

@@ -123,7 +123,7 @@ namespace Hdf5Database
             // FinishedReading is suppressed on abort, so listeners get no completion signal for a
             // cancelled read.
             if (!AbortReading)
-                FinishedReading.Invoke(this, EventArgs.Empty);
+                FinishedReading?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

@@ -67,9 +67,6 @@ namespace IO_HDF5
             m_FileInfoReader.NewDirectoryFound += directoryName => BeginInvoke(new Action(() => m_DirectoryLabel.Text = directoryName));
             m_FileInfoReader.ReadException += AddMessage;
             m_FileInfoReader.DirectorySearchException += AddMessage;
-            // The reader raises FinishedReading without a null check; the end is taken from the
-            // end of the read thread instead, which also covers a cancelled reading.
-            m_FileInfoReader.FinishedReading += (sender, e) => { };
         }
 
         private void NewFilesFoundHandler(List<DataFileInfo> dataFileInfos)

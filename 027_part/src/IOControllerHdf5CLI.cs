@@ -6,7 +6,7 @@ using System.IO;
 /// Opens sections (HDF5 groups) of files as IOElementCLI. A file stays open while any of its
 /// elements is open, so further sections of it can be opened meanwhile (per-path reference count).
 /// </summary>
-public unsafe partial class IOControllerHdf5CLI
+public partial class IOControllerHdf5CLI
 {
     class OpenFile { public long id; public int refs; }
     private readonly Dictionary<string, OpenFile> files_ = new Dictionary<string, OpenFile>();

@@ -39,11 +39,6 @@ namespace Tests.EndToEnd
             m_Window = window;
         }
 
-        private void Click(string menuItem)
-        {
-            m_Window.Do(() => m_Window.MenuItem(menuItem).PerformClick());
-        }
-
         private static object Member(object owner, string name)
         {
             return owner.GetType().GetField(name, Any).GetValue(owner);
@@ -67,11 +62,6 @@ namespace Tests.EndToEnd
         private ScopeData Sdi
         {
             get { return ScopeDataRegistry.Find(Scope.SubsysId, Scope.UniqueId); }
-        }
-
-        private string Status(int item)
-        {
-            return m_Window.Get(() => m_Window.Form.Controls.OfType<StatusStrip>().Single().Items[item].Text);
         }
 
         private static double Sine(long sample)
@@ -100,7 +90,7 @@ namespace Tests.EndToEnd
         {
             // hardware is an administrator's setting; a first start has the empty password
             m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_OKButton").PerformClick());
-            Click("administratorModeToolStripMenuItem");
+            m_Window.Click("administratorModeToolStripMenuItem");
 
             string[] offered = null;
             m_Window.Answer("Select Hardware", f =>
@@ -111,7 +101,7 @@ namespace Tests.EndToEnd
                 MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
                 MainWindow.Find<Button>(f, "OkButton").PerformClick();
             });
-            Click("selectHardwareToolStripMenuItem");
+            m_Window.Click("selectHardwareToolStripMenuItem");
             m_Window.Answer("DAQ Simulator Configuration", f =>
             {
                 MainWindow.Find<ComboBox>(f, "SampleRateComboBox").Text = "200";
@@ -122,28 +112,28 @@ namespace Tests.EndToEnd
                     MainWindow.Find<CheckBox>(f, "channel" + channel + "CheckBox").Checked = false;
                 MainWindow.Find<Button>(f, "OkButton").PerformClick();
             });
-            Click("DAQ Simulator...");
+            m_Window.Click("DAQ Simulator...");
 
             m_Window.AssertAnswered();
             Assert.Equal(new[] { "DAQSimulator: 12", "DAQSimulator2: 16" }, offered);
-            Assert.Equal("Mode: Standard", Status(0));
-            Assert.Equal("Sampling[Hz]: 200", Status(1));
-            Assert.Equal("Total Chan.: 2", Status(2));
+            Assert.Equal("Mode: Standard", m_Window.Status(0));
+            Assert.Equal("Sampling[Hz]: 200", m_Window.Status(1));
+            Assert.Equal("Total Chan.: 2", m_Window.Status(2));
         }
 
         [Fact]
         public void B_PlayShowsTheSimulatorsSamplesInTheViewerPauseStopsThemAndPlayGoesOn()
         {
-            Click("PlayToolStripMenuItem");
+            m_Window.Click("PlayToolStripMenuItem");
             Assert.True(SpinWait.SpinUntil(ScopeHoldsTheSine, 3000));
 
-            Click("PauseToolStripMenuItem");
-            Assert.Equal("Mode: Standard", Status(0));
+            m_Window.Click("PauseToolStripMenuItem");
+            Assert.Equal("Mode: Standard", m_Window.Status(0));
             Assert.Null(Sdi.Data);
 
-            Click("PlayToolStripMenuItem");
+            m_Window.Click("PlayToolStripMenuItem");
             Assert.True(SpinWait.SpinUntil(ScopeHoldsTheSine, 3000));
-            Click("PauseToolStripMenuItem");
+            m_Window.Click("PauseToolStripMenuItem");
             m_Window.AssertAnswered();
         }
 
@@ -153,12 +143,12 @@ namespace Tests.EndToEnd
             var renderer = (gSCOPE_qtLib.SampledScopeStandIn)typeof(global::Bravofen.GScope.WinForms.GScopeControl).GetMethod("GetScopeModule", Any).Invoke(Scope, null);
             m_Window.Do(() =>
             {
-                ((NumericUpDown)((ToolStripControlHost)m_Window.ToolItem("SecondsToolStripNumericUpDown")).Control).Value = 1;
+                m_Window.UpDown("SecondsToolStripNumericUpDown").Value = 1;
                 m_Window.ToolItem("AutoScaleToolStripButton").PerformClick();
                 // a one-off autoscale sets the zoom back to 100 %
                 m_Window.ToolItem("autoScaleIndividualToolStripButton").PerformClick();
                 m_Window.ToolItem("ZoomInToolStripButton").PerformClick();
-                ((NumericUpDown)((ToolStripControlHost)m_Window.ToolItem("ChannelValueToolStripNumericUpDown")).Control).Value = 1;
+                m_Window.UpDown("ChannelValueToolStripNumericUpDown").Value = 1;
             });
 
             m_Window.AssertAnswered();
@@ -173,7 +163,7 @@ namespace Tests.EndToEnd
         public void D_RecordIsRefusedByTheLicenceAndBehindTheCheckTheFileHoldsTheSamplesAndTheMarker()
         {
             Func<string> refused = m_Window.Press("Info");
-            Click("RecordToolStripMenuItem");
+            m_Window.Click("RecordToolStripMenuItem");
             Assert.Equal("Recording is not allowed by the licence.", refused());
 
             m_Window.Answer("Marker Definition", f =>
@@ -183,7 +173,7 @@ namespace Tests.EndToEnd
                 MainWindow.Find<Button>(f, "m_AddButton").PerformClick();
                 MainWindow.Find<Button>(f, "m_OKButton").PerformClick();
             });
-            Click("Markers...");
+            m_Window.Click("Markers...");
 
             // What RecordHandler does behind its FeatureTest line when nothing is displayed.
             Directory.CreateDirectory(s_Directory);
@@ -205,13 +195,13 @@ namespace Tests.EndToEnd
                 DAQBoardController.StartDisplay();
                 ((StartStopTimer)Member(form, "m_RecordingTimer")).Start();
             });
-            Assert.Equal("Mode: Recording", Status(0));
+            Assert.Equal("Mode: Recording", m_Window.Status(0));
             Thread.Sleep(2000);
             m_Window.Do(() => m_Window.Key(Keys.B));
             Thread.Sleep(2300);
-            Click("StopToolStripMenuItem");
+            m_Window.Click("StopToolStripMenuItem");
             m_Window.AssertAnswered();
-            Assert.Equal("Mode: Standard", Status(0));
+            Assert.Equal("Mode: Standard", m_Window.Status(0));
 
             using (var hdf5 = new IOControllerHdf5CLI())
             {
@@ -240,7 +230,7 @@ namespace Tests.EndToEnd
         public void E_TheRecordingIsReplayedPagedJumpedInAndTheNavigatorListsItsMarker()
         {
             m_Window.OpenBehindLicence(Directory.GetFiles(s_Directory, "*.hdf5").Single());
-            Assert.Equal("Mode: Replay", Status(0));
+            Assert.Equal("Mode: Replay", m_Window.Status(0));
             Assert.Equal(0.0, Sdi.RelativeTime);
             Assert.True(ScopeHoldsTheSine());
 

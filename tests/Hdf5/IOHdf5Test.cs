@@ -85,10 +85,7 @@ namespace Tests.Hdf5
         [Fact]
         public void MissingFileOrSectionThrows()
         {
-            bool caught = false;
-            try { io.openReadOnly(file + ".missing", "RawData"); }
-            catch (Exception) { caught = true; }
-            Assert.True(caught);
+            Assert.ThrowsAny<Exception>(() => io.openReadOnly(file + ".missing", "RawData"));
 
             io.openOverWrite(file, "RawData").close();
             Assert.ThrowsAny<Exception>(() => io.openReadOnly(file, "AsynchronData"));

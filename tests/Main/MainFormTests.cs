@@ -49,11 +49,6 @@ namespace Tests.Main
             return directory;
         }
 
-        private void Click(string menuItem)
-        {
-            m_Window.Do(() => m_Window.MenuItem(menuItem).PerformClick());
-        }
-
         /// <summary>
         /// Answers the password dialog with the password (and OK).
         /// </summary>
@@ -64,11 +59,6 @@ namespace Tests.Main
                 MainWindow.Find<TextBox>(f, "m_PasswordTextBox").Text = password;
                 MainWindow.Find<Button>(f, "m_OKButton").PerformClick();
             });
-        }
-
-        private NumericUpDown UpDown(string name)
-        {
-            return (NumericUpDown)((ToolStripControlHost)m_Window.ToolItem(name)).Control;
         }
 
         [Fact]
@@ -92,11 +82,10 @@ namespace Tests.Main
                 // the factory settings show the viewer
                 Assert.True(m_Window.MenuItem("RawDataScope").Checked);
 
-                StatusStrip status = m_Window.Form.Controls.OfType<StatusStrip>().Single();
-                Assert.Equal("Mode: No Device", status.Items[0].Text);
+                Assert.Equal("Mode: No Device", m_Window.Status(0));
                 // the factory settings' channels and seconds (as the user sees them)
-                Assert.Equal(8m, decimal.Parse(UpDown("ChannelValueToolStripNumericUpDown").Text));
-                Assert.Equal(10m, decimal.Parse(UpDown("SecondsToolStripNumericUpDown").Text));
+                Assert.Equal(8m, decimal.Parse(m_Window.UpDown("ChannelValueToolStripNumericUpDown").Text));
+                Assert.Equal(10m, decimal.Parse(m_Window.UpDown("SecondsToolStripNumericUpDown").Text));
                 Assert.Equal("g.Recorder", m_Window.Form.Text);
             });
         }
@@ -108,7 +97,7 @@ namespace Tests.Main
             Password("wrong");
             Func<string> refused = m_Window.Press("Invalid Password");
             m_Window.Press("Administrator Mode", DialogResult.Cancel);
-            Click("administratorModeToolStripMenuItem");
+            m_Window.Click("administratorModeToolStripMenuItem");
             Assert.Equal("The password is not valid.", refused());
             Assert.False(m_Window.Get(() => m_Window.MenuItem("administratorModeToolStripMenuItem").Checked));
 
@@ -124,7 +113,7 @@ namespace Tests.Main
                 MainWindow.Find<Button>(f, "m_OKButton").PerformClick();
             });
             Password("secret");
-            Click("administratorModeToolStripMenuItem");
+            m_Window.Click("administratorModeToolStripMenuItem");
             m_Window.AssertAnswered();
             m_Window.Do(() =>
             {
@@ -141,15 +130,15 @@ namespace Tests.Main
         public void C_ASavedSetupIsLoadedAgain()
         {
             string file = Path.Combine(NewDirectory(), "setup.xml");
-            NumericUpDown seconds = m_Window.Get(() => UpDown("SecondsToolStripNumericUpDown"));
+            NumericUpDown seconds = m_Window.Get(() => m_Window.UpDown("SecondsToolStripNumericUpDown"));
             m_Window.Do(() => seconds.Value = 3);
             m_Window.ChooseFile(file);
-            Click("SaveSetupAsToolStripMenuItem");
+            m_Window.Click("SaveSetupAsToolStripMenuItem");
             Assert.True(File.Exists(file + ".typeinfo"));
 
             m_Window.Do(() => seconds.Value = 7);
             m_Window.ChooseFile(file);
-            Click("LoadSetupToolStripMenuItem");
+            m_Window.Click("LoadSetupToolStripMenuItem");
             m_Window.AssertAnswered();
             Assert.Equal(3m, m_Window.Get(() => decimal.Parse(seconds.Text)));
             Assert.Equal("setup.xml", m_Window.Get(() => ApplicationConfigurator.Configuration.CurrentSettingsFileName));
@@ -176,7 +165,7 @@ namespace Tests.Main
 
             m_Window.ChooseFile(old);
             m_Window.ChooseFile(converted, "Save converted configuration");
-            Click("LoadSetupToolStripMenuItem");
+            m_Window.Click("LoadSetupToolStripMenuItem");
 
             m_Window.AssertAnswered();
             Assert.Contains("<Name>RawDataScope</Name>", File.ReadAllText(converted));
@@ -194,7 +183,7 @@ namespace Tests.Main
         {
             // hardware and markers are an administrator's settings
             Password("secret");
-            Click("administratorModeToolStripMenuItem");
+            m_Window.Click("administratorModeToolStripMenuItem");
             m_Window.Answer("Select Hardware", f =>
             {
                 TreeView available = MainWindow.Find<TreeView>(f, "AvailableHardwareTreeView");
@@ -202,7 +191,7 @@ namespace Tests.Main
                 MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
                 MainWindow.Find<Button>(f, "OkButton").PerformClick();
             });
-            Click("selectHardwareToolStripMenuItem");
+            m_Window.Click("selectHardwareToolStripMenuItem");
             m_Window.Answer("Marker Definition", f =>
             {
                 MainWindow.Find<TextBox>(f, "m_KeyTextBox").Text = "a";
@@ -210,12 +199,12 @@ namespace Tests.Main
                 MainWindow.Find<Button>(f, "m_AddButton").PerformClick();
                 MainWindow.Find<Button>(f, "m_OKButton").PerformClick();
             });
-            Click("Markers...");
+            m_Window.Click("Markers...");
             m_Window.AssertAnswered();
 
             var signals = new List<AsynchronSignal>();
             AsynchronSignalController.GetInstance().NewAsynchronSignal += (source, signal) => signals.Add(signal);
-            Click("PlayToolStripMenuItem");
+            m_Window.Click("PlayToolStripMenuItem");
             try
             {
                 m_Window.Do(() =>
@@ -231,7 +220,7 @@ namespace Tests.Main
             }
             finally
             {
-                Click("PauseToolStripMenuItem");
+                m_Window.Click("PauseToolStripMenuItem");
             }
             m_Window.AssertAnswered();
         }
@@ -244,7 +233,7 @@ namespace Tests.Main
             File.WriteAllText(montage, "<Montage><Electrode Name=\"Cz\" Channel=\"1\" /></Montage>");
 
             m_Window.ChooseFile(montage);
-            Click("LoadElectrodeMontageToolStripMenuItem");
+            m_Window.Click("LoadElectrodeMontageToolStripMenuItem");
 
             m_Window.AssertAnswered();
             // the directory is remembered only once the montage has reached the components
@@ -256,16 +245,16 @@ namespace Tests.Main
         {
             // recording and reviewing are licensed: the stand-in refuses them
             Func<string> recordRefused = m_Window.Press("Info");
-            Click("RecordToolStripMenuItem");
+            m_Window.Click("RecordToolStripMenuItem");
             Func<string> findRefused = m_Window.Press("Info");
-            Click("FindToolStripMenuItem");
+            m_Window.Click("FindToolStripMenuItem");
             Assert.Equal("Recording is not allowed by the licence.", recordRefused());
             Assert.Equal("Reviewing data files is not allowed by the licence.", findRefused());
 
             // a recording of the simulator made by the IO component the program loaded
             var io = (IoGComponent)m_Window.Get(() => ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("IoHdf5GComponent"));
             string directory = NewDirectory();
-            Click("PlayToolStripMenuItem");
+            m_Window.Click("PlayToolStripMenuItem");
             m_Window.Do(() =>
             {
                 io.SetRecordFilename(Path.Combine(directory, "run.hdf5"));
@@ -273,7 +262,7 @@ namespace Tests.Main
             });
             System.Threading.Thread.Sleep(1500);
             m_Window.Do(io.StopRecordingHandler);
-            Click("PauseToolStripMenuItem");
+            m_Window.Click("PauseToolStripMenuItem");
             string file = Directory.GetFiles(directory, "*.hdf5").Single();
 
             m_Window.OpenBehindLicence(file);
@@ -283,16 +272,16 @@ namespace Tests.Main
                 info = MainWindow.Find<TextBox>(f, "m_InfoTextBox").Text;
                 MainWindow.Find<Button>(f, "m_CloseButton").PerformClick();
             });
-            Click("FileInfoToolStripMenuItem");
+            m_Window.Click("FileInfoToolStripMenuItem");
             Assert.Contains("File: " + file, info);
             Assert.Contains("Sampling[Hz]: 128", info);
-            Assert.Equal("Mode: Replay", m_Window.Get(() => m_Window.Form.Controls.OfType<StatusStrip>().Single().Items[0].Text));
+            Assert.Equal("Mode: Replay", m_Window.Status(0));
 
-            Click("CloseToolStripMenuItem");
+            m_Window.Click("CloseToolStripMenuItem");
             m_Window.AssertAnswered();
             m_Window.Do(() =>
             {
-                Assert.Equal("Mode: Standard", m_Window.Form.Controls.OfType<StatusStrip>().Single().Items[0].Text);
+                Assert.Equal("Mode: Standard", m_Window.Status(0));
                 Assert.True(m_Window.MenuItem(file).Enabled);
             });
         }
@@ -306,7 +295,7 @@ namespace Tests.Main
                 version = MainWindow.Find<Label>(f, "m_VersionLabel").Text;
                 MainWindow.Find<Button>(f, "m_CloseButton").PerformClick();
             });
-            Click("aboutgRecorderToolStripMenuItem");
+            m_Window.Click("aboutgRecorderToolStripMenuItem");
             m_Window.AssertAnswered();
             Assert.StartsWith("g.Recorder Version", version);
         }
@@ -319,7 +308,7 @@ namespace Tests.Main
         public void Z_ExitSavesTheSettings()
         {
             string settings = Path.Combine(MainWindow.SettingsDirectory, ApplicationConfigurator.DefaultSettingsFileName);
-            Click("ExitToolStripMenuItem");
+            m_Window.Click("ExitToolStripMenuItem");
 
             m_Window.AssertAnswered();
             Assert.True(m_Window.Form.IsDisposed);

@@ -78,7 +78,7 @@ namespace Tests.Main
                         }
                         else if ((waiting[f] = waiting.TryGetValue(f, out int ticks) ? ticks + 1 : 1) == 50)
                         {
-                            Unexpected.Add(f.Text + ": " + DialogText(f));
+                            m_Unexpected.Add(f.Text + ": " + DialogText(f));
                             f.DialogResult = DialogResult.Cancel;
                         }
                     });
@@ -163,7 +163,7 @@ namespace Tests.Main
         /// <summary>
         /// Dialogs no answer took within five seconds after the start; they are cancelled.
         /// </summary>
-        public List<string> Unexpected { get; } = new List<string>();
+        private readonly List<string> m_Unexpected = new List<string>();
 
         /// <summary>
         /// Answers the next file dialog (Mono's "Open" or "Save As", or the given caption) with
@@ -185,7 +185,7 @@ namespace Tests.Main
         {
             lock (m_Answers)
                 Assert.Empty(m_Answers);
-            Assert.Empty(Unexpected);
+            Assert.Empty(m_Unexpected);
         }
 
         /// <summary>
@@ -195,6 +195,24 @@ namespace Tests.Main
         public void OpenBehindLicence(string file)
         {
             Do(() => typeof(MainForm).GetMethod("OpenDataFile", Any).Invoke(Form, new object[] { file }));
+        }
+
+        public void Click(string menuItem)
+        {
+            Do(() => MenuItem(menuItem).PerformClick());
+        }
+
+        /// <summary>
+        /// The text of an item of the status strip.
+        /// </summary>
+        public string Status(int item)
+        {
+            return Get(() => Form.Controls.OfType<StatusStrip>().Single().Items[item].Text);
+        }
+
+        public NumericUpDown UpDown(string name)
+        {
+            return (NumericUpDown)((ToolStripControlHost)ToolItem(name)).Control;
         }
 
         public ToolStripMenuItem MenuItem(string name)

@@ -45,6 +45,14 @@ namespace Tests.Simulators
             return (T)parent.Controls.Find(name, true).Single();
         }
 
+        private static GComponentForm Shown(GComponentForm dialog)
+        {
+            dialog.Init();
+            dialog.PreShow();
+            dialog.Show();
+            return dialog;
+        }
+
         /// <summary>
         /// Starts the device, waits a second and checks the rate and the sine of the first channel.
         /// </summary>
@@ -79,10 +87,7 @@ namespace Tests.Simulators
         {
             var simulator = (DAQSimulator.DAQSimulatorComponent)LoadSimulators().GetGComponent("DAQSimulator");
             Select(simulator, "Serial Number 3");
-            var dialog = new DAQSimulator.DAQSimulatorConfigurationDialog { TargetGComponent = simulator };
-            dialog.Init();
-            dialog.PreShow();
-            dialog.Show();
+            var dialog = Shown(new DAQSimulator.DAQSimulatorConfigurationDialog { TargetGComponent = simulator });
 
             Find<ComboBox>(dialog, "SampleRateComboBox").Text = "200";
             Find<ComboBox>(dialog, "AmplitudeComboBox").Text = "50";
@@ -102,10 +107,7 @@ namespace Tests.Simulators
         {
             var simulator = (DAQSimulator2.DAQSimulator2Component)LoadSimulators().GetGComponent("DAQSimulator2");
             Select(simulator, "Serial Number 1");
-            var dialog = new DAQSimulator2.DAQSimulator2ConfigurationDialog { TargetGComponent = simulator };
-            dialog.Init();
-            dialog.PreShow();
-            dialog.Show();
+            var dialog = Shown(new DAQSimulator2.DAQSimulator2ConfigurationDialog { TargetGComponent = simulator });
 
             Find<TextBox>(dialog, "txtSampleRate").Text = "100";
             Find<TextBox>(dialog, "txtAmplitude").Text = "20";
@@ -154,10 +156,7 @@ namespace Tests.Simulators
         {
             var simulator = (DAQSimulator.DAQSimulatorComponent)LoadSimulators().GetGComponent("DAQSimulator");
             Select(simulator, "Serial Number 1", "Serial Number 2");
-            var dialog = new DAQSimulator.DAQSimulatorConfigurationDialog { TargetGComponent = simulator };
-            dialog.Init();
-            dialog.PreShow();
-            dialog.Show();
+            var dialog = Shown(new DAQSimulator.DAQSimulatorConfigurationDialog { TargetGComponent = simulator });
 
             Find<ComboBox>(dialog.Controls.Find("Serial Number 1", true).Single(), "AmplitudeComboBox").Text = "33";
             Find<Button>(dialog, "ApplyToAllButton").PerformClick();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using FendaRel;
 using GMobiLabPlusToHdf5Converter;
@@ -53,15 +52,8 @@ namespace Tests.Storage
             converter.Convert(dialog.SourceFilename, dialog.TargetFilename);
             Assert.True(PumpUntil(() => converted != null));
 
-            DataBuffer replay = null;
-            NewDataBufferReady announced = buffer => replay = (DataBuffer)buffer;
-            DataBufferController.OnNewDataBufferReady += announced;
-            var end = new ManualResetEventSlim();
-            io.OnStopReplay += (trigger, reason) => { if (trigger == GIoTrigger.DataEnd) end.Set(); };
-            try
+            Replay(io, converted, (replay, end) =>
             {
-                io.SetReplayFilename(converted);
-                io.InitReplay();
                 io.StartReplayHandler();
                 Assert.True(end.Wait(3000));
 
@@ -76,13 +68,7 @@ namespace Tests.Storage
                 var markers = io.GetAsynchronSignals(TimeSpan.Zero, TimeSpan.FromSeconds(1));
                 Assert.Equal(new[] { 11ul, 21ul }, new[] { markers[0].SampleNumberOfOccurence, markers[1].SampleNumberOfOccurence });
                 Assert.Equal(new[] { 1, 0 }, new[] { markers[0].Value, markers[1].Value });
-            }
-            finally
-            {
-                DataBufferController.OnNewDataBufferReady -= announced;
-                io.OperationMode = OperationModes.Idle;
-                io.Dispose();
-            }
+            });
         }
 
         [Fact]

@@ -49,15 +49,8 @@ namespace Tests.Storage
             int markerId;
             string file = Record(out markerId);
             IoHdf5GComponent.IoHdf5GComponent io = NewComponent(replaySpeed: 4);
-            DataBuffer replay = null;
-            NewDataBufferReady announced = buffer => replay = (DataBuffer)buffer;
-            DataBufferController.OnNewDataBufferReady += announced;
-            var end = new ManualResetEventSlim();
-            io.OnStopReplay += (trigger, reason) => { if (trigger == GIoTrigger.DataEnd) end.Set(); };
-            try
+            Replay(io, file, (replay, end) =>
             {
-                io.SetReplayFilename(file);
-                io.InitReplay();
                 Assert.Equal("Anna", io.MetaInfo.SubjectDescription.FirstName);
 
                 io.StartReplayHandler();
@@ -89,13 +82,7 @@ namespace Tests.Storage
                 Assert.Equal(markerId, marker.DescriptionID);
                 Assert.Equal(101ul, marker.SampleNumberOfOccurence);
                 Assert.Empty(io.GetAsynchronSignals(TimeSpan.Zero, TimeSpan.FromSeconds(1)));
-            }
-            finally
-            {
-                DataBufferController.OnNewDataBufferReady -= announced;
-                io.OperationMode = OperationModes.Idle;
-                io.Dispose();
-            }
+            });
         }
 
         [Fact]

@@ -103,6 +103,31 @@ namespace Tests.Storage
         }
 
         /// <summary>
+        /// Opens file for replay on io and runs test with the replay buffer it announces and an
+        /// event set when the replay reaches the data end; then leaves replay and disposes io.
+        /// </summary>
+        protected static void Replay(IoHdf5GComponent.IoHdf5GComponent io, string file, Action<DataBuffer, ManualResetEventSlim> test)
+        {
+            DataBuffer replay = null;
+            NewDataBufferReady announced = buffer => replay = (DataBuffer)buffer;
+            DataBufferController.OnNewDataBufferReady += announced;
+            var end = new ManualResetEventSlim();
+            io.OnStopReplay += (trigger, reason) => { if (trigger == GIoTrigger.DataEnd) end.Set(); };
+            try
+            {
+                io.SetReplayFilename(file);
+                io.InitReplay();
+                test(replay, end);
+            }
+            finally
+            {
+                DataBufferController.OnNewDataBufferReady -= announced;
+                io.OperationMode = OperationModes.Idle;
+                io.Dispose();
+            }
+        }
+
+        /// <summary>
         /// While action runs (modal loops included), each open form that match accepts is handed
         /// to handle and closed.
         /// </summary>

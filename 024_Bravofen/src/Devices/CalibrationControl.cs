@@ -19,11 +19,7 @@ namespace Bravofen.Devices
 
         private readonly PropertyGrid _valuesGrid;
 
-        public DeviceConfiguration DeviceConfiguration
-        {
-            get;
-            set;
-        }
+        public DeviceConfiguration DeviceConfiguration { get; }
 
         public CalibrationControl(DeviceConfiguration deviceConfiguration)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Bravofen.Devices
@@ -19,13 +20,7 @@ namespace Bravofen.Devices
         {
             get
             {
-                DeviceConfiguration[] deviceConfigurations = new DeviceConfiguration[_calibrationControls.Length];
-                for (int controlIndex = 0; controlIndex < deviceConfigurations.Length; ++controlIndex)
-                {
-                    deviceConfigurations[controlIndex] = _calibrationControls[controlIndex].DeviceConfiguration;
-                }
-
-                return deviceConfigurations;
+                return _calibrationControls.Select(control => control.DeviceConfiguration).ToArray();
             }
 
             set
@@ -56,15 +51,8 @@ namespace Bravofen.Devices
         {
             get
             {
-                foreach (CalibrationControl calibrationControl in _calibrationControls)
-                {
-                    if (calibrationControl.DeviceConfiguration.SerialNumber.Equals(deviceSerialNumber))
-                    {
-                        return calibrationControl;
-                    }
-                }
-
-                throw new ArgumentOutOfRangeException("deviceSerialNumber", deviceSerialNumber, "No calibration control is associated with the specified device serial number.");
+                return _calibrationControls.FirstOrDefault(control => control.DeviceConfiguration.SerialNumber.Equals(deviceSerialNumber))
+                    ?? throw new ArgumentOutOfRangeException("deviceSerialNumber", deviceSerialNumber, "No calibration control is associated with the specified device serial number.");
             }
         }
 

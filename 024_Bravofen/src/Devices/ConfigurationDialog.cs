@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
@@ -12,6 +13,8 @@ namespace Bravofen.Devices
     /// </summary>
     public class ConfigurationDialog : Form
     {
+        private const string FileFilter = "Device configuration (*.xml)|*.xml";
+
         private ConfigurationControl[] _configurationControls;
         private bool _readOnly;
         private bool _allowLoadFromFile = true;
@@ -21,13 +24,7 @@ namespace Bravofen.Devices
         {
             get
             {
-                DeviceConfiguration[] deviceConfigurations = new DeviceConfiguration[_configurationControls.Length];
-                for (int controlIndex = 0; controlIndex < deviceConfigurations.Length; ++controlIndex)
-                {
-                    deviceConfigurations[controlIndex] = _configurationControls[controlIndex].DeviceConfiguration;
-                }
-
-                return deviceConfigurations;
+                return _configurationControls.Select(control => control.DeviceConfiguration).ToArray();
             }
 
             set
@@ -196,8 +193,6 @@ namespace Bravofen.Devices
         }
 
         #region Windows-Forms-Designer generated code
-
-        private const string FileFilter = "Device configuration (*.xml)|*.xml";
 
         private TabControl tabControl;
         private Button btnOK;
