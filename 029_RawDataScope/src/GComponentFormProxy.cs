@@ -30,6 +30,11 @@ namespace RawDataScope
             // The base form is always kept hidden, and showing is handed to OnSetVisible, so
             // derived classes open their own dialogs instead.
             OnSetVisible(value, Modal);
+            // The dialog shown in its place has closed, and so has this one: that gives back the
+            // forms ShowDialog disabled (under Mono only FormClosed does, and a hidden modal form
+            // never raises it).
+            if (value && Modal)
+                OnFormClosed(new System.Windows.Forms.FormClosedEventArgs(System.Windows.Forms.CloseReason.None));
         }
 
         /// <summary>

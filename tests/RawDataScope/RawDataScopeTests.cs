@@ -59,7 +59,9 @@ namespace Tests.RawDataScope
         public void Dispose()
         {
             _viewer.OperationMode = OperationModes.Idle;
-            _mainForm.Close();
+            // Disposed, not only closed: a form left to the finalizer reaches GDI+ after the test
+            // domain has shut it down.
+            _mainForm.Dispose();
             ForgetEarlierViewers();
         }
 
@@ -246,14 +248,16 @@ namespace Tests.RawDataScope
         {
             // Created as the main program's menu creates them, from the menu description.
             foreach (string form in new[] { "RawDataScope.ChannelConfigurationDialogProxy", "RawDataScope.DataViewerConfigurationDialogProxy" })
-            {
-                var dialog = (GComponentForm)ObjectFactory.LoadObject("RawDataScope.dll", form);
-                dialog.TargetGComponent = _viewer;
-                dialog.Init();
-                dialog.PreShow();
-                dialog.ShowDialog();
-                Assert.False(dialog.Visible);
-            }
+                using (var dialog = (GComponentForm)ObjectFactory.LoadObject("RawDataScope.dll", form))
+                {
+                    dialog.TargetGComponent = _viewer;
+                    dialog.Init();
+                    dialog.PreShow();
+                    dialog.ShowDialog();
+                    Assert.False(dialog.Visible);
+                    // The main window, disabled while the dialog was modal, is usable again.
+                    Assert.True(_mainForm.Enabled);
+                }
         }
 
         [Fact]
