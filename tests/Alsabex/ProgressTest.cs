@@ -15,12 +15,12 @@ namespace Tests.Alsabex
     {
       var form = new InProgressForm { HeaderText = "Recording" };
       form.Show();
-      form.Start();
-      for (int i = 0; i < 20; i++) { Application.DoEvents(); Thread.Sleep(10); }
-      form.Stop();
-      Assert.True(form.Visible);
-      new Thread(() => form.Close()).Start();
-      for (int i = 0; i < 100 && !form.IsDisposed; i++) { Application.DoEvents(); Thread.Sleep(10); }
+      // Started, stopped and closed from a worker, as the converter does; this thread draws
+      // what the spinner hands over.
+      bool visibleWhenStopped = false;
+      new Thread(() => { form.Start(); Thread.Sleep(200); form.Stop(); visibleWhenStopped = form.Visible; form.Close(); }) { IsBackground = true }.Start();
+      for (int i = 0; i < 1000 && !form.IsDisposed; i++) { Application.DoEvents(); Thread.Sleep(10); }
+      Assert.True(visibleWhenStopped);
       Assert.True(form.IsDisposed);
     }
 
