@@ -38,14 +38,16 @@ namespace VideoCapture
         /// </summary>
         public void dispose()
         {
+            // Only COM objects are released, here and in setupGraph and closeInterfaces: where
+            // DirectShow is missing, the graph's objects are the managed stand-in's.
             if (capture_filter_ != null)
             {
-                Marshal.ReleaseComObject(capture_filter_);
+                if (Marshal.IsComObject(capture_filter_)) Marshal.ReleaseComObject(capture_filter_);
                 capture_filter_ = null;
             }
             if (asf_writer_ != null)
             {
-                Marshal.ReleaseComObject(asf_writer_);
+                if (Marshal.IsComObject(asf_writer_)) Marshal.ReleaseComObject(asf_writer_);
                 asf_writer_ = null;
             }
             GC.SuppressFinalize(this);
@@ -504,7 +506,7 @@ namespace VideoCapture
                 {
                     // The builder is only needed while connecting pins; the graph keeps the
                     // filters it added.
-                    Marshal.ReleaseComObject(capture_graph_builder);
+                    if (Marshal.IsComObject(capture_graph_builder)) Marshal.ReleaseComObject(capture_graph_builder);
                 }
             }
             capture_filter_ = source_base_filter;
@@ -555,7 +557,7 @@ namespace VideoCapture
             IFilterGraph2 graph_builder2 = graph_builder_;
             if (graph_builder2 != null)
             {
-                Marshal.ReleaseComObject(graph_builder2);
+                if (Marshal.IsComObject(graph_builder2)) Marshal.ReleaseComObject(graph_builder2);
                 graph_builder_ = null;
                 media_event_ex_ = null;
                 video_window_ = null;
@@ -563,7 +565,7 @@ namespace VideoCapture
             IGraphBuilder playback_graph = playback_graph_;
             if (playback_graph != null)
             {
-                Marshal.ReleaseComObject(playback_graph);
+                if (Marshal.IsComObject(playback_graph)) Marshal.ReleaseComObject(playback_graph);
                 graph_builder_ = null;
                 media_event_ex_ = null;
                 video_window_ = null;

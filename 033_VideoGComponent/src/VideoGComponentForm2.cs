@@ -42,7 +42,7 @@ namespace VideoGComponent
             m_seekBar2.LargeChange = m_seekBar.SmallChange + nLargeStep + 2;
         }
 
-        public override void WndProc(ref Message m)
+        protected override void WndProc(ref Message m)
         {
             // Graph events are handled first. Every message, graph events included, is then passed
             // on to the owner and to the base window procedure.
@@ -57,9 +57,9 @@ namespace VideoGComponent
         public void EnableSeekBarAndTimer(bool enable)
         {
             m_timer.Enabled = enable;
-            // During PLAYCAPTURE both bars stay disabled whatever is requested, but the timer
+            // While recording both bars stay disabled whatever is requested, but the timer
             // still follows the enable flag.
-            if (this.TargetGComponent.OperationMode == OperationModes.PLAYCAPTURE)
+            if (this.TargetGComponent.OperationMode == OperationModes.RecordRunning)
             {
                 m_seekBar.Enabled = false;
                 m_seekBar2.Enabled = false;
@@ -85,10 +85,10 @@ namespace VideoGComponent
         {
             switch (this.TargetGComponent.OperationMode)
             {
-                case OperationModes.READY:
-                case OperationModes.STOPPED:
-                case OperationModes.PLAYBACK:
-                case OperationModes.DVDMENU:
+                case OperationModes.Idle:
+                case OperationModes.PlayPausedEndOfSource:
+                case OperationModes.PlayPaused:
+                case OperationModes.NoDevice:
                     break;
                 // Any mode not listed cancels the close, so the window stays open while an
                 // operation is in progress.

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Alsabex.Utils;
 using DAQ;
 using FendaRel;
 using Tests.Framework;
@@ -195,6 +196,43 @@ namespace Tests.Main
         public void OpenBehindLicence(string file)
         {
             Do(() => typeof(MainForm).GetMethod("OpenDataFile", Any).Invoke(Form, new object[] { file }));
+        }
+
+        /// <summary>
+        /// Records into the directory as RecordHandler does behind its FeatureTest line when
+        /// nothing is displayed: the recording dialog (answered with the directory), the mode,
+        /// the viewers, the board and the recording timer.
+        /// </summary>
+        public void RecordBehindLicence(string directory)
+        {
+            Directory.CreateDirectory(directory);
+            Answer("Recording", f =>
+            {
+                Find<TextBox>(f, "m_DefaultPath").Text = directory;
+                Find<Button>(f, "m_OkButton").PerformClick();
+            });
+            Do(() =>
+            {
+                object modes = Member(Form, "m_OperationModeController");
+                Assert.Equal(DialogResult.OK, ((Form)Call(Member(Form, "m_MenuController"), "GetForm", "Recording...")).ShowDialog());
+                Call(modes, "NewAction", Enum.Parse(modes.GetType().Assembly.GetType("DAQ.OperationModeChangeAction"), "Record"));
+                Call(Form, "ApplyOperationMode", modes.GetType().GetProperty("CurrentMode").GetValue(modes));
+                ((DaqEventDelegate)Member(Form, "OnStartRecording"))();
+                ((DaqEventDelegate)Member(Form, "OnStartDisplay"))();
+                DAQBoardController.StartRecording();
+                DAQBoardController.StartDisplay();
+                ((StartStopTimer)Member(Form, "m_RecordingTimer")).Start();
+            });
+        }
+
+        private static object Member(object owner, string name)
+        {
+            return owner.GetType().GetField(name, Any).GetValue(owner);
+        }
+
+        private static object Call(object owner, string name, params object[] arguments)
+        {
+            return owner.GetType().GetMethod(name, Any).Invoke(owner, arguments);
         }
 
         public void Click(string menuItem)
