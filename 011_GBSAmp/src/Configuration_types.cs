@@ -34,6 +34,23 @@ namespace GBSAmp
     }
 
     /// <summary>
+    /// The values one channel of an amplifier offers: two lowpass, two highpass and two
+    /// sensitivity settings (low and high entry) and the notch frequency.
+    /// </summary>
+    [Serializable]
+    public class ChannelConfiguration
+    {
+        public int ChannelNumber { get; set; }
+        public float LowpassLowValue { get; set; }
+        public float LowpassHighValue { get; set; }
+        public float HighpassLowValue { get; set; }
+        public float HighpassHighValue { get; set; }
+        public float SensitivityLowValue { get; set; }
+        public float SensitivityHighValue { get; set; }
+        public float NotchFrequency { get; set; }
+    }
+
+    /// <summary>
     /// This class represents a virtual GBSAmp Signal device.
     /// It contains additional user selectable settings.
     /// </summary>
@@ -107,7 +124,8 @@ namespace GBSAmp
             copy.acquireChannelNumbers.AddRange(this.acquireChannelNumbers);
 
             // Each ChannelProperties is cloned so that edits to the copy do not reach the
-            // original. GBSAmpConnected is not copied, so the copy has it false.
+            // original.
+            copy.gBSAmpConnected = this.gBSAmpConnected;
             copy.channelPropertiesList = new List<ChannelProperties>();
             foreach (ChannelProperties item in this.channelPropertiesList)
             {

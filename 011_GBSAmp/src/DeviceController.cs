@@ -62,7 +62,7 @@ namespace GBSAmp
         {
             DeviceInfo deviceInfo = new DeviceInfo();
             deviceInfo.CategoryName = "GBSAmpComponent";
-            deviceInfo.Classification = GComponentClassification.Amplifier;
+            deviceInfo.Classification = GComponentClassification.DaqBoardBased;
             deviceInfo.NiceName = "NI-Cards";
             deviceInfo.MaxNumberOfDevices = 1;
             deviceInfo.DeviceNames = new List<string>();
@@ -77,7 +77,7 @@ namespace GBSAmp
             return new DeviceInfo()
             {
                 CategoryName = "GBSAmpComponent",
-                Classification = GComponentClassification.Amplifier,
+                Classification = GComponentClassification.DaqBoardBased,
                 NiceName = "NI-Cards",
                 MaxNumberOfDevices = 1,
                 DeviceNames = new List<string> {

@@ -72,7 +72,7 @@ namespace GBSAmp
 
             m_SourceDescription = new AsynchronSignalSourceDescription();
             m_SourceDescription.DeviceSerial = m_Configuration.Name;
-            m_SourceDescription.SourceType = AsynchronSignalSourceType.DigitalInput;
+            m_SourceDescription.SourceType = AsynchronSignalSourceType.DigitalIO;
 
             m_NumberOfDigitalIoChannels = m_GBSAmpComponent.GetNumberOfDigitalIOChannels();
             m_SignalControls = new List<AsynchronSignalDefinitionControl>();
@@ -96,7 +96,7 @@ namespace GBSAmp
             for (int iCtr = 1; iCtr <= m_NumberOfDigitalIoChannels; ++iCtr)
             {
                 signalControl = new AsynchronSignalDefinitionControl();
-                signalControl.UserSelectableDirection = DigitalIODirection.InputAndOutput;
+                signalControl.UserSelectableDirection = DigitalIODirection.InOut;
                 signalControl.Edge = EdgeDetection.None;
                 signalControl.IsEnabled = false;
                 signalControl.Name = "D" + iCtr;
@@ -177,7 +177,7 @@ namespace GBSAmp
         private void CancelButton_Click(object sender, EventArgs e)
         {
             SetControlValues();
-            Hide();
+            Close();
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace GBSAmp
         private void OkButton_Click(object sender, EventArgs e)
         {
             SetConfigurationValues();            
-            Hide();
+            Close();
         }
         #endregion
 

@@ -93,7 +93,7 @@ namespace GBSAmp
             {
                 foreach (AsynchronSignalDescription descr in SignalDescriptions)
                 {
-                    if (descr.IsEnabled && descr.Direction == DigitalIODirection.DigitalOut)
+                    if (descr.IsEnabled && descr.Direction == DigitalIODirection.Out)
                         digitalOutDescriptions.Add(descr);
                 }
                 CreateToolStrip(digitalOutDescriptions);
@@ -160,7 +160,7 @@ namespace GBSAmp
                     toolStripButton.Text = signalDescription.Name;
                     // The starting H/L image comes from the configured edge: Rising shows high,
                     // anything else low.
-                    bool isHigh = signalDescription.Edge == EdgeDetection.Rising;
+                    bool isHigh = signalDescription.Edge == EdgeDetection.RaisingEdge;
                     Color foreColor = toolStripButton.ForeColor;
                     Color color = Color.FromArgb(signalDescription.Color);
                     toolStripButton.Image = CreateButtonImage(color, foreColor, isHigh);

@@ -394,7 +394,7 @@ namespace GBSAmp
         private void CancelButton_Click(object sender, EventArgs e)
         {
             SetConfigurationValues();
-            Hide();
+            Close();
         }
 
         /// <summary>
@@ -440,7 +440,7 @@ namespace GBSAmp
                                 GBSAmpConfiguration configurationToSave = m_GBSAmp.GetConfiguration() as GBSAmpConfiguration;
                                 config.DigitalIOSettings = configurationToSave.DigitalIOSettings;
                                 m_GBSAmp.Configure(config);
-                                Hide();
+                                Close();
                             }
                         }
                         catch (DaqException dex)
