@@ -44,11 +44,6 @@ namespace Tests.GBSAmp
             get { return (GBSAmpComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GBSAmpComponent"); }
         }
 
-        private static List<ChannelPropertiesControl> Channels(Form dialog)
-        {
-            return MainWindow.Controls(dialog).OfType<ChannelPropertiesControl>().ToList();
-        }
-
         private static void Leave(Control control)
         {
             typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
@@ -91,7 +86,7 @@ namespace Tests.GBSAmp
                 Leave(rate);
                 MainWindow.Find<ComboBox>(f, "InputRangeComboBox").SelectedIndex = 1;
                 MainWindow.Controls(f).OfType<CheckBox>().First(c => c.Name == "GBSampConnectedCheckBox").Checked = true;
-                List<ChannelPropertiesControl> channels = Channels(f);
+                List<ChannelPropertiesControl> channels = MainWindow.Controls(f).OfType<ChannelPropertiesControl>().ToList();
                 foreach (ChannelPropertiesControl channel in channels.Skip(2))
                     channel.ChannelChecked = false;
                 MainWindow.Find<ComboBox>(channels[0], "SensitivityCombBox").SelectedIndex = 0;
@@ -209,7 +204,8 @@ namespace Tests.GBSAmp
             var signals = new List<AsynchronSignal>();
             AsynchronSignalController.GetInstance().NewAsynchronSignal += (source, signal) => { lock (signals) signals.Add(signal); };
             m_Window.Click("PlayToolStripMenuItem");
-            Thread.Sleep(300);
+            // a level the input has at the start is no edge: driven once samples come
+            Assert.True(SpinWait.SpinUntil(() => DataBufferController.GetDataBuffer().HighestValidSampleNumber > 0, 3000));
             using (var outside = new NationalInstruments.DAQmx.Task("Outside"))
             {
                 outside.DOChannels.CreateChannel("Dev1/port1", "", ChannelLineGrouping.OneChannelForAllLines);
