@@ -13,9 +13,9 @@ namespace EPScope
   public class EPScopeComponent : ViewerGComponent, IElectrodeMontageSupport
   {
     #region data members
-    private OperationModes _operationMode = OperationModes.Preview;
+    private OperationModes _operationMode = OperationModes.Idle;
     private PreprocessingFilterDescriptionProvider _preprocessingFilterDescriptions;
-    private OperationModes _previousOperationMode = OperationModes.Preview;
+    private OperationModes _previousOperationMode = OperationModes.Idle;
 
     private EPScopeForm _epScopeForm;
 
@@ -155,7 +155,7 @@ namespace EPScope
     {
       // Resuming from Pause must not reset the averages or rebind trigger channels; only a fresh
       // start does, and only Acquisition or Record start the data transfer here.
-      if (_previousOperationMode != OperationModes.Pause)
+      if (_previousOperationMode != OperationModes.RecordPaused)
       {
         if (this.ConfigureDigitalInputs() == false)
         {
@@ -163,7 +163,7 @@ namespace EPScope
         }
 
 
-        if (_operationMode == OperationModes.Acquisition || _operationMode == OperationModes.Record)
+        if (_operationMode == OperationModes.StreamRunning || _operationMode == OperationModes.RecordRunning)
         {
           this.StartSession(true);
         }
@@ -176,12 +176,12 @@ namespace EPScope
     {
       // Record, Recorded and Pause keep the session running, so averaging continues across a
       // display pause while recording.
-      if ((_operationMode != OperationModes.Recorded) && (_operationMode != OperationModes.Record) && (_operationMode != OperationModes.Pause))
+      if ((_operationMode != OperationModes.RecordStarting) && (_operationMode != OperationModes.RecordRunning) && (_operationMode != OperationModes.RecordPaused))
       {
         this.StopSession();
       }
 
-      if (_operationMode == OperationModes.Pause)
+      if (_operationMode == OperationModes.RecordPaused)
       {
         _epScopeForm.DisplayActive = false;
       }
@@ -192,7 +192,7 @@ namespace EPScope
       // Going from Acquisition into Record discards the averages collected before the recording
       // began, so the saved result covers only recorded data. The pending-work dialog must finish
       // (EndInvoke) before the restart resets processing.
-      if ((_previousOperationMode == OperationModes.Acquisition) && (_operationMode == OperationModes.Record))
+      if ((_previousOperationMode == OperationModes.StreamRunning) && (_operationMode == OperationModes.RecordRunning))
       {
         IAsyncResult r = this.StopSession();
 
@@ -290,10 +290,10 @@ namespace EPScope
 
       switch (operationMode)
       {
-        case OperationModes.Undefined:
+        case OperationModes.NoDevice:
           // Leaving any of the file-driven modes restores the configuration backed up when
           // entering ConvertConfiguration.
-          if ((_previousOperationMode == OperationModes.ConvertConfiguration) || (_previousOperationMode == OperationModes.Replay) || (_previousOperationMode == OperationModes.ResumeRecording))
+          if ((_previousOperationMode == OperationModes.PlayPausedEndOfSource) || (_previousOperationMode == OperationModes.PlayRunning) || (_previousOperationMode == OperationModes.PlayPaused))
           {
             this.RestoreBackupConfiguration();
           }
@@ -303,8 +303,8 @@ namespace EPScope
 
           break;
 
-        case OperationModes.Preview:
-          if ((_previousOperationMode == OperationModes.ConvertConfiguration) || (_previousOperationMode == OperationModes.Replay) || (_previousOperationMode == OperationModes.ResumeRecording))
+        case OperationModes.Idle:
+          if ((_previousOperationMode == OperationModes.PlayPausedEndOfSource) || (_previousOperationMode == OperationModes.PlayRunning) || (_previousOperationMode == OperationModes.PlayPaused))
           {
             this.RestoreBackupConfiguration();
             _epProcessing.Reset(true);
@@ -312,10 +312,10 @@ namespace EPScope
 
           break;
 
-        case OperationModes.ConvertConfiguration:
+        case OperationModes.PlayPausedEndOfSource:
           // The backup is taken only when coming from an idle mode, so moving on between
           // file-driven modes keeps the original live configuration as the backup.
-          if ((_previousOperationMode == OperationModes.Preview) || (_previousOperationMode == OperationModes.Undefined))
+          if ((_previousOperationMode == OperationModes.Idle) || (_previousOperationMode == OperationModes.NoDevice))
           {
             this.BackupConfiguration();
             _configurationManager.CreateDefaultEPScopeConfiguration(this.Name);
@@ -325,12 +325,12 @@ namespace EPScope
 
           break;
 
-        case OperationModes.Acquisition:
-        case OperationModes.Recorded:
-        case OperationModes.Record:
+        case OperationModes.StreamRunning:
+        case OperationModes.RecordStarting:
+        case OperationModes.RecordRunning:
           // The question is asked only on the first step out of an idle mode, not on every later
           // mode change.
-          if ((_previousOperationMode == OperationModes.Preview) || (_previousOperationMode == OperationModes.Undefined))
+          if ((_previousOperationMode == OperationModes.Idle) || (_previousOperationMode == OperationModes.NoDevice))
           {
             if ((this.IsEPCalculationEnabled() == true) && (_epScopeForm.Visible == false))
             {
@@ -420,7 +420,7 @@ namespace EPScope
         // not yet initialized at this point.
         if (this.IsEPCalculationEnabled(false) && (atd != null) && (epsc != null))
         {
-          _epProcessing.Initialize(atd.NumberOfAcquiredChannels, inputChannelIndices, atd.SamplingFrequency, epsc);
+          _epProcessing.Initialize(atd.NumberOfAcquiredChannels, inputChannelIndices, atd.SamplingFrequency, epsc, false);
         }
         else
         {
@@ -585,7 +585,7 @@ namespace EPScope
     {
       // Enabled non-toggle inputs only; output lines can never serve as triggers.
       var availableTriggerChannels = (from desc in AsynchronSignalController.GetInstance().GetAllRegisteredSignalDescriptions()
-                                      where desc.IsEnabled == true && desc.IsToggleSignal == false && desc.Direction != DigitalIODirection.OutputDigitalIO
+                                      where desc.IsEnabled == true && desc.IsToggleSignal == false && desc.Direction != DigitalIODirection.Out
                                       select desc).ToList();
       return availableTriggerChannels;
     }
@@ -690,7 +690,7 @@ namespace EPScope
     {
       // While a file drives the configuration, channel changes must not rewrite it; trigger
       // rebinding happens only in live modes.
-      if ((_operationMode != OperationModes.ConvertConfiguration) && (_operationMode != OperationModes.Replay) && (_operationMode != OperationModes.ResumeRecording) && (this.ConfigureDigitalInputs() == false))
+      if ((_operationMode != OperationModes.PlayPausedEndOfSource) && (_operationMode != OperationModes.PlayRunning) && (_operationMode != OperationModes.PlayPaused) && (this.ConfigureDigitalInputs() == false))
       {
         MessageBox.Show(_epScopeForm, "Calculation of at least one selected evoked potential has been disabled because the corresponding trigger channel has been disabled.", this.Description.NiceName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
       }
@@ -735,7 +735,7 @@ namespace EPScope
     {
       // In active or replay modes, closing the window would stop EP calculation, so the close is
       // refused.
-      if ((_operationMode == OperationModes.Acquisition) || (_operationMode == OperationModes.Record) || (_operationMode == OperationModes.Pause) || (_operationMode == OperationModes.Replay))
+      if ((_operationMode == OperationModes.StreamRunning) || (_operationMode == OperationModes.RecordRunning) || (_operationMode == OperationModes.RecordPaused) || (_operationMode == OperationModes.PlayRunning))
       {
         e.Cancel = true;
       }

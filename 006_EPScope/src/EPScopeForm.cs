@@ -110,7 +110,7 @@ namespace EPScope
             {
                 scopePlotConfig[i] = new PlotConfiguration();
                 // Significance channels are drawn colour coded, and all others as waves.
-                scopePlotConfig[i].Channels = plotChannels[i].Select(x => new ChannelConfiguration(x.Item1, x.Item2 == FrameType.Significance ? DataDisplayType.ColorCoded : DataDisplayType.Wave)).ToList();
+                scopePlotConfig[i].Channels = plotChannels[i].Select(x => new ChannelConfiguration(x.Item1, x.Item2 == FrameType.Significance ? DataDisplayType.SignificanceMinMax : DataDisplayType.DataMinMax)).ToList();
             }
 
             // The offset is negated, e.g. a frameOffset of 50 is passed as -50.
@@ -220,9 +220,8 @@ namespace EPScope
                 _updatedChannels[chId] = 1;
             }
 
-            // Example: position 3 at 256 Hz gives 768. The product is computed as an integer and
-            // then cast to float, so values above 2^24 lose precision.
-            float offset = (float)(frameTriggerPosition * epScope.SamplingRate);
+            // The trigger's time in seconds: position 768 at 256 Hz gives 3 s.
+            float offset = (float)frameTriggerPosition / epScope.SamplingRate;
             epScope.SetData(offset, data, _updatedChannels);
         }
 
@@ -259,7 +258,7 @@ namespace EPScope
             this.epScope.Size = new System.Drawing.Size(494, 342);
             this.epScope.SubsysId = "gRecorder_EPScope_DataFetcher";
             this.epScope.TabIndex = 0;
-            this.epScope.UIConfiguration = ((Bravofen.GScope.Common.VectorScope.UIConfiguration)(UIConfiguration.None | UIConfiguration.OffsetSelection));
+            this.epScope.UIConfiguration = Bravofen.GScope.Common.VectorScope.UIConfiguration.RecorderEP;
             this.epScope.UniqueId = "gRecorder_EPScope";
             this.epScope.VectorSize = ((uint)(256u));
             this.epScope.Resize += new System.EventHandler(epScope_Resize);

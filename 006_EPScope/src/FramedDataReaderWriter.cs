@@ -186,7 +186,7 @@ namespace EPScope
 		/// <param name="dataSection">The key of the data section from which the samples shall be read.</param>
 		/// <param name="frameOffset">The offset of the first frame read among all available frames in the specified data section in frames.</param>
 		/// <returns>The read frames</returns>
-		public FrameData<float>[] ReadFrames(string dataSection, UInt64 frameOffset)
+		public FrameData<float>[] ReadFrames(string dataSection, UInt64 frameOffset = 0)
 		{
 			var framesAvailable = GetFrameCount(dataSection);
 			if(frameOffset > framesAvailable)

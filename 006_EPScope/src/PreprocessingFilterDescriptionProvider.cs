@@ -48,7 +48,7 @@ namespace EPScope
 
             // Keeps every description whose type is not Notch, so the provider exposes all
             // non-notch filters from the file. The BandPass test adds nothing beyond that.
-            _bandpassFilters = digitalFilterDescriptionList.FilterDescriptions.Where(x => (x.Type != FilterType.Notch) || (x.Type == FilterType.BandPass)).ToList();
+            _bandpassFilters = digitalFilterDescriptionList.FilterDescriptions.Where(x => (x.Type != FilterType.Notch) || (x.Type == FilterType.Bandpass)).ToList();
         }
         #endregion
     }
