@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using FendaRel;
 
@@ -53,6 +54,24 @@ namespace Tests.Framework
                 if (loaded != null)
                     loaded(gComponent);
             }
+        }
+
+        /// <summary>
+        /// The description of a component without menu entries, named as it is nicely.
+        /// </summary>
+        public static GComponentDescription Description(string name, string assembly, string className, GComponentClassification classification)
+        {
+            return new GComponentDescription { Name = name, AssemblyName = assembly, ClassName = className, NiceName = name, Classification = classification, MenuDescriptionList = new List<MenuDescription>() };
+        }
+
+        /// <summary>
+        /// Viewers of earlier tests stay subscribed to the framework's static buffer event and the
+        /// signal controller; both are dropped.
+        /// </summary>
+        public static void ForgetEarlierViewers()
+        {
+            typeof(DataBufferController).GetField("OnNewDataBufferReady", Any).SetValue(null, null);
+            typeof(AsynchronSignalController).GetField("m_Instance", Any).SetValue(null, null);
         }
 
         private static object Get(GComponentConfigurator configurator, string field)

@@ -173,6 +173,11 @@ namespace Tests.Main
         {
             Answer(f => caption != null ? f.Text == caption : f.Text == "Open" || f.Text == "Save As", f =>
             {
+                // Mono's dialog lists the folder on a thread that posts to the dialog: closing the
+                // dialog before it has done so ends the process.
+                Control view = Controls(f).Single(c => c.GetType().Name == "MWFFileView");
+                object folder = view.GetType().GetField("vfs", Any).GetValue(view);
+                ((Thread)folder.GetType().GetField("worker", Any).GetValue(folder))?.Join(TimeSpan.FromSeconds(10));
                 Controls(f).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 Controls(f).OfType<Button>().Single(b => b.Text == "Open" || b.Text == "Save").PerformClick();
             });

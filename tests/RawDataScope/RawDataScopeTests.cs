@@ -30,12 +30,12 @@ namespace Tests.RawDataScope
         /// </summary>
         public RawDataScopeTests()
         {
-            ForgetEarlierViewers();
+            BehindLicence.ForgetEarlierViewers();
             string file = TestFiles.NewPath("GComponentDescription.xml");
             var descriptions = new ConfigurationCollection();
-            descriptions.Add(Description("DAQSimulator", "DAQSimulator.dll", "DAQSimulator.DAQSimulatorComponent", GComponentClassification.DataConnector));
-            descriptions.Add(Description("RawDataScope", "RawDataScope.dll", "RawDataScope.RawDataScopeComponent", GComponentClassification.Undefined));
-            descriptions.Add(Description("Replay", System.IO.Path.GetFileName(typeof(ReplaySource).Assembly.Location), typeof(ReplaySource).FullName, GComponentClassification.IoGComponent));
+            descriptions.Add(BehindLicence.Description("DAQSimulator", "DAQSimulator.dll", "DAQSimulator.DAQSimulatorComponent", GComponentClassification.DataConnector));
+            descriptions.Add(BehindLicence.Description("RawDataScope", "RawDataScope.dll", "RawDataScope.RawDataScopeComponent", GComponentClassification.Undefined));
+            descriptions.Add(BehindLicence.Description("Replay", System.IO.Path.GetFileName(typeof(ReplaySource).Assembly.Location), typeof(ReplaySource).FullName, GComponentClassification.IoGComponent));
             ConfigurationStore.SaveConfiguration(file, descriptions);
             _configurator = BehindLicence.Load(file);
             _viewer = (Viewer)_configurator.GetGComponent("RawDataScope");
@@ -60,22 +60,7 @@ namespace Tests.RawDataScope
         {
             _viewer.OperationMode = OperationModes.Idle;
             _mainForm.Close();
-            ForgetEarlierViewers();
-        }
-
-        /// <summary>
-        /// Viewers of earlier tests stay subscribed to the framework's static buffer event and the
-        /// signal controller; both are dropped.
-        /// </summary>
-        private static void ForgetEarlierViewers()
-        {
-            typeof(DataBufferController).GetField("OnNewDataBufferReady", Any).SetValue(null, null);
-            typeof(AsynchronSignalController).GetField("m_Instance", Any).SetValue(null, null);
-        }
-
-        private static GComponentDescription Description(string name, string assembly, string className, GComponentClassification classification)
-        {
-            return new GComponentDescription { Name = name, AssemblyName = assembly, ClassName = className, NiceName = name, Classification = classification, MenuDescriptionList = new List<MenuDescription>() };
+            BehindLicence.ForgetEarlierViewers();
         }
 
         private ScopeData Sdi
