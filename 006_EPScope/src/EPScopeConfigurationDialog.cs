@@ -96,7 +96,7 @@ namespace EPScope
             configuration.BaselineCorrection = BaselineCheckBox.Checked;
             configuration.FramesToAverage = (uint)FramesToAverageUpDown.Value;
             configuration.CalculateSignificance = SignificanceCheckBox.Checked;
-            configuration.SignificanceLevel = (decimal)SignificanceLevelComboBox.SelectedItem;
+            configuration.SignificanceLevel = (decimal?)SignificanceLevelComboBox.SelectedItem ?? configuration.SignificanceLevel;
             configuration.RequiredSignificanceFrames = (uint)RequiredFramesUpDown.Value;
             try
             {
