@@ -164,8 +164,8 @@ namespace NORSAVIK
             }
 
             bool edit = false;
-            // Only researchers can edit patterns. Everyone else sees them read-only.
-            edit = (m_Component.UserRole == UserRoles.Researcher ? true : false);
+            // Only administrators can edit patterns. Everyone else sees them read-only.
+            edit = (m_Component.UserRole == UserRoles.Administrator ? true : false);
             CFMdlg.EnableControls(edit);
 
             if (CFMdlg.ShowDialog() == DialogResult.OK)
@@ -344,10 +344,10 @@ namespace NORSAVIK
         private void NORSAVIKDialog_VisibleChanged(object sender, System.EventArgs e)
         {
             // Editing rights are checked every time the form is shown or hidden, so only
-            // researchers can change or apply settings. The pattern button is left out here
+            // administrators can change or apply settings. The pattern button is left out here
             // because the pattern dialog applies the role itself.
             bool edit = false;
-            edit = (m_Component.UserRole == UserRoles.Researcher ? true : false);
+            edit = (m_Component.UserRole == UserRoles.Administrator ? true : false);
             b_OK.Enabled = edit;
             b_Apply.Enabled = edit;
             cb_Classify.Enabled = edit;

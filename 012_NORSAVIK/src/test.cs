@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using alglib;
-
 namespace NORSAVIK
 {
     /// <summary>
@@ -99,7 +97,7 @@ namespace NORSAVIK
     {
         public short percentile;
 
-        alglib.complex_1d_array* fftInOut = null;
+        System.Numerics.Complex[] fftInOut = null;
         int NFFT = 0;
         int i = 0, i01 = 0, i09 = 0, i_half = 0, i_qua = 0;
         double dLastValue = 0;

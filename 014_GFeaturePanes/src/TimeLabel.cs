@@ -1,3 +1,4 @@
+using FendaRel;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

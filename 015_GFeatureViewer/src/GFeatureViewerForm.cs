@@ -263,10 +263,10 @@ namespace GFeatureViewer
         {
             // Never close this form by user action
             switch (TargetGComponent.OperationMode) {
-                case FendaRel.OperationModes.PreProcessing:
-                case FendaRel.OperationModes.Acquiring:
-                case FendaRel.OperationModes.Replaying:
-                case FendaRel.OperationModes.Simulating:
+                case FendaRel.OperationModes.NoDevice:
+                case FendaRel.OperationModes.Idle:
+                case FendaRel.OperationModes.PlayPausedEndOfSource:
+                case FendaRel.OperationModes.PlayPaused:
                     break;
                 default:
                     e.Cancel = true; //for closing application

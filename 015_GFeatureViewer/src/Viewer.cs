@@ -4,7 +4,6 @@ using System.IO;
 using System.Resources;
 using System.Windows.Forms;
 using FendaRel;
-using UtilsCSharp;
 using System.Drawing;
 using System.Collections;
 using System.Runtime.CompilerServices;
@@ -292,7 +291,7 @@ namespace GFeatureViewer
                 m_DisplayPaused = false;
                 // After replay or IO modes the features are not restarted here; StartReplayHandler
                 // or StartRecordingHandler resumes the transfer instead.
-                if (PreviousOperationMode != OperationModes.kReplay && PreviousOperationMode != OperationModes.kIO && PreviousOperationMode != OperationModes.kRecordingIO)
+                if (PreviousOperationMode != OperationModes.PlayRunning && PreviousOperationMode != OperationModes.RecordRunning && PreviousOperationMode != OperationModes.RecordPaused)
                 {
                     foreach (GFeature feature in m_Configuration.GetAvailableGFeatures())
                     {
@@ -316,7 +315,7 @@ namespace GFeatureViewer
 
         public override void StartRecordingHandler()
         {
-            if (OperationMode == OperationModes.kIO && PreviousOperationMode == OperationModes.kOffline)
+            if (OperationMode == OperationModes.RecordRunning && PreviousOperationMode == OperationModes.NoDevice)
             {
                 m_Form.StartDisplay();
                 // The transfer is stopped before it is started, so an already running transfer
@@ -457,7 +456,7 @@ namespace GFeatureViewer
 
         protected void NewAsynchronSignalHandler(object source, AsynchronSignal signal)
         {
-            if (m_OperationMode != OperationModes.kRestingIO)
+            if (m_OperationMode != OperationModes.PlayPausedEndOfSource)
             {
                 foreach (GFeature feature in m_Configuration.GetAvailableGFeatures())
                 {
@@ -587,7 +586,7 @@ namespace GFeatureViewer
         /// </summary>
         private void GetData(float[,] data, int numberOfSamples)
         {
-            if (OperationMode != OperationModes.kRestingIO)
+            if (OperationMode != OperationModes.PlayPausedEndOfSource)
             {
                 foreach (GFeature feature in m_Configuration.GetAvailableGFeatures())
                 {

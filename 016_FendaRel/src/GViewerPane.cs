@@ -45,6 +45,7 @@ namespace FendaRel
 		private TimeSpan m_PageStartTime;
 		private IOElementCLI m_IOElement;
 		private IoGComponent m_IoGComponent;
+		private long m_StoredValues;
 		private bool m_EnablePreviousOutputLink;
 
 		public GViewerPane(GFeature feature)
@@ -122,14 +123,19 @@ namespace FendaRel
 		}
 
 		/// <summary>
-		/// The element the pane's pages are read from in replay; null ends a recording and writes
-		/// its number of values (none: the pane writes no values itself).
+		/// While recording, the element the pane stores its outputs in; null ends the recording,
+		/// writes the number of outputs and closes the element. In replay, the element the pane's
+		/// pages are read from.
 		/// </summary>
 		public void SetIOElement(IOElementCLI ioElement)
 		{
 			if (m_IOElement != null && ioElement == null && m_IoGComponent == null)
-				m_IOElement.write(NumberOfValuesKey, 0L);
+			{
+				m_IOElement.write(NumberOfValuesKey, m_StoredValues);
+				m_IOElement.close();
+			}
 			m_IOElement = ioElement;
+			m_StoredValues = 0;
 		}
 
 		/// <summary>
@@ -152,6 +158,44 @@ namespace FendaRel
 
 		public virtual void DisplayStopped()
 		{
+		}
+
+		/// <summary>
+		/// Draws the feature's next output, a value and colour map entry per channel. When the page
+		/// is full, PageFinished tells its times and the output starts the next page. While
+		/// recording, the output is also stored.
+		/// </summary>
+		public void AddValues(List<pair<float, uint>> valueColorPairs)
+		{
+			if (m_PageValues.Count >= OutputsPerPage())
+			{
+				TimeSpan pageStart = m_PageStartTime;
+				m_PageStartTime += PageLength();
+				m_PageValues.Clear();
+				m_Grid.Reset();
+				DrawOldValues();
+				if (PageFinished != null)
+					PageFinished(this, new PageEventArgs(pageStart, m_PageStartTime));
+			}
+			m_PageValues.Add(valueColorPairs);
+			if (m_BackBuffer != null)
+			{
+				DrawValuesAtCurrentPosition(valueColorPairs, OnDrawValue);
+				Invalidate();
+			}
+			if (m_IOElement != null && m_IoGComponent == null)
+			{
+				float[,] values = new float[valueColorPairs.Count, 1];
+				int[,] colors = new int[valueColorPairs.Count, 1];
+				for (int channel = 0; channel < valueColorPairs.Count; channel++)
+				{
+					values[channel, 0] = valueColorPairs[channel].first;
+					colors[channel, 0] = (int)valueColorPairs[channel].second;
+				}
+				m_IOElement.write(ValuesKey, values, (ulong)m_StoredValues, 1);
+				m_IOElement.write(ColorsKey, colors, (ulong)m_StoredValues, 1);
+				m_StoredValues++;
+			}
 		}
 
 		public void NewAsynchronSignal(object source, AsynchronSignal signal)
@@ -250,15 +294,31 @@ namespace FendaRel
 		}
 
 		/// <summary>
-		/// Redraws the values of the current page, e.g. after a resize.
+		/// Redraws the values of the current page, e.g. after a resize: OnDrawOldValue gets them
+		/// channel by channel, each channel from the page start, and DrawValueColorPair output by
+		/// output.
 		/// </summary>
 		protected virtual void DrawOldValues()
 		{
+			CurrentPosition = 0;
+			m_OldX = 0;
+			if (m_BackBuffer == null)
+				return;
 			ClearBackBuffer();
+			if (OnDrawOldValue != null && m_PageValues.Count > 0)
+				for (int channel = 0; channel < m_PageValues[0].Count; channel++)
+				{
+					CurrentPosition = 0;
+					foreach (List<pair<float, uint>> values in m_PageValues)
+					{
+						OnDrawOldValue(values[channel], channel);
+						CurrentPosition += m_GViewerPaneConfig.OutputDrawWidth;
+					}
+				}
 			CurrentPosition = 0;
 			m_OldX = 0;
 			foreach (List<pair<float, uint>> values in m_PageValues)
-				DrawValuesAtCurrentPosition(values);
+				DrawValuesAtCurrentPosition(values, null);
 			Invalidate();
 		}
 
@@ -329,7 +389,7 @@ namespace FendaRel
 			return positions;
 		}
 
-		private void DrawValuesAtCurrentPosition(List<pair<float, uint>> valueColorPairs)
+		private void DrawValuesAtCurrentPosition(List<pair<float, uint>> valueColorPairs, DrawValueColorPairDelegate drawValue)
 		{
 			if (m_OldY.Length < valueColorPairs.Count)
 				Array.Resize(ref m_OldY, valueColorPairs.Count);
@@ -338,8 +398,8 @@ namespace FendaRel
 				// the first value of a page has no predecessor to join
 				if (CurrentPosition == 0 && !m_StartDrawingFirstValue)
 					m_OldY[channel] = CalculateYValue(valueColorPairs[channel].first);
-				if (OnDrawOldValue != null)
-					OnDrawOldValue(valueColorPairs[channel], channel);
+				if (drawValue != null)
+					drawValue(valueColorPairs[channel], channel);
 				DrawValueColorPair(valueColorPairs[channel], channel);
 				m_OldY[channel] = CalculateYValue(valueColorPairs[channel].first);
 			}
