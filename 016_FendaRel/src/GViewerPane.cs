@@ -12,8 +12,8 @@ namespace FendaRel
 	/// Pane on which a GFeature draws its output: a channel label on the left, the graph (a back
 	/// buffer swept from left to right, one page of TimeOnScreen at a time) and, in replay, a
 	/// scroll bar. Positions on the page are in drawing units; each output value moves the
-	/// position by OutputDrawWidth, and CalculateXValue scales units to pixels. In replay the pane
-	/// reads its pages back from its IO element.
+	/// position by OutputDrawWidth, and CalculateXValue scales units to pixels. While recording the
+	/// pane stores each output in its IO element; in replay it reads its pages back from there.
 	/// </summary>
 	public class GViewerPane : UserControl
 	{
@@ -163,10 +163,13 @@ namespace FendaRel
 		/// <summary>
 		/// Draws the feature's next output, a value and colour map entry per channel. When the page
 		/// is full, PageFinished tells its times and the output starts the next page. While
-		/// recording, the output is also stored.
+		/// recording, the output is also stored. In replay the pane shows the stored outputs
+		/// instead.
 		/// </summary>
 		public void AddValues(List<pair<float, uint>> valueColorPairs)
 		{
+			if (m_IoGComponent != null)
+				return;
 			if (m_PageValues.Count >= OutputsPerPage())
 			{
 				TimeSpan pageStart = m_PageStartTime;
@@ -183,7 +186,7 @@ namespace FendaRel
 				DrawValuesAtCurrentPosition(valueColorPairs, OnDrawValue);
 				Invalidate();
 			}
-			if (m_IOElement != null && m_IoGComponent == null)
+			if (m_IOElement != null)
 			{
 				float[,] values = new float[valueColorPairs.Count, 1];
 				int[,] colors = new int[valueColorPairs.Count, 1];
@@ -323,12 +326,13 @@ namespace FendaRel
 		}
 
 		/// <summary>
-		/// Fits one page (TimeOnScreen * 60 * SamplesPerSecond output values) into the graph width.
+		/// Fits one page (TimeOnScreen * 60 * SamplesPerSecond output values) into the graph width;
+		/// a draw width below 1 counts as 1, as the bar pane draws it.
 		/// </summary>
 		protected virtual void GViewerPane_Resize(object sender, EventArgs e)
 		{
 			Size size = GetGraphPanelSize();
-			m_GViewerPaneConfig.setCurrentScaleX(size.Width / (float)Math.Max(1, OutputsPerPage() * (double)m_GViewerPaneConfig.OutputDrawWidth));
+			m_GViewerPaneConfig.setCurrentScaleX(size.Width / (float)Math.Max(1, OutputsPerPage() * Math.Max(1u, m_GViewerPaneConfig.OutputDrawWidth)));
 			if (m_BackBuffer != null)
 				m_BackBuffer.Dispose();
 			if (m_BackBitmap != null)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using FendaRel;
 using IoHdf5 = IoHdf5GComponent.IoHdf5GComponent;
 
@@ -13,8 +14,16 @@ namespace DAQ
         private void GetListFromIO(ref List<string> featureNames, ref List<string> displayNames)
         {
             IoGComponent ioGComponent = ApplicationConfigurator.GetGComponentConfigurator().GetGComponent(SupportedIoGComponentName) as IoGComponent;
-            IOElementCLI savedFeatures = ioGComponent.OpenReplayIOSection(IoHdf5.SAVEDFEATURESKEY);
-            // a recording made without the feature viewer has no features
+            IOElementCLI savedFeatures;
+            try
+            {
+                savedFeatures = ioGComponent.OpenReplayIOSection(IoHdf5.SAVEDFEATURESKEY);
+            }
+            catch (IOException)
+            {
+                // a recording made without the feature viewer has no features
+                return;
+            }
             if (savedFeatures == null || !savedFeatures.contains(IoHdf5.NRFEATURESKEY))
                 return;
 
