@@ -37,10 +37,14 @@ namespace NORSAVIK
             m_ViewerPane.ContextMenuStrip = m_ContextMenu;
         }
 
+        /// <summary>
+        /// A feature with the same settings, shared as the component shares them (a cloned
+        /// GFeatureConfig lacks the list settings).
+        /// </summary>
         public override object Clone()
         {
             NORSAVIK clone = new NORSAVIK(m_Component);
-            clone.Configure((GFeatureConfig)m_Config.Clone());
+            clone.Configure(m_Config);
             return clone;
         }
 

@@ -35,10 +35,14 @@ namespace VALBEBEX
             InitFeature();
         }
 
+        /// <summary>
+        /// A feature with the same settings, shared as the component shares them (a cloned
+        /// GFeatureConfig lacks the list settings).
+        /// </summary>
         public override object Clone()
         {
             VALBEBEX clone = new VALBEBEX(m_Component);
-            clone.Configure((GFeatureConfig)m_Config.Clone());
+            clone.Configure(m_Config);
             return clone;
         }
 

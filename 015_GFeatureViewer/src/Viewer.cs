@@ -581,8 +581,8 @@ namespace GFeatureViewer
         }
 
         /// <summary>
-        /// Runs on the form's thread through the DataTransfer synchronization object. While the
-        /// viewer is in resting IO mode, incoming samples are dropped.
+        /// Runs on the form's thread through the DataTransfer synchronization object. While an
+        /// open file is at rest (PlayPausedEndOfSource), incoming samples are dropped.
         /// </summary>
         private void GetData(float[,] data, int numberOfSamples)
         {
