@@ -4,7 +4,6 @@ using System.IO;
 using System.Resources;
 using System.Windows.Forms;
 using FendaRel;
-using UtilsCSharp;
 using System.Drawing;
 using System.Collections;
 using System.Runtime.CompilerServices;
@@ -292,7 +291,7 @@ namespace GFeatureViewer
                 m_DisplayPaused = false;
                 // After replay or IO modes the features are not restarted here; StartReplayHandler
                 // or StartRecordingHandler resumes the transfer instead.
-                if (PreviousOperationMode != OperationModes.kReplay && PreviousOperationMode != OperationModes.kIO && PreviousOperationMode != OperationModes.kRecordingIO)
+                if (PreviousOperationMode != OperationModes.PlayRunning && PreviousOperationMode != OperationModes.RecordRunning && PreviousOperationMode != OperationModes.RecordPaused)
                 {
                     foreach (GFeature feature in m_Configuration.GetAvailableGFeatures())
                     {
@@ -316,7 +315,7 @@ namespace GFeatureViewer
 
         public override void StartRecordingHandler()
         {
-            if (OperationMode == OperationModes.kIO && PreviousOperationMode == OperationModes.kOffline)
+            if (OperationMode == OperationModes.RecordRunning && PreviousOperationMode == OperationModes.NoDevice)
             {
                 m_Form.StartDisplay();
                 // The transfer is stopped before it is started, so an already running transfer
@@ -457,7 +456,7 @@ namespace GFeatureViewer
 
         protected void NewAsynchronSignalHandler(object source, AsynchronSignal signal)
         {
-            if (m_OperationMode != OperationModes.kRestingIO)
+            if (m_OperationMode != OperationModes.PlayPausedEndOfSource)
             {
                 foreach (GFeature feature in m_Configuration.GetAvailableGFeatures())
                 {
@@ -582,12 +581,12 @@ namespace GFeatureViewer
         }
 
         /// <summary>
-        /// Runs on the form's thread through the DataTransfer synchronization object. While the
-        /// viewer is in resting IO mode, incoming samples are dropped.
+        /// Runs on the form's thread through the DataTransfer synchronization object. While an
+        /// open file is at rest (PlayPausedEndOfSource), incoming samples are dropped.
         /// </summary>
         private void GetData(float[,] data, int numberOfSamples)
         {
-            if (OperationMode != OperationModes.kRestingIO)
+            if (OperationMode != OperationModes.PlayPausedEndOfSource)
             {
                 foreach (GFeature feature in m_Configuration.GetAvailableGFeatures())
                 {

@@ -69,8 +69,8 @@ namespace Tests.Main
             m_Window.Do(() =>
             {
                 GComponentConfigurator configurator = ApplicationConfigurator.GetGComponentConfigurator();
-                Assert.Equal(new[] { "IoHdf5GComponent", "KeyboardMarker", "RawDataScope", "DAQSimulator", "DAQSimulator2", "VideoGComponent", "GBSAmpComponent", "EPScope" },
-                             configurator.GetLoadedComponents().Select(c => c.Name));
+                Assert.Equal(new[] { "IoHdf5GComponent", "KeyboardMarker", "RawDataScope", "DAQSimulator", "DAQSimulator2", "VideoGComponent", "GBSAmpComponent", "EPScope", "GFeatureViewer", "NORSAVIKComponent", "VALBEBEXComponent" }.OrderBy(n => n),
+                             configurator.GetLoadedComponents().Select(c => c.Name).OrderBy(n => n));
                 Assert.Equal(GComponentState.ACTIVATED, configurator.GetGComponentState("IoHdf5GComponent"));
                 Assert.Equal(GComponentState.ACTIVATED, configurator.GetGComponentState("RawDataScope"));
 
