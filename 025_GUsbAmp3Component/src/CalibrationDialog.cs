@@ -57,7 +57,7 @@ namespace GUsbAmp3Component
             for (int i = 0; i < _gUsbAmp.NumberOfConfiguredDevices; i++)
             {
                 GUsbAmpXDeviceConfiguration deviceConfiguration = _configuration.DeviceConfiguration[i];
-                CalibrationControl calibrationControl = GUsbAmpFactory.CreateCalibrationControl(Bravofen.Devices.DeviceTypes.GUSBAMP, _gUsbAmp.GetDevice(deviceConfiguration.Name).DeviceVersion);
+                CalibrationControl calibrationControl = GUsbAmpFactory.CreateCalibrationControl(Bravofen.Devices.DeviceTypes.gUSBamp, _gUsbAmp.GetDevice(deviceConfiguration.Name).DeviceVersion);
                 // Apply and Cancel stay disabled while any control reports a calibration in
                 // progress.
                 calibrationControl.CalibrationStart += new CalibrationControl.CalibrationInProgressEventHandler(DisableItems);

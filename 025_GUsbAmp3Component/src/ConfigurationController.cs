@@ -1,5 +1,4 @@
 using FendaRel;
-using BravofenAmplifierConfiguration;
 using System.Collections.Generic;
 
 namespace GUsbAmp3Component

@@ -186,13 +186,13 @@ namespace GUsbAmp3Component
 
         private void ConfigurationDialog_VisibleChanged(object sender, EventArgs e)
         {
-            // OK is enabled for User and NoRole and disabled for Administrator. Any other role
-            // leaves it unchanged.
-            if (_gUsbAmp.UserRole == UserRoles.User || _gUsbAmp.UserRole == UserRoles.NoRole)
+            // OK is enabled for Administrator and Developer and disabled for User, who may only
+            // look at the settings.
+            if (_gUsbAmp.UserRole == UserRoles.Administrator || _gUsbAmp.UserRole == UserRoles.Developer)
             {
                 btnOK.Enabled = true;
             }
-            else if (_gUsbAmp.UserRole == UserRoles.Administrator)
+            else if (_gUsbAmp.UserRole == UserRoles.User)
             {
                 btnOK.Enabled = false;
             }

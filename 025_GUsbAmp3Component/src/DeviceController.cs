@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using FendaRel;
-using BravofenAmplifierConfiguration;
 using Alsabex.Utils;
 
 namespace GUsbAmp3Component
@@ -49,7 +48,7 @@ namespace GUsbAmp3Component
         {
             DeviceInfo deviceInfo = new DeviceInfo();
             deviceInfo.CategoryName = GUsbAmp3Component.CategoryName;
-            deviceInfo.Classification = GComponentClassification.DAC;
+            deviceInfo.Classification = GComponentClassification.DaqBoardBased;
             deviceInfo.NiceName = GUsbAmp3Component.NiceName;
             deviceInfo.MaxNumberOfDevices = -1;
             foreach (GUsbAmpXDeviceConfiguration deviceConfiguration in configuration.DeviceConfiguration)
@@ -76,7 +75,7 @@ namespace GUsbAmp3Component
             _attachedDevices.Clear();
             DeviceInfo deviceInfo = new DeviceInfo();
             deviceInfo.CategoryName = GUsbAmp3Component.CategoryName;
-            deviceInfo.Classification = GComponentClassification.DAC;
+            deviceInfo.Classification = GComponentClassification.DaqBoardBased;
             deviceInfo.NiceName = GUsbAmp3Component.NiceName;
             deviceInfo.MaxNumberOfDevices = -1;
 

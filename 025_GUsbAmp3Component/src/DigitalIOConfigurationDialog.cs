@@ -139,9 +139,9 @@ namespace GUsbAmp3Component {
         private void DigitalIOConfigurationDialog_VisibleChanged(object sender, EventArgs e) {
             // Runs on every show and hide; roles other than these three keep the previous enabled
             // state.
-            if (_gUsbAmp.UserRole == FendaRel.UserRoles.ADMIN || _gUsbAmp.UserRole == FendaRel.UserRoles.DEVELOPER) {
+            if (_gUsbAmp.UserRole == FendaRel.UserRoles.Administrator || _gUsbAmp.UserRole == FendaRel.UserRoles.Developer) {
                 EnableAllItems();
-            } else if (_gUsbAmp.UserRole == FendaRel.UserRoles.USER) {
+            } else if (_gUsbAmp.UserRole == FendaRel.UserRoles.User) {
                 DisableAllItems();
             }
         }

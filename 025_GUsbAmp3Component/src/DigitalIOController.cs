@@ -146,7 +146,7 @@ namespace GUsbAmp3Component
                 foreach (var signalDescription in SignalDescriptions)
                 {
                     if (signalDescription.IsEnabled
-                        && signalDescription.Direction == DigitalIODirection.Output)
+                        && signalDescription.Direction == DigitalIODirection.Out)
                     {
                         digitalOutputDescriptions.Add(signalDescription);
                     }
@@ -223,7 +223,7 @@ namespace GUsbAmp3Component
             {
                 // The initial H/L state is taken from the edge setting: Rising shows H, any other
                 // edge shows L.
-                bool hightlevel = signalDescription.Edge == EdgeDetection.Rising;
+                bool hightlevel = signalDescription.Edge == EdgeDetection.RaisingEdge;
 
                 var button = new DOToolStripButton();
                 button.SignalDescription = signalDescription;

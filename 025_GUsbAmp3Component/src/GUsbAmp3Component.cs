@@ -10,11 +10,8 @@ using FendaRel;
 using Bravofen.Devices;
 using GUsbAmp3Component;
 using GUsbAmp3Component.GUsbAmp3;
-using GUsbAmp3Component.WinUsb;
-using Bravofen.Daq.GUsbAmpC1800;
 using System.Linq;
-using Bravofen.Msg;
-using CustomControls;
+using DeviceException = FendaRel.DeviceException;
 
 namespace GUsbAmp3Component
 {
@@ -196,12 +193,12 @@ namespace GUsbAmp3Component
                 }
                 else
                 {
-                    RaiseOnDeviceSelectionChanged(this, null);
+                    raise_OnDeviceSelectionChanged(this, null);
                 }
             }
             catch
             {
-                RaiseOnDeviceSelectionChanged(this, null);
+                raise_OnDeviceSelectionChanged(this, null);
             }
         }
 
@@ -292,7 +289,7 @@ namespace GUsbAmp3Component
         public override void SelectedDevices(DeviceInfo selectedDevices)
         {
             // Device selection is only accepted while the component is Initialized or Activated.
-            if (State != GComponentState.Initialized && State != GComponentState.Activated)
+            if (State != GComponentState.INITIALIZED && State != GComponentState.ACTIVATED)
             {
                 throw new Exception("g.UsbAmp GComponent not in INITIALIZED or ACTIVATED state");
             }
@@ -506,11 +503,11 @@ namespace GUsbAmp3Component
                         // 1000*10^7/500 = 2*10^7 ticks, which is 2 s.
                         AsynchronSignal signal = new AsynchronSignal(signalDescription.ID, new TimeSpan((long)(_sampleNumber * 10000000 / (ulong) (long) _dataBuffer.TaskDescription.SamplingFrequency)), _sampleNumber, Convert.ToInt32(value));
 
-                        // Raises the signal only for the configured edge. Note that Falling fires
-                        // when the output becomes true and Rising when it becomes false.
-                        if ((value && signalDescription.Edge == EdgeDetection.Falling) ||
-                            (!value && signalDescription.Edge == EdgeDetection.Rising) ||
-                            signalDescription.Edge == EdgeDetection.Change)
+                        // Raises the signal only for the configured edge: rising when the output
+                        // becomes true, falling when it becomes false.
+                        if ((value && signalDescription.Edge == EdgeDetection.RaisingEdge) ||
+                            (!value && signalDescription.Edge == EdgeDetection.FallingEdge) ||
+                            signalDescription.Edge == EdgeDetection.RaisingFallingEdge)
                         {
                             OnNewAsynchronSignal(this, signal);
                         }
@@ -862,8 +859,8 @@ namespace GUsbAmp3Component
         {
             return new List<SupportedDeviceCategory>()
             {
-                new SupportedDeviceCategory(DeviceTypes.USBampRS232, "g.USBamp", 2, GUsbAmp3LibraryWrapper.ScanDevices),
-                new SupportedDeviceCategory(DeviceTypes.USBampRS232, "g.USBamp", 3, GUsbAmp3LibraryWrapper.ScanDevices)
+                new SupportedDeviceCategory(DeviceTypes.gUSBamp, "g.USBamp", 2, GUsbAmp3LibraryWrapper.ScanDevices),
+                new SupportedDeviceCategory(DeviceTypes.gUSBamp, "g.USBamp", 3, GUsbAmp3LibraryWrapper.ScanDevices)
             }.ToArray();
         }
     }

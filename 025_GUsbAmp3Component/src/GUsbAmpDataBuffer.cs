@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using FendaRel;
-using CustomControls;
 
 
 namespace GUsbAmp3Component

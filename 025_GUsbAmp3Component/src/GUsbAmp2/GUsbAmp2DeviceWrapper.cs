@@ -82,8 +82,8 @@ namespace GUsbAmp3Component.GUsbAmp2
 
                 // Exactly two outputs are filled, matching NumberOfDigitalOutputs.
                 DigitalIODescription[] digOut = new DigitalIODescription[NumberOfDigitalOutputs];
-                digOut[0] = new DigitalIODescription(DigitalIODirection.Output, false, digitalIOs.DOut1);
-                digOut[1] = new DigitalIODescription(DigitalIODirection.Output, false, digitalIOs.DOut2);
+                digOut[0] = new DigitalIODescription(DigitalIODirection.Out, false, digitalIOs.DOut1);
+                digOut[1] = new DigitalIODescription(DigitalIODirection.Out, false, digitalIOs.DOut2);
 
                 return digOut;
             }
@@ -115,8 +115,8 @@ namespace GUsbAmp3Component.GUsbAmp2
                 }
 
                 DigitalIODescription[] digIn = new DigitalIODescription[NumberOfDigitalInputs];
-                digIn[0] = new DigitalIODescription(DigitalIODirection.Input, false, digitalIOs.DIn1);
-                digIn[1] = new DigitalIODescription(DigitalIODirection.Input, false, digitalIOs.DIn2);
+                digIn[0] = new DigitalIODescription(DigitalIODirection.In, false, digitalIOs.DIn1);
+                digIn[1] = new DigitalIODescription(DigitalIODirection.In, false, digitalIOs.DIn2);
 
                 return digIn;
             }
@@ -177,7 +177,7 @@ namespace GUsbAmp3Component.GUsbAmp2
             for (int i = 0; i < digOut.Length; ++i)
             {
                 digOut[i] = new DigitalIODescription();
-                digOut[i].Direction = DigitalIODirection.Output;
+                digOut[i].Direction = DigitalIODirection.Out;
                 // Set is marked true for every output, and all of them get the same value.
                 digOut[i].Set = true;
                 digOut[i].Value = value;
@@ -244,7 +244,7 @@ namespace GUsbAmp3Component.GUsbAmp2
             for (int i = 0; i < _asynchronSignalDescriptionList.Count; ++i)
             {
                 if (_asynchronSignalDescriptionList[i].IsEnabled &&
-                    !_asynchronSignalDescriptionList[i].IsTrigger && _asynchronSignalDescriptionList[i].Direction == DigitalIODirection.Input)
+                    !_asynchronSignalDescriptionList[i].IsTrigger && _asynchronSignalDescriptionList[i].Direction == DigitalIODirection.In)
                 {
                     // ChannelNumber is 1-based, so it must be 1 or 2 here.
                     _digitalInBuffer.Add(digInCollection[_asynchronSignalDescriptionList[i].ChannelNumber - 1].Value);

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
 using FendaRel;
-using BravofenAmplifierConfiguration;
-using UtilsCSharp;
 
 namespace GUsbAmp3Component.GUsbAmp3
 {
@@ -786,11 +784,11 @@ namespace GUsbAmp3Component.GUsbAmp3
         private void ConfigurationControl_VisibleChanged(object sender, EventArgs e)
         {
             // Any other role leaves the enabled state as it is.
-            if (_gUsbAmp.UserRole == UserRoles.Expert || _gUsbAmp.UserRole == UserRoles.Administartor)
+            if (_gUsbAmp.UserRole == UserRoles.Developer || _gUsbAmp.UserRole == UserRoles.Administrator)
             {
                 this.EnableAllItems();
             }
-            else if (_gUsbAmp.UserRole == UserRoles.Beginner)
+            else if (_gUsbAmp.UserRole == UserRoles.User)
             {
                 this.DisableAllItems();
             }
