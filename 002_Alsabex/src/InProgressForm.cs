@@ -21,6 +21,14 @@ namespace Alsabex
       set { HeaderLabel.Text = value; }
     }
 
+    /// <summary>
+    /// Pause between two animation steps in milliseconds (the control's UpdateFrequency).
+    /// </summary>
+    public Int32 Speed
+    {
+      set { m_InProgressControl.UpdateFrequency = value; }
+    }
+
     public Color CircleColor
     {
       set { m_InProgressControl.CircleColor = value; }

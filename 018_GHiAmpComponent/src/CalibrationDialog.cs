@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using FendaRel;
+using DeviceException = FendaRel.DeviceException;
 using Alsabex.Utils;
 using Bravofen.Devices;
-using Bravofen.UI;
 using System.Dynamic;
 using Bravofen.Devices.GHiAmp;
 

@@ -87,7 +87,7 @@ namespace GHiAmpComponent
                 info.Color = DIoColors[i % DIoColors.Length].ToArgb();
                 info.Description = string.Empty;
                 info.Direction = DigitalIODirection.In;
-                info.Edge = EdgeDetection.RisingEdge;
+                info.Edge = EdgeDetection.RaisingEdge;
                 info.ID = 0;
                 info.IsEnabled = false;
                 info.IsToggleSignal = false;
@@ -103,7 +103,7 @@ namespace GHiAmpComponent
             deviceConfiguration.CombinedTriggerSettings.Color = Color.Black.ToArgb();
             deviceConfiguration.CombinedTriggerSettings.Description = string.Empty;
             deviceConfiguration.CombinedTriggerSettings.Direction = DigitalIODirection.In;
-            deviceConfiguration.CombinedTriggerSettings.Edge = EdgeDetection.RisingEdge;
+            deviceConfiguration.CombinedTriggerSettings.Edge = EdgeDetection.RaisingEdge;
             deviceConfiguration.CombinedTriggerSettings.ID = 0;
             // Only this entry is marked as combined; it is black so it is not confused with a
             // per-line colour.
@@ -122,7 +122,7 @@ namespace GHiAmpComponent
                 info.Color = DIoColors[i % DIoColors.Length].ToArgb();
                 info.Description = string.Empty;
                 info.Direction = DigitalIODirection.In;
-                info.Edge = EdgeDetection.RisingEdge;
+                info.Edge = EdgeDetection.RaisingEdge;
                 info.ID = 0;
                 info.IsEnabled = false;
                 info.IsToggleSignal = false;
@@ -142,7 +142,7 @@ namespace GHiAmpComponent
                 info.Description = string.Empty;
                 // Outputs are the only entries created with Direction.Out.
                 info.Direction = DigitalIODirection.Out;
-                info.Edge = EdgeDetection.RisingEdge;
+                info.Edge = EdgeDetection.RaisingEdge;
                 info.ID = 0;
                 info.IsEnabled = false;
                 info.IsToggleSignal = false;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FendaRel;
 using Bravofen.Devices.GHiAmp;
-using Bravofen.Base;
 using Bravofen.Devices;
 
 namespace GHiAmpComponent
@@ -49,7 +48,7 @@ namespace GHiAmpComponent
         {
             foreach (ComponentDeviceConfiguration configuration in _configuration.DeviceConfiguration)
             {
-                if ((configuration.BasicConfiguration.DeviceType == DeviceTypes.GHIAMP) || (configuration.BasicConfiguration is GHiAmpDeviceConfiguration))
+                if ((configuration.BasicConfiguration.DeviceType == DeviceTypes.gHIamp) || (configuration.BasicConfiguration is GHiAmpDeviceConfiguration))
                 {
                     if (_configuration.DeviceConfiguration.Count > 1)
                     {

@@ -4,9 +4,7 @@ using System.Windows.Forms;
 using FendaRel;
 using Alsabex.Utils;
 using Bravofen.Devices;
-using Bravofen.Base;
 using System.Drawing;
-using Bravofen.UI;
 using Bravofen.Devices.GHiAmp;
 using GHiAmpComponent.GHiAmp;
 
@@ -61,7 +59,7 @@ namespace GHiAmpComponent
 
                 // The extra options apply only when the configuration, the control and the device
                 // wrapper are all g.HIamp types; other devices keep the control's defaults.
-                if (deviceConfigurations[i].DeviceType == DeviceTypes.GHIAMP && deviceConfigurations[i] is GHiAmpDeviceConfiguration && TargetForm[i] is Bravofen.Devices.GHiAmp.GHiAmpConfigurationControl
+                if (deviceConfigurations[i].DeviceType == DeviceTypes.gHIamp && deviceConfigurations[i] is GHiAmpDeviceConfiguration && TargetForm[i] is Bravofen.Devices.GHiAmp.GHiAmpConfigurationControl
                     && TargetComponent.GetDevice(deviceConfigurations[i].SerialNumber) is GHiAmp.GHiAmpDeviceWrapper)
                 {
                     sampleRates.AddRange(((GHiAmpDeviceWrapper)TargetComponent.GetDevice(deviceConfigurations[i].SerialNumber)).GetSupportedSampleRates());
@@ -109,9 +107,9 @@ namespace GHiAmpComponent
         private void ConfigurationDialog_VisibleChanged(object sender, EventArgs e)
         {
             // Other roles leave ReadOnly as it was.
-            if (TargetComponent.UserRole == UserRoles.EXPERIMENTER || TargetComponent.UserRole == UserRoles.DEVELOPER)
+            if (TargetComponent.UserRole == UserRoles.Administrator || TargetComponent.UserRole == UserRoles.Developer)
                 TargetForm.ReadOnly = false;
-            else if (TargetComponent.UserRole == UserRoles.END_USER)
+            else if (TargetComponent.UserRole == UserRoles.User)
                 TargetForm.ReadOnly = true;
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using FendaRel;
-using Bravofen.UI;
 
 namespace GHiAmpComponent
 {
@@ -102,7 +101,7 @@ namespace GHiAmpComponent
 
         public DataSource Source
         {
-            get { return DataSource.LIVE; }
+            get { return DataSource.SynchronousSource; }
             // Always live data; assigned values are ignored.
             set { } //just ignore
         }

@@ -53,7 +53,7 @@ namespace GHiAmpComponent
         {
             DeviceInfo info		    = new DeviceInfo();
             info.CategoryName	    = GHiAmpComponent.CategoryName;
-            info.Classification	    = GComponentClassification.Sensor;
+            info.Classification	    = GComponentClassification.DaqBoardBased;
             info.NiceName            = GHiAmpComponent.NiceName;
             // Both device info objects built here report at most one device to the framework.
             info.MaxNumberOfDevices  = 1;
@@ -84,7 +84,7 @@ namespace GHiAmpComponent
             _attachedDevices.Clear();
             DeviceInfo devicesInfo	= new DeviceInfo();
             devicesInfo.CategoryName	= GHiAmpComponent.CategoryName;
-            devicesInfo.Classification	= GComponentClassification.Sensor;
+            devicesInfo.Classification	= GComponentClassification.DaqBoardBased;
             devicesInfo.NiceName	= GHiAmpComponent.NiceName;
             devicesInfo.MaxNumberOfDevices = 1;
 
@@ -141,8 +141,10 @@ namespace GHiAmpComponent
         /// <returns>Device wrapper corresponding to the device serial number.</returns>
         public DeviceWrapper GetDevice(string deviceSerialNumber)
         {
-            // Throws KeyNotFoundException for a serial that SetDevices did not configure.
-            return _configuredDevices[deviceSerialNumber];
+            // Null for a serial that SetDevices did not configure; the callers test for it.
+            DeviceWrapper device;
+            _configuredDevices.TryGetValue(deviceSerialNumber, out device);
+            return device;
         }
 
         /// <summary>

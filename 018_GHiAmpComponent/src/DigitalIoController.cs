@@ -120,7 +120,7 @@ namespace GHiAmpComponent
                     {
                         // Only outputs that are both enabled and in the output direction get
                         // buttons; inputs are ignored here.
-                        if (asyncDescription.Direction == DigitalIODirection.Output)
+                        if (asyncDescription.Direction == DigitalIODirection.Out)
                         {
                             digitalOutDescriptions.Add(asyncDescription);
                         }
@@ -204,9 +204,9 @@ namespace GHiAmpComponent
 
             foreach (AsynchronSignalDescription asyncDescription in digitalOutDescriptions)
             {
-                // The initial letter follows the edge setting: RisingEdge shows H, any other edge
+                // The initial letter follows the edge setting: RaisingEdge shows H, any other edge
                 // shows L.
-                bool isHigh = (asyncDescription.Edge == EdgeDetection.RisingEdge);
+                bool isHigh = (asyncDescription.Edge == EdgeDetection.RaisingEdge);
                 
                 DOutToolStripButton element = new DOutToolStripButton();
                 element.SignalDescription = asyncDescription;

@@ -876,7 +876,7 @@ namespace GHiAmpComponent
 			{
 				deviceNumber += 1;
 				if (config.BasicConfiguration is GHiAmpDeviceConfiguration &&
-                    config.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.GHiAmp)
+                    config.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.gHIamp)
                 {
                     _gHiAmpDescriptionBuilder.BuildChannelProperties(config, deviceDescription, deviceNumber, true, ref physicalCounter);
                 }
@@ -906,7 +906,7 @@ namespace GHiAmpComponent
             foreach (var config in _configurationController.Configuration.DeviceConfiguration)
             {
                 if (config.BasicConfiguration is GHiAmpDeviceConfiguration &&
-                    config.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.GHiAmp)
+                    config.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.gHIamp)
                 {
                     deviceDescription.Name += config.BasicConfiguration.SerialNumber + " ";
                 }
@@ -934,7 +934,7 @@ namespace GHiAmpComponent
             {
                 deviceNumber += 1;
                 if (config.BasicConfiguration is GHiAmpDeviceConfiguration &&
-                    config.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.GHiAmp)
+                    config.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.gHIamp)
                 {
                     // Same as CreateAcquisitionTaskDescription except that false is passed, so the
                     // builder produces capability properties rather than acquisition properties.
@@ -985,8 +985,8 @@ namespace GHiAmpComponent
 
                         // An event is raised only when the new level matches the configured edge,
                         // or for every toggle when the edge is Both.
-                        if (((newValue == true) && (signalDescription.Edge == EdgeDetection.Rising)) || 
-                            (((newValue == false) && (signalDescription.Edge == EdgeDetection.Falling)) || (signalDescription.Edge == EdgeDetection.Both)))
+                        if (((newValue == true) && (signalDescription.Edge == EdgeDetection.RaisingEdge)) || 
+                            (((newValue == false) && (signalDescription.Edge == EdgeDetection.FallingEdge)) || (signalDescription.Edge == EdgeDetection.RaisingFallingEdge)))
                         {                            
                             OnNewAsynchronSignal(this, signal);
                         }
@@ -1015,7 +1015,7 @@ namespace GHiAmpComponent
         {
             List<SupportedDeviceCategory> supportedDevices = new List<SupportedDeviceCategory>()
             {
-                new SupportedDeviceCategory(Bravofen.Devices.DeviceTypes.GHiAmp, "g.HIamp", 1, 
+                new SupportedDeviceCategory(Bravofen.Devices.DeviceTypes.gHIamp, "g.HIamp", 1, 
                     Bravofen.Devices.GHiAmp.GHiAmpLibraryWrapper.ScanDevices)
             };
             return supportedDevices.ToArray();

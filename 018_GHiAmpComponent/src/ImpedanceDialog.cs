@@ -6,6 +6,8 @@ using Bravofen.Devices;
 using Bravofen.Devices.GHiAmp;
 using Alsabex.Utils;
 using FendaRel;
+using Alsabex;
+using DeviceException = FendaRel.DeviceException;
 using Bravofen;
 using System.Windows.Forms;
 
@@ -15,20 +17,20 @@ namespace GHiAmpComponent
     {
         #region Fields
         private BackgroundWorker _measurementThread;
-        private ProgressDialog _progressDlg;
+        private InProgressForm _progressDlg;
         private System.ComponentModel.IContainer components;
         #endregion
 
         /// <summary>
         /// Recreated on demand because a closed dialog is disposed and cannot be shown again.
         /// </summary>
-        protected ProgressDialog ProgressDlg
+        protected InProgressForm ProgressDlg
         { 
             get 
             {
                 if (_progressDlg == null || _progressDlg.IsDisposed == true)
                 {
-                    _progressDlg = new ProgressDialog();
+                    _progressDlg = new InProgressForm();
                 }
                 return _progressDlg;                
             } 
@@ -114,10 +116,10 @@ namespace GHiAmpComponent
                 this.TargetForm.Enabled = false;
                 ProgressDlg.HeaderText = "Please wait while completing impedance measurement...";
                 ProgressDlg.Speed = 15;
-                // Shown modally on its own thread so this UI thread stays free to process the
-                // worker's completion, which hides it.
-                System.Threading.Thread thread = new Thread(() => { this.ProgressDlg.ShowDialog(); });
-                thread.Start();
+                // Shown without blocking, so this UI thread stays free to process the worker's
+                // completion, which hides it (shown modally on a thread of its own, it stays open
+                // under Mono).
+                this.ProgressDlg.Show(this);
             }
 
             try
@@ -174,8 +176,7 @@ namespace GHiAmpComponent
 
         private void MeasurementThread_Completed(object sender, AsyncCompletedEventArgs e)
         {
-            // Invoked so Hide runs on this form's thread; the progress dialog itself was shown
-            // from a separate thread.
+            // Invoked so Hide runs on this form's thread, which shows the progress dialog.
             this.Invoke(new MethodInvoker(this.ProgressDlg.Hide));
             this.TargetForm.Enabled = true;
         }

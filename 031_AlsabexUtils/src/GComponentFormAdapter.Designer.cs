@@ -43,6 +43,16 @@ namespace Alsabex.Utils
             this._targetForm = default(TForm);
             this._targetComponent = default(TComponent);
             this._targetConfiguration = default(TConfiguration);
+            this.Shown += GComponentFormAdapter_Shown;
+        }
+
+        /// <summary>
+        /// Mono disables every other form while a dialog is modal, the hosted one included, though
+        /// it is part of this dialog.
+        /// </summary>
+        private void GComponentFormAdapter_Shown(object sender, System.EventArgs e)
+        {
+            this._targetForm.Enabled = true;
         }
 
         public override void PreShow()

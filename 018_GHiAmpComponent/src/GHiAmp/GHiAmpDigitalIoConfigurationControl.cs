@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using FendaRel;
+
+namespace GHiAmpComponent.GHiAmp
+{
+    /// <summary>
+    /// The digital inputs, trigger lines and outputs of a g.HIamp, one definition row each.
+    /// </summary>
+    public class GHiAmpDigitalIoConfigurationControl : DigitalIoConfigurationControl
+    {
+        private readonly FlowLayoutPanel _panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, AutoScroll = true };
+        private readonly List<AsynchronSignalDefinitionControl> _signalControls = new List<AsynchronSignalDefinitionControl>();
+
+        public GHiAmpDigitalIoConfigurationControl()
+        {
+            Controls.Add(_panel);
+        }
+
+        protected override void Initialize(ComponentDeviceConfiguration deviceConfiguration)
+        {
+            _panel.Controls.Clear();
+            _signalControls.Clear();
+            if (deviceConfiguration == null || deviceConfiguration.DigitalIoSettings == null)
+            {
+                return;
+            }
+            _panel.Controls.Add(new AsynchronSignalTitelControl());
+            foreach (AsynchronSignalDescription description in deviceConfiguration.DigitalIoSettings)
+            {
+                var signalControl = new AsynchronSignalDefinitionControl();
+                signalControl.Color = description.Color;
+                signalControl.Description = description.Description;
+                signalControl.Direction = description.Direction;
+                signalControl.UserSelectableDirection = description.Direction;
+                signalControl.Edge = description.Edge;
+                signalControl.IsEnabled = description.IsEnabled;
+                signalControl.Name = description.Name;
+                _signalControls.Add(signalControl);
+                _panel.Controls.Add(signalControl);
+            }
+        }
+
+        protected override void SetConfigurationValues()
+        {
+            if (_deviceConfiguration == null || _deviceConfiguration.DigitalIoSettings == null)
+            {
+                return;
+            }
+            for (int i = 0; i < _signalControls.Count; i++)
+            {
+                AsynchronSignalDescription description = _deviceConfiguration.DigitalIoSettings[i];
+                description.IsEnabled = _signalControls[i].IsEnabled;
+                description.Edge = _signalControls[i].Edge;
+                description.Color = _signalControls[i].Color;
+                description.Description = _signalControls[i].Description;
+            }
+        }
+
+        public override void EnableAllItems()
+        {
+            _panel.Enabled = true;
+        }
+
+        public override void DisableAllItems()
+        {
+            _panel.Enabled = false;
+        }
+    }
+}
