@@ -69,7 +69,7 @@ namespace Tests.Main
             m_Window.Do(() =>
             {
                 GComponentConfigurator configurator = ApplicationConfigurator.GetGComponentConfigurator();
-                Assert.Equal(new[] { "IoHdf5GComponent", "KeyboardMarker", "RawDataScope", "DAQSimulator", "DAQSimulator2", "VideoGComponent", "GBSAmpComponent", "EPScope", "GFeatureViewer", "NORSAVIKComponent", "VALBEBEXComponent", "GUsbAmp3Component" }.OrderBy(n => n),
+                Assert.Equal(new[] { "IoHdf5GComponent", "KeyboardMarker", "RawDataScope", "DAQSimulator", "DAQSimulator2", "VideoGComponent", "GBSAmpComponent", "EPScope", "GFeatureViewer", "NORSAVIKComponent", "VALBEBEXComponent", "GUsbAmp3Component", "GHiAmpComponent" }.OrderBy(n => n),
                              configurator.GetLoadedComponents().Select(c => c.Name).OrderBy(n => n));
                 Assert.Equal(GComponentState.ACTIVATED, configurator.GetGComponentState("IoHdf5GComponent"));
                 Assert.Equal(GComponentState.ACTIVATED, configurator.GetGComponentState("RawDataScope"));
