@@ -96,7 +96,7 @@ namespace GMobiLabPlus
             DeviceInfo deviceInfo = new DeviceInfo();
 
             deviceInfo.CategoryName = "GMobiLabPlusComponent";
-            deviceInfo.Classification = GComponentClassification.INPUT;
+            deviceInfo.Classification = GComponentClassification.DaqBoardBased;
             deviceInfo.NiceName = "g.MOBIlab+";
             deviceInfo.MaxNumberOfDevices = 1;
             foreach (DeviceEntry deviceEntry in deviceEntries)
@@ -121,15 +121,18 @@ namespace GMobiLabPlus
                 try
                 {
                     // Opening with SerialPort first checks the port is free; it is closed again
-                    // before the device library opens it.
+                    // before the device library opens it. A port the setting names need not be
+                    // one SerialPort can open, so the device library alone tries it.
                     SerialPort serialPort = new SerialPort(portName);
                     serialPort.Close();
-                    serialPort.Open();
+                    bool namedPort = portName == NamedPort;
+                    if (!namedPort)
+                        serialPort.Open();
 
                     Console.WriteLine("   ScanInfo: Open Port with SerialPort: " + portName);
 
                     IntPtr hDevice = IntPtr.Zero;
-                    if (serialPort.IsOpen)
+                    if (serialPort.IsOpen || namedPort)
                     {
                         serialPort.Close();
                         Console.WriteLine("   ScanInfo: Open Port with DeviceWrapper: " + portName);

@@ -104,7 +104,7 @@ namespace GMobiLabPlus
                     {
                         // Enabled channels that are inputs are skipped, so they never get a
                         // button.
-                        if (ad.Direction == DigitalIODirection.OUT)
+                        if (ad.Direction == DigitalIODirection.Out)
                         {
                             //add this to the collection of digitalouts
                             digOuts.Add(ad);
@@ -203,7 +203,7 @@ namespace GMobiLabPlus
                     button.Text = ad.Name;
 
                     //init image color
-                    bool isHighEdge = (ad.Edge == EdgeDetection.HighEdge);
+                    bool isHighEdge = (ad.Edge == EdgeDetection.RaisingEdge);
                     // A fresh button's ForeColor is the default text color at this point.
                     Color foreColor = button.ForeColor;
                     // The signal color is read as a packed ARGB integer, so an alpha byte of 0

@@ -151,7 +151,7 @@ namespace GMobiLabPlus
 
     public override object Clone()
     {
-      GMobiLabPlusConfiguration configuration = new GMobiLabPlusConfiguration() { Name = this.Name, DeviceConfiguration = this.DeviceConfiguration, Port = this.Port, PortSelected = this.PortSelected, SampleFrequency = this.SampleFrequency };
+      GMobiLabPlusConfiguration configuration = new GMobiLabPlusConfiguration() { Name = this.Name, DeviceConfiguration = this.DeviceConfiguration, Port = this.Port, PortSelected = this.PortSelected, SampleFrequency = this.SampleFrequency, EnableStreamOnSDCard = this.EnableStreamOnSDCard, GenerateTestSignal = this.GenerateTestSignal };
       // The copy gets its own lists, so adding or removing items in it leaves this instance's
       // lists unchanged. If a setter stored null in one of these lists here, AddRange throws
       // ArgumentNullException.
@@ -172,10 +172,10 @@ namespace GMobiLabPlus
     }
 
     /// <summary>
-    /// Sealed so derived types cannot replace this public entry point; they add their own cleanup
-    /// by overriding Dispose(bool) instead.
+    /// Not virtual, so derived types cannot replace this public entry point; they add their own
+    /// cleanup by overriding Dispose(bool) instead.
     /// </summary>
-    public sealed override void Dispose()
+    public void Dispose()
     {
       this.Dispose(true);
       GC.SuppressFinalize((object) this);

@@ -13,6 +13,26 @@ namespace GMobiLabPlus
     private double[] m_OutValues;
 
     /// <summary>
+    /// A notch at frequency (Hz) for samples taken at sampleRate (Hz), starting at rest.
+    /// </summary>
+    public unsafe NotchFilter(int frequency, double sampleRate)
+    {
+      this.m_Frequency = frequency;
+      this.m_Filter = Module1.fid_design_notch(sampleRate, frequency);
+      this.m_FilterRun = Module1.fid_run_new(this.m_Filter);
+      this.m_FilterBuffer = Module1.fid_run_newbuf(this.m_FilterRun);
+    }
+
+    /// <summary>
+    /// Filters the first count samples of one channel in place, going on from the last block.
+    /// </summary>
+    public unsafe void Process(float[,] samples, int channel, int count)
+    {
+      for (int i = 0; i < count; i++)
+        samples[channel, i] = (float)Module1.fid_run_step(this.m_FilterBuffer, samples[channel, i]);
+    }
+
+    /// <summary>
     /// Discards the filter's running state by replacing its buffer with a fresh one from the same
     /// run; the filter itself is kept.
     /// </summary>

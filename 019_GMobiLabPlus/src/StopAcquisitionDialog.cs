@@ -137,9 +137,10 @@ namespace GMobiLabPlus
         {
             //hide from
             m_StopStreaming = false;            
-            // Hide keeps the form alive, so StopStreamingOnSDCard can still be read after the
-            // dialog is dismissed and the instance can be shown again.
-            this.Hide();
+            // Ending the dialog through its result hides it and keeps the form alive, so
+            // StopStreamingOnSDCard can still be read after the dialog is dismissed and the
+            // instance can be shown again (Hide alone leaves the owner disabled under Mono).
+            this.DialogResult = DialogResult.No;
         }
 
         /// <summary>
@@ -151,7 +152,7 @@ namespace GMobiLabPlus
             m_StopStreaming = true;
             // Hides rather than closes the form, so the answer stays readable from the same
             // instance, just as after No.
-            this.Hide();            
+            this.DialogResult = DialogResult.Yes;
         }
         #endregion eventhandlers
         #region form eventhandlers

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using Alsabex.Utils;
 using Bravofen.Filtering;
 using DAQ;
 using FendaRel;
@@ -37,16 +36,6 @@ namespace Tests.EndToEnd
         public FirstAcquisitionTests(MainWindow window)
         {
             m_Window = window;
-        }
-
-        private static object Member(object owner, string name)
-        {
-            return owner.GetType().GetField(name, Any).GetValue(owner);
-        }
-
-        private static object Call(object owner, string name, params object[] arguments)
-        {
-            return owner.GetType().GetMethod(name, Any).Invoke(owner, arguments);
         }
 
         private Form Viewer
@@ -115,7 +104,7 @@ namespace Tests.EndToEnd
             m_Window.Click("DAQ Simulator...");
 
             m_Window.AssertAnswered();
-            Assert.Equal(new[] { "DAQSimulator: 12", "DAQSimulator2: 16" }, offered);
+            Assert.Equal(new[] { "DAQSimulator: 12", "DAQSimulator2: 16", "GMobiLabPlusComponent: 1" }, offered);
             Assert.Equal("Mode: Standard", m_Window.Status(0));
             Assert.Equal("Sampling[Hz]: 200", m_Window.Status(1));
             Assert.Equal("Total Chan.: 2", m_Window.Status(2));
@@ -176,25 +165,7 @@ namespace Tests.EndToEnd
             m_Window.Click("Markers...");
 
             // What RecordHandler does behind its FeatureTest line when nothing is displayed.
-            Directory.CreateDirectory(s_Directory);
-            m_Window.Answer("Recording", f =>
-            {
-                MainWindow.Find<TextBox>(f, "m_DefaultPath").Text = s_Directory;
-                MainWindow.Find<Button>(f, "m_OkButton").PerformClick();
-            });
-            m_Window.Do(() =>
-            {
-                MainForm form = m_Window.Form;
-                object modes = Member(form, "m_OperationModeController");
-                Assert.Equal(DialogResult.OK, ((Form)Call(Member(form, "m_MenuController"), "GetForm", "Recording...")).ShowDialog());
-                Call(modes, "NewAction", Enum.Parse(modes.GetType().Assembly.GetType("DAQ.OperationModeChangeAction"), "Record"));
-                Call(form, "ApplyOperationMode", modes.GetType().GetProperty("CurrentMode").GetValue(modes));
-                ((DaqEventDelegate)Member(form, "OnStartRecording"))();
-                ((DaqEventDelegate)Member(form, "OnStartDisplay"))();
-                DAQBoardController.StartRecording();
-                DAQBoardController.StartDisplay();
-                ((StartStopTimer)Member(form, "m_RecordingTimer")).Start();
-            });
+            m_Window.RecordBehindLicence(s_Directory);
             Assert.Equal("Mode: Recording", m_Window.Status(0));
             Thread.Sleep(2000);
             m_Window.Do(() => m_Window.Key(Keys.B));

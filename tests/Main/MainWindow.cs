@@ -38,6 +38,15 @@ namespace Tests.Main
         public static string SettingsDirectory { get; } =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "gRecorder", "Settings");
 
+        /// <summary>
+        /// The g.MOBIlab+ stand-in's unit is attached at COM1: the COM port scan of every window
+        /// finds it there and leaves the machine's serial ports alone.
+        /// </summary>
+        static MainWindow()
+        {
+            Environment.SetEnvironmentVariable("GMOBILABPLUS_PORT", "COM1");
+        }
+
         public MainWindow()
         {
             Open(new string[0]);
@@ -195,6 +204,43 @@ namespace Tests.Main
         public void OpenBehindLicence(string file)
         {
             Do(() => typeof(MainForm).GetMethod("OpenDataFile", Any).Invoke(Form, new object[] { file }));
+        }
+
+        /// <summary>
+        /// Starts a recording into the directory as RecordHandler does behind its FeatureTest
+        /// line when nothing is displayed: the IO component's dialog, the Record action, then the
+        /// starts.
+        /// </summary>
+        public void RecordBehindLicence(string directory)
+        {
+            Directory.CreateDirectory(directory);
+            Answer("Recording", f =>
+            {
+                Find<TextBox>(f, "m_DefaultPath").Text = directory;
+                Find<Button>(f, "m_OkButton").PerformClick();
+            });
+            Do(() =>
+            {
+                object modes = Member(Form, "m_OperationModeController");
+                Assert.Equal(DialogResult.OK, ((Form)Call(Member(Form, "m_MenuController"), "GetForm", "Recording...")).ShowDialog());
+                Call(modes, "NewAction", Enum.Parse(modes.GetType().Assembly.GetType("DAQ.OperationModeChangeAction"), "Record"));
+                Call(Form, "ApplyOperationMode", modes.GetType().GetProperty("CurrentMode").GetValue(modes));
+                ((DaqEventDelegate)Member(Form, "OnStartRecording"))();
+                ((DaqEventDelegate)Member(Form, "OnStartDisplay"))();
+                DAQBoardController.StartRecording();
+                DAQBoardController.StartDisplay();
+                ((global::Alsabex.Utils.StartStopTimer)Member(Form, "m_RecordingTimer")).Start();
+            });
+        }
+
+        private static object Member(object owner, string name)
+        {
+            return owner.GetType().GetField(name, Any).GetValue(owner);
+        }
+
+        private static object Call(object owner, string name, params object[] arguments)
+        {
+            return owner.GetType().GetMethod(name, Any).Invoke(owner, arguments);
         }
 
         public void Click(string menuItem)
