@@ -39,6 +39,15 @@ namespace Tests.Main
         public static string SettingsDirectory { get; } =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "gRecorder", "Settings");
 
+        /// <summary>
+        /// The g.MOBIlab+ stand-in's unit is attached at COM1: the COM port scan of every window
+        /// finds it there and leaves the machine's serial ports alone.
+        /// </summary>
+        static MainWindow()
+        {
+            Environment.SetEnvironmentVariable("GMOBILABPLUS_PORT", "COM1");
+        }
+
         public MainWindow()
         {
             Open(new string[0]);
