@@ -2,6 +2,7 @@ using FendaRel;
 using Bravofen.Devices;
 using System;
 using System.Collections.Generic;
+using DeviceException = FendaRel.DeviceException;
 
 namespace GNautilusComponent
 {

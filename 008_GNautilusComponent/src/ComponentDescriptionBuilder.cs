@@ -4,7 +4,6 @@ using System.Linq;
 using FendaRel;
 using Bravofen.Devices;
 using Bravofen.Devices.GNautilus;
-using BravofenAmplifierConfiguration;
 
 namespace GNautilusComponent
 {
@@ -15,8 +14,7 @@ namespace GNautilusComponent
     {
         #region Fields
         /// <summary>
-        /// Rebuilt on every BuildChannelProperties call, so it only holds the channels of the last
-        /// device built.
+        /// Each BuildChannelProperties call appends the channels of its device.
         /// </summary>
         private List<ChannelProperties> _analogChannelProperties;
         
@@ -91,10 +89,6 @@ namespace GNautilusComponent
             if (AnalogChannelProperties == null)
             {
                 AnalogChannelProperties = new List<ChannelProperties>();
-            }
-            else
-            {
-                AnalogChannelProperties.Clear();
             }
             
             // Template cloned for every channel so device name, number, rate and sensitivity range

@@ -131,8 +131,8 @@ namespace GNautilusComponent
                 dIoSource.ChannelNumber = i + 1;
                 dIoSource.Color = DIoColors[i % DIoColors.Length].ToArgb();
                 dIoSource.Description = string.Empty;
-                dIoSource.Direction = FendaRel.DigitalIODirection.INPUT;
-                dIoSource.Edge = FendaRel.EdgeDetection.RAISING_EDGE;
+                dIoSource.Direction = FendaRel.DigitalIODirection.In;
+                dIoSource.Edge = FendaRel.EdgeDetection.RaisingEdge;
                 dIoSource.ID = 0;
                 // All lines start disabled and must be enabled by the user.
                 dIoSource.IsEnabled = false;
@@ -147,8 +147,8 @@ namespace GNautilusComponent
             componentConfiguration.CombinedTriggerSettings.ChannelNumber = 1;
             componentConfiguration.CombinedTriggerSettings.Color = Color.Black.ToArgb();
             componentConfiguration.CombinedTriggerSettings.Description = string.Empty;
-            componentConfiguration.CombinedTriggerSettings.Direction = FendaRel.DigitalIODirection.INPUT;
-            componentConfiguration.CombinedTriggerSettings.Edge = FendaRel.EdgeDetection.RAISING_EDGE;
+            componentConfiguration.CombinedTriggerSettings.Direction = FendaRel.DigitalIODirection.In;
+            componentConfiguration.CombinedTriggerSettings.Edge = FendaRel.EdgeDetection.RaisingEdge;
             componentConfiguration.CombinedTriggerSettings.ID = 0;
             componentConfiguration.CombinedTriggerSettings.IsCombinedSignal = true;
             componentConfiguration.CombinedTriggerSettings.IsEnabled = false;
@@ -163,8 +163,8 @@ namespace GNautilusComponent
                 dIoSource.ChannelNumber = i + 1;
                 dIoSource.Color = DIoColors[i % DIoColors.Length].ToArgb();
                 dIoSource.Description = string.Empty;
-                dIoSource.Direction = FendaRel.DigitalIODirection.INPUT;
-                dIoSource.Edge = FendaRel.EdgeDetection.RAISING_EDGE;
+                dIoSource.Direction = FendaRel.DigitalIODirection.In;
+                dIoSource.Edge = FendaRel.EdgeDetection.RaisingEdge;
                 dIoSource.ID = 0;
                 dIoSource.IsEnabled = false;
                 dIoSource.IsToggleSignal = false;
@@ -182,8 +182,8 @@ namespace GNautilusComponent
                 dIoSource.ChannelNumber = i + 1;
                 dIoSource.Color = DIoColors[i % DIoColors.Length].ToArgb();
                 dIoSource.Description = string.Empty;
-                dIoSource.Direction = FendaRel.DigitalIODirection.OUTPUT;
-                dIoSource.Edge = FendaRel.EdgeDetection.RAISING_EDGE;
+                dIoSource.Direction = FendaRel.DigitalIODirection.Out;
+                dIoSource.Edge = FendaRel.EdgeDetection.RaisingEdge;
                 dIoSource.ID = 0;
                 dIoSource.IsEnabled = false;
                 dIoSource.IsToggleSignal = false;

@@ -136,7 +136,7 @@ namespace GNautilusComponent
         /// </summary>
         public DataSource Source
         {
-            get { return DataSource.DAQDevice; }
+            get { return DataSource.SynchronousSource; }
             // Ignores the value; Source is always DAQDevice.
             set { } // property "must be" writeable ...
         }

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using FendaRel;
-using Bravofen.UtilsCSharp;
 
 namespace GNautilusComponent
 {
@@ -313,7 +312,7 @@ namespace GNautilusComponent
             // Roles other than these three change nothing, so items keep their previous enabled
             // state.
             if (_component.UserRole == UserRoles.Administrator ||
-                _component.UserRole == UserRoles.System)
+                _component.UserRole == UserRoles.Developer)
             {
                 this.EnableAllItems();
                 return;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Bravofen.Devices.GNautilus;
-using Bravofen.UtilsCSharp;
 using FendaRel;
 
 namespace GNautilusComponent
@@ -132,7 +131,7 @@ namespace GNautilusComponent
                 triggerControl.Name = triggerDescription.Name;
 
                 // add to trigger list/control if needed
-                if (triggerDescription.Direction == DigitalIODirection.Input && triggerDescription.IsTrigger)
+                if (triggerDescription.Direction == DigitalIODirection.In && triggerDescription.IsTrigger)
                 {
                     // Duplicate channel numbers among input triggers make Add throw.
                     _dTriggerInControls.Add((UInt16)triggerDescription.ChannelNumber, triggerControl);
@@ -273,7 +272,7 @@ namespace GNautilusComponent
                 if (_triggerInterpretationControl.CombineTriggerEvents)
                 {
                     tc.IsEnabled = true;
-                    tc.Edge = EdgeDetection.Rising;
+                    tc.Edge = EdgeDetection.RaisingEdge;
                 }
             }
         }

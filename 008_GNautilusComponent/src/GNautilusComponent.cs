@@ -355,10 +355,10 @@ namespace GNautilusComponent
             {
                 ComponentDeviceConfiguration componentDeviceConfiguration = _configurationController.Configuration.DeviceConfiguration[i];
                 componentDeviceConfiguration.DigitalIoSettings = configuration.DeviceConfiguration[i].DigitalIoSettings;
-                List<AsynchronSignalDescription> newSignalDescriptions = _deviceWrapper.SetDigitalIoSettings(configuration.DeviceConfiguration.ElementAt(0));
+                List<AsynchronSignalDescription> newSignalDescriptions = _deviceWrapper.SetDigitalIoSettings(configuration.DeviceConfiguration.ElementAt(i));
                 foreach (AsynchronSignalDescription item in newSignalDescriptions)
                 {
-                    if (item.IsEnabled && item.Direction == DigitalIODirection.Input && item.IsTrigger)
+                    if (item.IsEnabled && item.Direction == DigitalIODirection.In && item.IsTrigger)
                     {
                         // Keys are 1-based device numbers, matching DeviceNumber in the channel
                         // properties. A device with any enabled trigger input gets one extra
@@ -460,9 +460,9 @@ namespace GNautilusComponent
             // capacity.
             CurrentSampleNumber = 1;
             ulong receivedSamples = 0;
-            uint numberOfScansPerPackage = 10;
-            int maxinumNumberOfFutures = 30;
-            ulong error = 0;
+            uint bufferSizeInSeconds = 10;
+            int dataReadyThresholdInMs = 30;
+            ulong bytesPerScan = 0;
             uint sampleRate = 0;
             Exception dataAcquisitionError = null;
 
@@ -475,7 +475,7 @@ namespace GNautilusComponent
                 // The first device's sample rate is used for all devices, the same value that
                 // CreateAcquisitionTaskDescription puts in the task description.
                 sampleRate = _configurationController.Configuration.DeviceConfiguration[0].BasicConfiguration.SampleRate;
-                error = _deviceWrapper.InitializeAcquisition(numberOfScansPerPackage, maxinumNumberOfFutures, sampleRate);
+                bytesPerScan = _deviceWrapper.InitializeAcquisition(bufferSizeInSeconds, dataReadyThresholdInMs, sampleRate);
                 // The finally block removes this with a new delegate instance. That works because
                 // delegate equality compares target and method, and it is harmless if the
                 // subscription never happened.
@@ -486,7 +486,7 @@ namespace GNautilusComponent
                     // Returns the number of scans written into _dataBuffer in this cycle. Zero
                     // leaves the sample number unchanged.
                     receivedSamples = _deviceWrapper.WriteData(
-                        _dataBuffer, CurrentSampleNumber, error, sampleRate, 
+                        _dataBuffer, CurrentSampleNumber, bytesPerScan, sampleRate, 
                         ((GNautilusDeviceConfiguration)_configurationController.Configuration.DeviceConfiguration[0].BasicConfiguration).DigitalIOs, _gNautilusDescriptionBuilder.DigIOOffset
                     );
 
@@ -605,7 +605,7 @@ namespace GNautilusComponent
                 // Device numbers start at 1 and follow the order of the configuration list.
                 deviceNumber++;
 
-                if (cfg.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.GNautilus)
+                if (cfg.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.gNautilus)
                 {
                     _gNautilusDescriptionBuilder.BuildChannelProperties(cfg, deviceDescription, deviceNumber, true, ref channelNumber);
                 }
@@ -676,7 +676,7 @@ namespace GNautilusComponent
             {
                 deviceNumber++;
 
-                if (cfg.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.GNautilus)
+                if (cfg.BasicConfiguration.DeviceType == Bravofen.Devices.DeviceTypes.gNautilus)
                 {
                     _gNautilusDescriptionBuilder.BuildChannelProperties(cfg, deviceDescription, deviceNumber, false, ref channelNumber);
                 }

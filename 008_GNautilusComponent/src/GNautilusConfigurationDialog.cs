@@ -116,14 +116,14 @@ namespace GNautilusComponent
                 TargetForm.DialogResult = DialogResult.None;
                 Close();
             }
-            else if (TargetComponent.UserRole == FendaRel.UserRoles.USERROLE_ADMIN
-                  || TargetComponent.UserRole == FendaRel.UserRoles.USERROLE_RESEARCHER)
+            else if (TargetComponent.UserRole == FendaRel.UserRoles.Administrator
+                  || TargetComponent.UserRole == FendaRel.UserRoles.Developer)
             {
                 // Admins and researchers may edit and patients get a read-only form; any other
                 // role leaves ReadOnly unchanged.
                 TargetForm.ReadOnly = false;
             }
-            else if (TargetComponent.UserRole == FendaRel.UserRoles.USERROLE_PATIENT)
+            else if (TargetComponent.UserRole == FendaRel.UserRoles.User)
             {
                 TargetForm.ReadOnly = true;
             }

@@ -175,7 +175,7 @@ namespace GNautilusComponent
         /// </summary>
         public DeviceTypes DeviceType
         {
-            get { return DeviceTypes.GNautilus; }
+            get { return DeviceTypes.gNautilus; }
         }
 
         /// <summary>
@@ -363,7 +363,7 @@ namespace GNautilusComponent
             deviceInfo.CategoryName = CategoryName;
             deviceInfo.NiceName = NiceName;
             deviceInfo.MaxNumberOfDevices = 1;
-            deviceInfo.Classification = GComponentClassification.Hardware;
+            deviceInfo.Classification = GComponentClassification.DaqBoardBased;
 
             try
             {
@@ -396,7 +396,7 @@ namespace GNautilusComponent
         {
             DeviceInfo deviceInfo = new DeviceInfo();
             deviceInfo.CategoryName = CategoryName;
-            deviceInfo.Classification = GComponentClassification.Hardware;
+            deviceInfo.Classification = GComponentClassification.DaqBoardBased;
             deviceInfo.NiceName = NiceName;
             deviceInfo.MaxNumberOfDevices = 1;
             foreach (ComponentDeviceConfiguration gNautilusConfiguration in configuration.DeviceConfiguration)
@@ -693,7 +693,7 @@ namespace GNautilusComponent
             gdsDeviceConfig.CAR = gampConfig.CAR;
             gdsDeviceConfig.Counter = gampConfig.Counter;
             gdsDeviceConfig.DigitalIOs = gampConfig.DigitalIOs;
-            gdsDeviceConfig.InputSignal = gampConfig.InputSignal;
+            gdsDeviceConfig.InputSignal = (GNautilusGdsClientApiLibraryWrapper.InputSignal)(ushort)gampConfig.InputSignal;
             // Always written as a non-slave device.
             gdsDeviceConfig.IsSlave = false;
             gdsDeviceConfig.LinkQualityInformation = gampConfig.LinkQuality;

@@ -7,6 +7,7 @@ using Bravofen;
 using Bravofen.Devices;
 using FendaRel;
 using Alsabex.Utils;
+using DeviceException = FendaRel.DeviceException;
 
 namespace GNautilusComponent
 {
@@ -67,8 +68,10 @@ namespace GNautilusComponent
 				// the channels the acquisition task records.
 				this.TargetForm[index].SelectChannels(false, new ushort[0]);
 				this.TargetForm[index].SelectChannels(true, numArray);
+				// Acceleration, counter and the other extra channels have no electrode, so no control.
 				foreach (ChannelProperties channelProperties in acquisitionTaskInfo.ChannelProperties)
-					this.TargetForm[index][(ushort)channelProperties.PhysicalChannelNumber].ChannelDetails = channelProperties.ChannelName;
+					if (this.TargetForm[index][(ushort)channelProperties.PhysicalChannelNumber] != null)
+						this.TargetForm[index][(ushort)channelProperties.PhysicalChannelNumber].ChannelDetails = channelProperties.ChannelName;
 			}
 		}
 
@@ -113,9 +116,10 @@ namespace GNautilusComponent
 				((Control)this.TargetForm).Enabled = false;
 				this.ProgressDlg.HeaderText = "Please wait while completing impedance measurement...";
 				this.ProgressDlg.Speed = 15;
-				// The wait dialog runs modally on its own thread so this dialog's thread stays
-				// free to receive the worker's completion event, which hides it.
-				new Thread((ThreadStart)(() => ((Form)this.ProgressDlg).ShowDialog())).Start();
+				// The wait dialog is shown without blocking, so this dialog's thread stays free to
+				// receive the worker's completion event, which hides it. (A modal wait dialog on a
+				// thread of its own cannot be hidden from this one under Mono.)
+				((Form)this.ProgressDlg).Show(this);
 			}
 			try
 			{

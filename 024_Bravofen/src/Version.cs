@@ -1,13 +1,16 @@
 using System;
 using System.Globalization;
+using System.Xml.Serialization;
 
 namespace Bravofen
 {
     /// <summary>
     /// Major.minor version that XmlSerializer can write and read back; System.Version has no
-    /// setters, so it would come back as 0.0.
+    /// setters, so it would come back as 0.0. Its XML type name differs from FendaRel.Version's, so
+    /// both can stand in one settings file.
     /// </summary>
     [Serializable]
+    [XmlType("BravofenVersion")]
     public class Version
     {
         public int Major { get; set; }

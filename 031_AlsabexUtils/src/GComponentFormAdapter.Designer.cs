@@ -80,6 +80,17 @@ namespace Alsabex.Utils
             this.ResumeLayout(false);
         }
 
+        /// <summary>
+        /// Mono disables every other open form while a dialog is modal, the hosted form included;
+        /// the hosted form is part of this dialog, so it is enabled again once the dialog shows.
+        /// </summary>
+        protected override void OnVisibleChanged(System.EventArgs e)
+        {
+            if (this.Visible && this._targetForm != null)
+                this._targetForm.Enabled = true;
+            base.OnVisibleChanged(e);
+        }
+
         private void TargetForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (e.Cancel)

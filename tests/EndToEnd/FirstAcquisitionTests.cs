@@ -115,7 +115,7 @@ namespace Tests.EndToEnd
             m_Window.Click("DAQ Simulator...");
 
             m_Window.AssertAnswered();
-            Assert.Equal(new[] { "DAQSimulator: 12", "DAQSimulator2: 16" }, offered);
+            Assert.Equal(new[] { "DAQSimulator: 12", "DAQSimulator2: 16", "GNautilusComponent: 1" }, offered);
             Assert.Equal("Mode: Standard", m_Window.Status(0));
             Assert.Equal("Sampling[Hz]: 200", m_Window.Status(1));
             Assert.Equal("Total Chan.: 2", m_Window.Status(2));

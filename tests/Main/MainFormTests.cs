@@ -69,7 +69,7 @@ namespace Tests.Main
             m_Window.Do(() =>
             {
                 GComponentConfigurator configurator = ApplicationConfigurator.GetGComponentConfigurator();
-                Assert.Equal(new[] { "IoHdf5GComponent", "KeyboardMarker", "RawDataScope", "DAQSimulator", "DAQSimulator2" },
+                Assert.Equal(new[] { "IoHdf5GComponent", "KeyboardMarker", "RawDataScope", "DAQSimulator", "DAQSimulator2", "GNautilusComponent" },
                              configurator.GetLoadedComponents().Select(c => c.Name));
                 Assert.Equal(GComponentState.ACTIVATED, configurator.GetGComponentState("IoHdf5GComponent"));
                 Assert.Equal(GComponentState.ACTIVATED, configurator.GetGComponentState("RawDataScope"));
