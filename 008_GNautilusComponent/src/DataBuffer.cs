@@ -137,7 +137,7 @@ namespace GNautilusComponent
         public DataSource Source
         {
             get { return DataSource.SynchronousSource; }
-            // Ignores the value; Source is always DAQDevice.
+            // Ignores the value; Source is always SynchronousSource (a device).
             set { } // property "must be" writeable ...
         }
 

@@ -124,18 +124,12 @@ namespace Bravofen.Gds.Client.API.Wrapper
 			}
 		}
 
+		/// <summary>
+		/// A tick under way finds no clock and adds nothing.
+		/// </summary>
 		public void StopAcquisition()
 		{
-			Timer clock;
-			lock (_lock)
-			{
-				clock = _clock;
-				_clock = null;
-			}
-			if (clock != null)
-			{
-				clock.Dispose();
-			}
+			Interlocked.Exchange(ref _clock, null)?.Dispose();
 		}
 
 		public ulong GetData(ulong scanCount, IntPtr buffer, ulong bufferSizeInSamples)
