@@ -136,8 +136,8 @@ namespace GNautilusComponent
         /// </summary>
         public DataSource Source
         {
-            get { return DataSource.DAQDevice; }
-            // Ignores the value; Source is always DAQDevice.
+            get { return DataSource.SynchronousSource; }
+            // Ignores the value; Source is always SynchronousSource (a device).
             set { } // property "must be" writeable ...
         }
 

@@ -6,7 +6,9 @@ using System.Threading;
 using Bravofen;
 using Bravofen.Devices;
 using FendaRel;
+using Alsabex;
 using Alsabex.Utils;
+using DeviceException = FendaRel.DeviceException;
 
 namespace GNautilusComponent
 {
@@ -17,15 +19,15 @@ namespace GNautilusComponent
 	public class ImpedanceDialog : GComponentFormAdapter<Bravofen.Devices.ImpedanceDialog, GNautilusComponent, ComponentConfiguration>
 	{
 		private BackgroundWorker _measurementThread;
-		private ProgressDialog _progressDlg;
+		private InProgressForm _progressDlg;
 		private IContainer components;
 
-		protected ProgressDialog ProgressDlg
+		protected InProgressForm ProgressDlg
 		{
 			get
 			{
 				if (this._progressDlg == null || this._progressDlg.IsDisposed)
-					this._progressDlg = new ProgressDialog();
+					this._progressDlg = new InProgressForm();
 				return this._progressDlg;
 			}
 		}
@@ -67,8 +69,10 @@ namespace GNautilusComponent
 				// the channels the acquisition task records.
 				this.TargetForm[index].SelectChannels(false, new ushort[0]);
 				this.TargetForm[index].SelectChannels(true, numArray);
+				// Acceleration, counter and the other extra channels have no electrode, so no control.
 				foreach (ChannelProperties channelProperties in acquisitionTaskInfo.ChannelProperties)
-					this.TargetForm[index][(ushort)channelProperties.PhysicalChannelNumber].ChannelDetails = channelProperties.ChannelName;
+					if (this.TargetForm[index][(ushort)channelProperties.PhysicalChannelNumber] != null)
+						this.TargetForm[index][(ushort)channelProperties.PhysicalChannelNumber].ChannelDetails = channelProperties.ChannelName;
 			}
 		}
 
@@ -113,9 +117,10 @@ namespace GNautilusComponent
 				((Control)this.TargetForm).Enabled = false;
 				this.ProgressDlg.HeaderText = "Please wait while completing impedance measurement...";
 				this.ProgressDlg.Speed = 15;
-				// The wait dialog runs modally on its own thread so this dialog's thread stays
-				// free to receive the worker's completion event, which hides it.
-				new Thread((ThreadStart)(() => ((Form)this.ProgressDlg).ShowDialog())).Start();
+				// The wait dialog is shown without blocking, so this dialog's thread stays free to
+				// receive the worker's completion event, which hides it. (A modal wait dialog on a
+				// thread of its own cannot be hidden from this one under Mono.)
+				((Form)this.ProgressDlg).Show(this);
 			}
 			try
 			{

@@ -43,16 +43,6 @@ namespace Alsabex.Utils
             this._targetForm = default(TForm);
             this._targetComponent = default(TComponent);
             this._targetConfiguration = default(TConfiguration);
-            this.Shown += GComponentFormAdapter_Shown;
-        }
-
-        /// <summary>
-        /// Mono disables every other form while a dialog is modal, the hosted one included, though
-        /// it is part of this dialog.
-        /// </summary>
-        private void GComponentFormAdapter_Shown(object sender, System.EventArgs e)
-        {
-            this._targetForm.Enabled = true;
         }
 
         public override void PreShow()
@@ -88,6 +78,17 @@ namespace Alsabex.Utils
             this._targetForm.Show();
             this._targetForm.Visible = true;
             this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Mono disables every other open form while a dialog is modal, the hosted form included;
+        /// the hosted form is part of this dialog, so it is enabled again once the dialog shows.
+        /// </summary>
+        protected override void OnVisibleChanged(System.EventArgs e)
+        {
+            if (this.Visible && this._targetForm != null)
+                this._targetForm.Enabled = true;
+            base.OnVisibleChanged(e);
         }
 
         private void TargetForm_FormClosing(object sender, FormClosingEventArgs e)
