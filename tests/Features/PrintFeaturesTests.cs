@@ -5,9 +5,9 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
-using DAQ;
-using FendaRel;
 using Tests.Main;
 using Xunit;
 
@@ -18,47 +18,32 @@ namespace Tests.Features
         private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
         /// <summary>
-        /// What a print controller does with the document, with A4 pages at 100 dpi saved as PNG
-        /// files (there is no printer here); returns the files.
+        /// The pages a print preview dialog has rendered (Mono keeps them in its control), or null.
         /// </summary>
-        private static List<string> PrintToFiles(PrintDocument document, string directory)
+        private static PreviewPageInfo[] RenderedPages(Form form)
         {
-            Directory.CreateDirectory(directory);
-            typeof(PrintDocument).GetMethod("OnBeginPrint", Any).Invoke(document, new object[] { new PrintEventArgs() });
-            var files = new List<string>();
-            PrintPageEventArgs page;
-            do
-            {
-                using (var bitmap = new Bitmap(827, 1169))
-                using (Graphics graphics = Graphics.FromImage(bitmap))
-                {
-                    graphics.Clear(Color.White);
-                    page = new PrintPageEventArgs(graphics, new Rectangle(100, 100, 627, 969), new Rectangle(0, 0, 827, 1169), null);
-                    typeof(PrintDocument).GetMethod("OnPrintPage", Any).Invoke(document, new object[] { page });
-                    files.Add(Path.Combine(directory, "page" + (files.Count + 1) + ".png"));
-                    bitmap.Save(files.Last());
-                }
-            } while (page.HasMorePages && files.Count < 10);
-            return files;
+            var preview = (form as PrintPreviewDialog)?.PrintPreviewControl;
+            return preview == null ? null : (PreviewPageInfo[])typeof(PrintPreviewControl).GetField("page_infos", Any).GetValue(preview);
         }
 
+        /// <summary>
+        /// Print and Print preview of the File menu with a recorded file open. The printer is the
+        /// PDF printer (CUPS with cups-pdf) that .ci/run sets up: it writes each job as a file into
+        /// PDF in the home that /etc/passwd gives the user (the tests run with another HOME).
+        /// Print comes first: Mono's preview leaves its own print controller on the document.
+        /// </summary>
         [Fact]
-        public void ThePreviewOfTheFeaturesOfARecordedFileRendersItsPagesPrintedToFilesWhereNoPrinterExists()
+        public void PrintWritesTheFeaturesOfARecordedFileToTheFilePrinterAndThePreviewRendersTheirPage()
         {
-            List<List<List<pair<float, uint>>>> drawn;
-            string file = RecordFeatures(6, out drawn);
+            Assert.True(PrinterSettings.InstalledPrinters.Count > 0, "no printer: .ci/run sets up the PDF printer");
+            string output = Path.Combine(File.ReadLines("/etc/passwd").Select(l => l.Split(':')).First(u => u[0] == Environment.UserName)[5], "PDF");
+            string[] earlier = Directory.Exists(output) ? Directory.GetFiles(output) : new string[0];
+            string file = RecordFeatures(6, out _);
 
             using (var window = new MainWindow())
             {
                 window.OpenBehindLicence(file);
-                int refused = 0;
-                for (int i = 0; i < 2; i++)
-                    window.Answer(f => MainWindow.DialogText(f) == "No printers found", f => { refused++; f.DialogResult = DialogResult.OK; });
-                window.Click("printPreviewToolStripMenuItem");
-                window.Click("PrintToolStripMenuItem");
-                Assert.Equal(2, refused);
-
-                // behind the printer check: the features of the file to choose from; the CFM at 260 cm per hour
+                // the features of the file to choose from; the CFM at 260 cm per hour
                 string[] offered = null;
                 window.Answer("Select Features to Print", f =>
                 {
@@ -68,29 +53,39 @@ namespace Tests.Features
                     MainWindow.Find<NumericUpDown>(f, "m_TimeScaleNumericUpDown").Value = 260;
                     MainWindow.Find<Button>(f, "next_button").PerformClick();
                 });
-                List<string> pages = window.Get(() =>
+                window.Press("Print");
+                window.Click("PrintToolStripMenuItem");
+
+                // the preview keeps the choice
+                window.Answer("Select Features to Print", f => MainWindow.Find<Button>(f, "next_button").PerformClick());
+                Bitmap[] pages = null;
+                window.Answer(f => RenderedPages(f) != null, f =>
                 {
-                    object print = typeof(MiscPrint).GetField("instance_", Any).GetValue(null);
-                    typeof(MiscPrint).GetMethod("initDocument", Any).Invoke(print, null);
-                    Assert.True((bool)typeof(MiscPrint).GetMethod("selectFeatures", Any).Invoke(print, null));
-                    return PrintToFiles((PrintDocument)typeof(MiscPrint).GetField("document_", Any).GetValue(print), Path.Combine(Dir, "pages"));
+                    pages = RenderedPages(f).Select(p => new Bitmap(p.Image)).ToArray();
+                    f.DialogResult = DialogResult.Cancel;
                 });
+                window.Click("printPreviewToolStripMenuItem");
                 window.AssertAnswered();
 
                 Assert.Equal(new[] { "0CFM1: CFM (Channel 1)", "1CSA1: CSA (Channel 1)" }, offered);
                 // six seconds fit on one page; right of the time axis, below the value scale, the
                 // two margins are traced in the pane's black
-                string page = Assert.Single(pages);
-                using (var bitmap = new Bitmap(page))
-                {
-                    var columns = new SortedSet<int>();
-                    for (int y = 192; y < 260; y++)
-                        for (int x = 160; x < 760; x++)
-                            if (bitmap.GetPixel(x, y).ToArgb() == Color.Black.ToArgb())
-                                columns.Add(x);
-                    Assert.Equal(2, columns.Count);
-                }
+                Bitmap page = Assert.Single(pages);
+                var columns = new SortedSet<int>();
+                for (int y = 192; y < 260; y++)
+                    for (int x = 160; x < 760; x++)
+                        if (page.GetPixel(x, y).ToArgb() == Color.Black.ToArgb())
+                            columns.Add(x);
+                Assert.Equal(2, columns.Count);
             }
+            // the printer writes the job of one page (a whole PDF file ends with %%EOF)
+            string printed = null, pdf = "";
+            for (int i = 0; i < 300 && !pdf.TrimEnd().EndsWith("%%EOF"); i++, Thread.Sleep(100))
+                if ((printed = Directory.Exists(output) ? Directory.GetFiles(output).Except(earlier).FirstOrDefault() : null) != null)
+                    pdf = File.ReadAllText(printed);
+            Assert.StartsWith("%PDF", pdf);
+            Assert.Single(Regex.Matches(pdf, @"/Type\s*/Page\b(?!s)").Cast<Match>());
+            File.Delete(printed);
         }
     }
 }
