@@ -745,8 +745,12 @@ namespace DAQ
             instance_.print_preview_dialog_.ShowIcon = false;
 
             // The preview already renders every page; confirming the dialog then sends the same
-            // document to the printer.
-            if (instance_.print_preview_dialog_.ShowDialog() == DialogResult.OK)
+            // document to the printer. Mono's preview leaves its own controller on the document,
+            // so the document's controller is put back for this and later prints.
+            PrintController printController = instance_.document_.PrintController;
+            DialogResult result = instance_.print_preview_dialog_.ShowDialog();
+            instance_.document_.PrintController = printController;
+            if (result == DialogResult.OK)
             {
                 instance_.document_.Print();
             }

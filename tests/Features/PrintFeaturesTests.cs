@@ -53,11 +53,6 @@ namespace Tests.Features
                     MainWindow.Find<NumericUpDown>(f, "m_TimeScaleNumericUpDown").Value = 260;
                     MainWindow.Find<Button>(f, "next_button").PerformClick();
                 });
-                window.Press("Print");
-                window.Click("PrintToolStripMenuItem");
-
-                // the preview keeps the choice
-                window.Answer("Select Features to Print", f => MainWindow.Find<Button>(f, "next_button").PerformClick());
                 Bitmap[] pages = null;
                 window.Answer(f => RenderedPages(f) != null, f =>
                 {
@@ -65,6 +60,11 @@ namespace Tests.Features
                     f.DialogResult = DialogResult.Cancel;
                 });
                 window.Click("printPreviewToolStripMenuItem");
+                // after the preview, printing keeps the choice and reaches the printer
+                window.Answer("Select Features to Print", f => MainWindow.Find<Button>(f, "next_button").PerformClick());
+                window.Press("Print");
+                window.Click("PrintToolStripMenuItem");
+
                 window.AssertAnswered();
 
                 Assert.Equal(new[] { "0CFM1: CFM (Channel 1)", "1CSA1: CSA (Channel 1)" }, offered);
