@@ -36,12 +36,9 @@ namespace Tests.EPScope
         public EPScopeTests()
         {
             BehindLicence.ForgetEarlierViewers();
-            string file = TestFiles.NewPath("GComponentDescription.xml");
-            var descriptions = new ConfigurationCollection();
-            descriptions.Add(BehindLicence.Description("EPScope", "EPScope.dll", "EPScope.EPScopeComponent", GComponentClassification.Undefined));
-            descriptions.Add(BehindLicence.Description("IoHdf5GComponent", "IoHdf5GComponent.dll", "IoHdf5GComponent.IoHdf5GComponent", GComponentClassification.IoGComponent));
-            ConfigurationStore.SaveConfiguration(file, descriptions);
-            _configurator = BehindLicence.Load(file);
+            _configurator = BehindLicence.Load(
+                BehindLicence.Description("EPScope", "EPScope.dll", "EPScope.EPScopeComponent", GComponentClassification.Undefined),
+                BehindLicence.Description("IoHdf5GComponent", "IoHdf5GComponent.dll", "IoHdf5GComponent.IoHdf5GComponent", GComponentClassification.IoGComponent));
             _viewer = (Viewer)_configurator.GetGComponent("EPScope");
             _viewer.SetConfigDirectory(AppDomain.CurrentDomain.BaseDirectory);
             _configurator.InitializeGComponent("EPScope");

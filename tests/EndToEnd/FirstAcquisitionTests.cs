@@ -11,7 +11,6 @@ using FendaRel;
 using SDInet;
 using Tests.Main;
 using Xunit;
-using ScopeControl = Bravofen.GScope.WinForms.SampledScope;
 
 namespace Tests.EndToEnd
 {
@@ -38,21 +37,6 @@ namespace Tests.EndToEnd
             m_Window = window;
         }
 
-        private Form Viewer
-        {
-            get { return ((ViewerGComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("RawDataScope")).GetDisplayForm(); }
-        }
-
-        private ScopeControl Scope
-        {
-            get { return MainWindow.Find<ScopeControl>(Viewer, "rawDataScope"); }
-        }
-
-        private ScopeData Sdi
-        {
-            get { return ScopeDataRegistry.Find(Scope.SubsysId, Scope.UniqueId); }
-        }
-
         private static double Sine(long sample)
         {
             return 10 + 50 * Math.Sin(2 * Math.PI * 5 * sample / 200);
@@ -63,7 +47,7 @@ namespace Tests.EndToEnd
         /// </summary>
         private bool ScopeHoldsTheSine()
         {
-            ScopeData sdi = Sdi;
+            ScopeData sdi = MainWindow.RawViewerData;
             double[,] data = sdi.Data;
             long position = (long)Math.Round(sdi.RelativeTime * 200);
             if (data == null || data.GetLength(0) != 2)
@@ -78,8 +62,7 @@ namespace Tests.EndToEnd
         public void A_TheSimulatorIsChosenInTheHardwareDialogAndConfiguredThroughItsDialog()
         {
             // hardware is an administrator's setting; a first start has the empty password
-            m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_OKButton").PerformClick());
-            m_Window.Click("administratorModeToolStripMenuItem");
+            m_Window.EnterAdministratorMode();
 
             string[] offered = null;
             m_Window.Answer("Select Hardware", f =>
@@ -118,7 +101,7 @@ namespace Tests.EndToEnd
 
             m_Window.Click("PauseToolStripMenuItem");
             Assert.Equal("Mode: Standard", m_Window.Status(0));
-            Assert.Null(Sdi.Data);
+            Assert.Null(MainWindow.RawViewerData.Data);
 
             m_Window.Click("PlayToolStripMenuItem");
             Assert.True(SpinWait.SpinUntil(ScopeHoldsTheSine, 3000));
@@ -129,7 +112,7 @@ namespace Tests.EndToEnd
         [Fact]
         public void C_TimeScaleZoomAutoscaleAndChannelsSetOnTheMainToolStripReachTheViewer()
         {
-            var renderer = (gSCOPE_qtLib.SampledScopeStandIn)typeof(global::Bravofen.GScope.WinForms.GScopeControl).GetMethod("GetScopeModule", Any).Invoke(Scope, null);
+            var renderer = (gSCOPE_qtLib.SampledScopeStandIn)typeof(global::Bravofen.GScope.WinForms.GScopeControl).GetMethod("GetScopeModule", Any).Invoke(MainWindow.RawViewerScope, null);
             m_Window.Do(() =>
             {
                 m_Window.UpDown("SecondsToolStripNumericUpDown").Value = 1;
@@ -141,11 +124,11 @@ namespace Tests.EndToEnd
             });
 
             m_Window.AssertAnswered();
-            Assert.Equal(1.0, Scope.GetDisplayedTime());
+            Assert.Equal(1.0, MainWindow.RawViewerScope.GetDisplayedTime());
             Assert.Equal(2.0, renderer.ZoomFactors[0]);
             Assert.True(renderer.ContinuousAutoscale);
             Assert.Equal("Individual", renderer.Autoscale);
-            Assert.Equal(1u, Scope.GetDisplayedChannelsCount());
+            Assert.Equal(1u, MainWindow.RawViewerScope.GetDisplayedChannelsCount());
         }
 
         [Fact]
@@ -201,15 +184,15 @@ namespace Tests.EndToEnd
         {
             m_Window.OpenBehindLicence(Directory.GetFiles(s_Directory, "*.hdf5").Single());
             Assert.Equal("Mode: Replay", m_Window.Status(0));
-            Assert.Equal(0.0, Sdi.RelativeTime);
+            Assert.Equal(0.0, MainWindow.RawViewerData.RelativeTime);
             Assert.True(ScopeHoldsTheSine());
 
             m_Window.Do(() =>
             {
-                ScrollBar scrollBar = MainWindow.Find<ScrollBar>(Viewer, "horizontalScrollBar");
+                ScrollBar scrollBar = MainWindow.Find<ScrollBar>(MainWindow.RawViewer, "horizontalScrollBar");
                 typeof(ScrollBar).GetMethod("OnScroll", Any).Invoke(scrollBar, new object[] { new ScrollEventArgs(ScrollEventType.EndScroll, 10) });
             });
-            Assert.Equal(1.0, Sdi.RelativeTime, 6);
+            Assert.Equal(1.0, MainWindow.RawViewerData.RelativeTime, 6);
             Assert.True(ScopeHoldsTheSine());
 
             m_Window.Do(() =>
@@ -219,10 +202,10 @@ namespace Tests.EndToEnd
                 m_Window.ToolItem("m_SecondsTextBox").Text = "3";
                 m_Window.ToolItem("jumpToButton").PerformClick();
             });
-            Assert.InRange(Sdi.RelativeTime, 2.01, 3.0);
+            Assert.InRange(MainWindow.RawViewerData.RelativeTime, 2.01, 3.0);
             Assert.True(ScopeHoldsTheSine());
 
-            ListView navigator = MainWindow.Find<ListView>(Viewer, "lvAsynchronSignals");
+            ListView navigator = MainWindow.Find<ListView>(MainWindow.RawViewer, "lvAsynchronSignals");
             Assert.Equal("b", m_Window.Get(() => navigator.Items.Cast<ListViewItem>().Single().SubItems[1].Text));
             m_Window.AssertAnswered();
         }
@@ -231,7 +214,7 @@ namespace Tests.EndToEnd
         public void F_AVisualizationFilterChosenOnTheViewersToolStripChangesTheSamplesHandedToTheScope()
         {
             // the page holds 5 whole periods: their mean is the offset, which the highpass removes
-            Func<double> mean = () => Sdi.Data.Cast<double>().Average();
+            Func<double> mean = () => MainWindow.RawViewerData.Data.Cast<double>().Average();
             Assert.Equal(10, mean(), 3);
             m_Window.Do(() =>
             {

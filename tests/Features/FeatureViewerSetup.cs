@@ -29,17 +29,10 @@ namespace Tests.Features
 
         protected FeatureViewerSetup()
         {
-            typeof(DataBufferController).GetField("OnNewDataBufferReady", Any).SetValue(null, null);
-            typeof(AsynchronSignalController).GetField("m_Instance", Any).SetValue(null, null);
+            BehindLicence.ForgetEarlierViewers();
             var shipped = ConfigurationStore.LoadConfiguration(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GComponentDescription.xml"));
-            var descriptions = new ConfigurationCollection();
-            foreach (GComponentDescription description in shipped)
-                if (new[] { "IoHdf5GComponent", "GFeatureViewer", "NORSAVIKComponent", "VALBEBEXComponent" }.Contains(description.Name))
-                    descriptions.Add(description);
-            string file = Path.Combine(Dir, "GComponentDescription.xml");
-            ConfigurationStore.SaveConfiguration(file, descriptions);
-
-            Configurator = BehindLicence.Load(file);
+            Configurator = BehindLicence.Load(shipped.Cast<GComponentDescription>()
+                .Where(description => new[] { "IoHdf5GComponent", "GFeatureViewer", "NORSAVIKComponent", "VALBEBEXComponent" }.Contains(description.Name)).ToArray());
             Io = (IoHdf5GComponent.IoHdf5GComponent)Configurator.GetGComponent("IoHdf5GComponent");
             Configurator.InitializeGComponent("IoHdf5GComponent");
             Io.Configure(new IoConfiguration { DefaultPath = Dir, DefaultFileName = "Rec_" });

@@ -36,6 +36,19 @@ namespace Tests.Framework
         }
 
         /// <summary>
+        /// Load for a description file of its own that holds the descriptions.
+        /// </summary>
+        public static GComponentConfigurator Load(params GComponentDescription[] descriptions)
+        {
+            string file = TestFiles.NewPath("GComponentDescription.xml");
+            var collection = new ConfigurationCollection();
+            foreach (GComponentDescription description in descriptions)
+                collection.Add(description);
+            ConfigurationStore.SaveConfiguration(file, collection);
+            return Load(file);
+        }
+
+        /// <summary>
         /// What configurator.LoadGComponents() does for a component the licence allows.
         /// </summary>
         public static void LoadGComponents(GComponentConfigurator configurator)

@@ -9,10 +9,8 @@ using DAQ;
 using FendaRel;
 using GBSAmp;
 using NationalInstruments.DAQmx;
-using SDInet;
 using Tests.Main;
 using Xunit;
-using ScopeControl = Bravofen.GScope.WinForms.SampledScope;
 
 namespace Tests.GBSAmp
 {
@@ -61,16 +59,8 @@ namespace Tests.GBSAmp
         [Fact]
         public void A_TheCardIsChosenAndConfiguredThroughItsDialogWhichVerifiesTheTaskFirst()
         {
-            m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_OKButton").PerformClick());
-            m_Window.Click("administratorModeToolStripMenuItem");
-            m_Window.Answer("Select Hardware", f =>
-            {
-                TreeView available = MainWindow.Find<TreeView>(f, "AvailableHardwareTreeView");
-                available.SelectedNode = available.Nodes["GBSAmpComponent"].Nodes["Stand-in Card:Dev1"];
-                MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
-                MainWindow.Find<Button>(f, "OkButton").PerformClick();
-            });
-            m_Window.Click("selectHardwareToolStripMenuItem");
+            m_Window.EnterAdministratorMode();
+            m_Window.SelectHardware("GBSAmpComponent", "Stand-in Card:Dev1");
 
             // all 32 channels at 50 kHz are more than the card converts: the rate is set to its maximum
             string refused = null, offered = null;
@@ -118,9 +108,7 @@ namespace Tests.GBSAmp
             Assert.True(SpinWait.SpinUntil(() => buffer.HighestValidSampleNumber > 250, 3000));
             var samples = new float[2, 100];
             Assert.True(buffer.Read(samples, 1, 100));
-            Form viewer = ((ViewerGComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("RawDataScope")).GetDisplayForm();
-            ScopeControl scope = MainWindow.Find<ScopeControl>(viewer, "rawDataScope");
-            Assert.True(SpinWait.SpinUntil(() => ScopeDataRegistry.Find(scope.SubsysId, scope.UniqueId).Data?.GetLength(0) == 2, 3000));
+            Assert.True(SpinWait.SpinUntil(() => MainWindow.RawViewerData.Data?.GetLength(0) == 2, 3000));
             m_Window.Click("PauseToolStripMenuItem");
 
             m_Window.AssertAnswered();
@@ -197,12 +185,11 @@ namespace Tests.GBSAmp
             Assert.Equal(-1, PortLevel("Dev1/port0"));
             Assert.Equal(new[] { "D1", "D2" }, AsynchronSignalController.GetInstance().GetAllRegisteredSignalDescriptions().Where(d => d.IsEnabled && d.SourceDevice?.SourceType == AsynchronSignalSourceType.DigitalIO).Select(d => d.Name));
 
-            ToolStripItem button = m_Window.Get(() => m_Window.Form.Controls.OfType<ToolStripPanel>().SelectMany(p => p.Controls.OfType<ToolStrip>()).SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Text == "D1"));
+            ToolStripItem button = m_Window.Get(() => m_Window.ToolItemWithText("D1"));
             m_Window.Do(() => button.PerformClick());
             Assert.Equal(0, PortLevel("Dev1/port0"));
 
-            var signals = new List<AsynchronSignal>();
-            AsynchronSignalController.GetInstance().NewAsynchronSignal += (source, signal) => { lock (signals) signals.Add(signal); };
+            List<AsynchronSignal> signals = MainWindow.RecordSignals();
             m_Window.Click("PlayToolStripMenuItem");
             // a level the input has at the start is no edge: driven once samples come
             Assert.True(SpinWait.SpinUntil(() => DataBufferController.GetDataBuffer().HighestValidSampleNumber > 0, 3000));

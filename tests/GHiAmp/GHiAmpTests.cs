@@ -13,7 +13,6 @@ using GHiAmpComponent.GHiAmp;
 using SDInet;
 using Tests.Main;
 using Xunit;
-using ScopeControl = Bravofen.GScope.WinForms.SampledScope;
 
 namespace Tests.GHiAmp
 {
@@ -45,16 +44,6 @@ namespace Tests.GHiAmp
             get { return (GHiAmpComponent.GHiAmpComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GHiAmpComponent"); }
         }
 
-        private static ScopeData Sdi
-        {
-            get
-            {
-                Form viewer = ((ViewerGComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("RawDataScope")).GetDisplayForm();
-                ScopeControl scope = MainWindow.Find<ScopeControl>(viewer, "rawDataScope");
-                return ScopeDataRegistry.Find(scope.SubsysId, scope.UniqueId);
-            }
-        }
-
         private static void Select(ListView list, params int[] rows)
         {
             foreach (ListViewItem item in list.Items)
@@ -72,7 +61,7 @@ namespace Tests.GHiAmp
 
         private static bool ScopeHoldsTheChannels()
         {
-            ScopeData sdi = Sdi;
+            ScopeData sdi = MainWindow.RawViewerData;
             double[,] data = sdi.Data;
             long position = (long)Math.Round(sdi.RelativeTime * 512);
             if (data == null || data.GetLength(0) != 3)
@@ -88,8 +77,7 @@ namespace Tests.GHiAmp
         [Fact]
         public void A_BothAmplifiersAreOfferedOneIsChosenAndConfiguredThroughItsDialog()
         {
-            m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_OKButton").PerformClick());
-            m_Window.Click("administratorModeToolStripMenuItem");
+            m_Window.EnterAdministratorMode();
 
             string[] offered = null;
             Func<string> refused = m_Window.Press("Info");
@@ -159,14 +147,12 @@ namespace Tests.GHiAmp
                     line.IsEnabled = line.Name == "Trigger 1" || line.Name == "In 1" || line.Name == "Out 1";
                 hiAmp.Configure(configuration);
             });
-            var signals = new List<AsynchronSignal>();
+            List<AsynchronSignal> signals = MainWindow.RecordSignals();
             AsynchronSignalController controller = AsynchronSignalController.GetInstance();
-            controller.NewAsynchronSignal += (source, signal) => { lock (signals) signals.Add(signal); };
             Func<string[]> names = () => { lock (signals) return signals.Select(s => controller.GetAsynchronSignalDescription(s.DescriptionID).Name).ToArray(); };
 
             m_Window.Click("PlayToolStripMenuItem");
-            ToolStripItem out1 = m_Window.Get(() => m_Window.Form.Controls.OfType<ToolStripPanel>().SelectMany(p => p.Controls.OfType<ToolStrip>())
-                .SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Text == "Out 1"));
+            ToolStripItem out1 = m_Window.Get(() => m_Window.ToolItemWithText("Out 1"));
             Thread.Sleep(300);
             m_Window.Do(() => out1.PerformClick());
             Assert.True(SpinWait.SpinUntil(() => names().Length == 3, 2000));
@@ -231,7 +217,7 @@ namespace Tests.GHiAmp
                 PropertyGrid grid = MainWindow.Controls(f).OfType<PropertyGrid>().Single();
                 Func<string, GHiAmpCalibrationValues> press = text =>
                 {
-                    MainWindow.Controls(f).OfType<Button>().Single(b => b.Text == text).PerformClick();
+                    MainWindow.ButtonWithText(f, text).PerformClick();
                     return (GHiAmpCalibrationValues)grid.SelectedObject;
                 };
                 // read when the dialog opens

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using FendaRel;
 using GMobiLabPlus;
@@ -47,11 +46,7 @@ namespace Tests.GMobiLabPlus
         public void TheUnitChosenAgainKeepsItsSettings()
         {
             Environment.SetEnvironmentVariable("GMOBILABPLUS_PORT", "COM1");
-            string file = TestFiles.NewPath("GComponentDescription.xml");
-            var descriptions = new ConfigurationCollection();
-            descriptions.Add(new GComponentDescription { Name = "GMobiLabPlusComponent", AssemblyName = "GMobiLabPlus.dll", ClassName = "GMobiLabPlus.GMobiLabPlusComponent", NiceName = "g.MOBIlab+", Classification = GComponentClassification.DataConnector, MenuDescriptionList = new List<MenuDescription>() });
-            ConfigurationStore.SaveConfiguration(file, descriptions);
-            GComponentConfigurator configurator = BehindLicence.Load(file);
+            GComponentConfigurator configurator = BehindLicence.Load(BehindLicence.Description("GMobiLabPlusComponent", "GMobiLabPlus.dll", "GMobiLabPlus.GMobiLabPlusComponent", GComponentClassification.DataConnector));
             configurator.InitializeGComponent("GMobiLabPlusComponent");
             var component = (GMobiLabPlusComponent)configurator.GetGComponent("GMobiLabPlusComponent");
 

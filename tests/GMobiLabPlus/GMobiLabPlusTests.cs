@@ -10,7 +10,6 @@ using GMobiLabPlusToHdf5Converter;
 using SDInet;
 using Tests.Main;
 using Xunit;
-using ScopeControl = Bravofen.GScope.WinForms.SampledScope;
 
 namespace Tests.GMobiLabPlus
 {
@@ -44,16 +43,6 @@ namespace Tests.GMobiLabPlus
             m_Window = window;
         }
 
-        private static ScopeData ViewerData
-        {
-            get
-            {
-                Form viewer = ((ViewerGComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("RawDataScope")).GetDisplayForm();
-                ScopeControl scope = MainWindow.Find<ScopeControl>(viewer, "rawDataScope");
-                return ScopeDataRegistry.Find(scope.SubsysId, scope.UniqueId);
-            }
-        }
-
         /// <summary>
         /// The largest magnitude of each channel over the last second of the data buffer.
         /// </summary>
@@ -79,8 +68,7 @@ namespace Tests.GMobiLabPlus
         [Fact]
         public void A_TheUnitIsFoundByTheComPortScanChosenInTheHardwareDialogAndConfiguredThroughItsDialog()
         {
-            m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_OKButton").PerformClick());
-            m_Window.Click("administratorModeToolStripMenuItem");
+            m_Window.EnterAdministratorMode();
             string[] offered = null;
             m_Window.Answer("Select Hardware", f =>
             {
@@ -112,7 +100,7 @@ namespace Tests.GMobiLabPlus
             Thread.Sleep(2000);
             Assert.True(DataBufferController.GetDataBuffer().HighestValidSampleNumber > 256);
             double[] peaks = Peaks();
-            double[,] shown = ViewerData.Data;
+            double[,] shown = MainWindow.RawViewerData.Data;
             m_Window.Click("PauseToolStripMenuItem");
 
             m_Window.AssertAnswered();
@@ -131,11 +119,9 @@ namespace Tests.GMobiLabPlus
                 line.IsEnabled = true;
                 line.Direction = DigitalIODirection.Out;
             });
-            var signals = new List<AsynchronSignal>();
-            AsynchronSignalController.GetInstance().NewAsynchronSignal += (source, signal) => signals.Add(signal);
+            List<AsynchronSignal> signals = MainWindow.RecordSignals();
 
-            ToolStripButton button = m_Window.Get(() => m_Window.Form.Controls.OfType<ToolStripPanel>().SelectMany(p => p.Controls.OfType<ToolStrip>())
-                .SelectMany(s => s.Items.OfType<ToolStripButton>()).Single(b => b.Text == "InOut1"));
+            ToolStripItem button = m_Window.Get(() => m_Window.ToolItemWithText("InOut1"));
             m_Window.Do(() => button.PerformClick());
             m_Window.Do(() => button.PerformClick());
 
@@ -197,7 +183,7 @@ namespace Tests.GMobiLabPlus
             Assert.True(SpinWait.SpinUntil(() => m_Window.Status(0) == "Mode: Replay", 10000));
 
             m_Window.AssertAnswered();
-            ScopeData shown = ViewerData;
+            ScopeData shown = MainWindow.RawViewerData;
             Assert.Equal(2, shown.Data.GetLength(0));
             for (int channel = 0; channel < 2; channel++)
                 Assert.InRange(Enumerable.Range(0, shown.Data.GetLength(1)).Max(s => Math.Abs(shown.Data[channel, s])), ToneAmplitude * 0.95, ToneAmplitude * 1.01);

@@ -53,11 +53,6 @@ namespace Tests.GNautilus
             typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", Any).Invoke(comboBox, new object[] { EventArgs.Empty });
         }
 
-        private static Button Button(Control parent, string text)
-        {
-            return MainWindow.Controls(parent).OfType<Button>().Single(b => b.Text == text);
-        }
-
         /// <summary>
         /// The test signal of channel 1 and 2 (gain 1 + c/1000, uncalibrated) at 500 Hz.
         /// </summary>
@@ -69,16 +64,8 @@ namespace Tests.GNautilus
         [Fact]
         public void A_TheDeviceIsChosenInTheHardwareDialogAndConfiguredThroughItsDialog()
         {
-            m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_OKButton").PerformClick());
-            m_Window.Click("administratorModeToolStripMenuItem");
-            m_Window.Answer("Select Hardware", f =>
-            {
-                TreeView available = MainWindow.Find<TreeView>(f, "AvailableHardwareTreeView");
-                available.SelectedNode = available.Nodes["GNautilusComponent"].Nodes[Device];
-                MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
-                MainWindow.Find<Button>(f, "OkButton").PerformClick();
-            });
-            m_Window.Click("selectHardwareToolStripMenuItem");
+            m_Window.EnterAdministratorMode();
+            m_Window.SelectHardware("GNautilusComponent", Device);
             Assert.Equal("Sampling[Hz]: 250", m_Window.Status(1));
             Assert.Equal("Total Chan.: 32", m_Window.Status(2));
 
@@ -159,12 +146,7 @@ namespace Tests.GNautilus
                 Assert.True(SpinWait.SpinUntil(() => buffer.HighestValidSampleNumber > 601, 5000));
                 Assert.True(SpinWait.SpinUntil(() => { lock (markers) return markers.Count > 0; }, 1000));
                 Assert.True(buffer.Read(data, 1, 600));
-                Form viewer = ((ViewerGComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("RawDataScope")).GetDisplayForm();
-                SDInet.ScopeData sdi = m_Window.Get(() =>
-                {
-                    var scope = MainWindow.Find<global::Bravofen.GScope.WinForms.SampledScope>(viewer, "rawDataScope");
-                    return SDInet.ScopeDataRegistry.Find(scope.SubsysId, scope.UniqueId);
-                });
+                SDInet.ScopeData sdi = m_Window.Get(() => MainWindow.RawViewerData);
                 shown = sdi.Data;
                 position = (long)Math.Round(sdi.RelativeTime * 500);
             }
@@ -199,13 +181,13 @@ namespace Tests.GNautilus
             m_Window.Form.BeginInvoke((Action)(() => m_Window.MenuItem("g.Nautilus Impedance...").PerformClick()));
             Assert.True(SpinWait.SpinUntil(() => dialog != null, 3000));
             var form = m_Window.Get(() => MainWindow.Controls(dialog).OfType<global::Bravofen.Devices.ImpedanceDialog>().Single());
-            m_Window.Do(() => Button(form, "Start").PerformClick());
+            m_Window.Do(() => MainWindow.ButtonWithText(form, "Start").PerformClick());
 
             // the stand-in's electrodes: c kOhm on channel c; only EEG 1 and 2 are acquired
             Assert.True(SpinWait.SpinUntil(() => m_Window.Get(() => form[Device][2].Impedance) == 2000, 3000));
-            m_Window.Do(() => Button(form, "Stop").PerformClick());
+            m_Window.Do(() => MainWindow.ButtonWithText(form, "Stop").PerformClick());
             Assert.True(SpinWait.SpinUntil(() => m_Window.Get(() => form.Enabled), 3000));
-            m_Window.Do(() => Button(form, "Close").PerformClick());
+            m_Window.Do(() => MainWindow.ButtonWithText(form, "Close").PerformClick());
 
             m_Window.AssertAnswered();
             Assert.False(m_Window.Get(() => dialog.Visible));
@@ -221,14 +203,14 @@ namespace Tests.GNautilus
             {
                 PropertyGrid values = MainWindow.Controls(f).OfType<PropertyGrid>().Single();
                 shown.Add((GNautilusCalibrationValues)values.SelectedObject);
-                Button(f, "Calibrate").PerformClick();
+                MainWindow.ButtonWithText(f, "Calibrate").PerformClick();
                 shown.Add((GNautilusCalibrationValues)values.SelectedObject);
-                Button(f, "Factory Settings").PerformClick();
+                MainWindow.ButtonWithText(f, "Factory Settings").PerformClick();
                 shown.Add((GNautilusCalibrationValues)values.SelectedObject);
                 shown[2].Scaling.Factor[0] = 2;
                 shown[2].Scaling.Offset[1] = 5;
-                Button(f, "Set").PerformClick();
-                Button(f, "Close").PerformClick();
+                MainWindow.ButtonWithText(f, "Set").PerformClick();
+                MainWindow.ButtonWithText(f, "Close").PerformClick();
             });
             m_Window.Click("g.Nautilus Calibration...");
 

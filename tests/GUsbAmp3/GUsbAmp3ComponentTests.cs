@@ -7,6 +7,7 @@ using FendaRel;
 using GUsbAmp3Component;
 using GUsbAmp3Component.GUsbAmp3;
 using Tests.Framework;
+using Tests.Main;
 using Xunit;
 using Amplifier = GUsbAmp3Component.GUsbAmp3Component;
 
@@ -19,11 +20,7 @@ namespace Tests.GUsbAmp3
     {
         private static Amplifier Load()
         {
-            string file = TestFiles.NewPath("GComponentDescription.xml");
-            var descriptions = new ConfigurationCollection();
-            descriptions.Add(new GComponentDescription { Name = "GUsbAmp3Component", AssemblyName = "GUsbAmp3Component.dll", ClassName = "GUsbAmp3Component.GUsbAmp3Component", NiceName = "g.USBamp", Classification = GComponentClassification.DataConnector, MenuDescriptionList = new List<MenuDescription>() });
-            ConfigurationStore.SaveConfiguration(file, descriptions);
-            GComponentConfigurator configurator = BehindLicence.Load(file);
+            GComponentConfigurator configurator = BehindLicence.Load(BehindLicence.Description("GUsbAmp3Component", "GUsbAmp3Component.dll", "GUsbAmp3Component.GUsbAmp3Component", GComponentClassification.DataConnector));
             configurator.InitializeGComponent("GUsbAmp3Component");
             return (Amplifier)configurator.GetGComponent("GUsbAmp3Component");
         }
@@ -46,8 +43,7 @@ namespace Tests.GUsbAmp3
             device.DigitalIOSettings.Single(d => d.Name == "Trigger 1").IsEnabled = true;
             device.DigitalIOSettings.Single(d => d.Name == "Digital In 1").IsEnabled = true;
             amplifier.Configure(amplifier.Configuration);
-            var signals = new List<AsynchronSignal>();
-            AsynchronSignalController.GetInstance().NewAsynchronSignal += (source, signal) => { lock (signals) signals.Add(signal); };
+            List<AsynchronSignal> signals = MainWindow.RecordSignals();
 
             IDataBuffer buffer = DataBufferController.GetDataBuffer();
             amplifier.StartSynchronDataAcquisition();

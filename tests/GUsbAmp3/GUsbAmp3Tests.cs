@@ -13,7 +13,6 @@ using SDInet;
 using Tests.Main;
 using Xunit;
 using Amplifier = GUsbAmp3Component.GUsbAmp3Component;
-using ScopeControl = Bravofen.GScope.WinForms.SampledScope;
 
 namespace Tests.GUsbAmp3
 {
@@ -68,13 +67,6 @@ namespace Tests.GUsbAmp3
             return 2000 * Math.Sin(2 * Math.PI * 8 * sample / 512);
         }
 
-        private List<AsynchronSignal> RecordSignals()
-        {
-            var signals = new List<AsynchronSignal>();
-            AsynchronSignalController.GetInstance().NewAsynchronSignal += (source, signal) => { lock (signals) signals.Add(signal); };
-            return signals;
-        }
-
         private static float Factor(string serial, int channel)
         {
             float[] factors = new float[16], offsets = new float[16];
@@ -101,21 +93,10 @@ namespace Tests.GUsbAmp3
         [Fact]
         public void A_BothDevicesAreChosenInTheHardwareDialogAndConfiguredThroughTheDialogWhichRefusesTwoMasters()
         {
-            m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_OKButton").PerformClick());
-            m_Window.Click("administratorModeToolStripMenuItem");
+            m_Window.EnterAdministratorMode();
             // both are masters by default
             Func<string> selectionWarning = m_Window.Press("Warning");
-            m_Window.Answer("Select Hardware", f =>
-            {
-                TreeView available = MainWindow.Find<TreeView>(f, "AvailableHardwareTreeView");
-                foreach (string serial in new[] { "GUA3-0001", "GUA2-0001" })
-                {
-                    available.SelectedNode = available.Nodes["GUsbAmp3Component"].Nodes[serial];
-                    MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
-                }
-                MainWindow.Find<Button>(f, "OkButton").PerformClick();
-            });
-            m_Window.Click("selectHardwareToolStripMenuItem");
+            m_Window.SelectHardware("GUsbAmp3Component", "GUA3-0001", "GUA2-0001");
 
             Func<string> refused = null, adapted = null;
             m_Window.Answer("Device Configuration", f =>
@@ -196,9 +177,8 @@ namespace Tests.GUsbAmp3
             m_Window.AssertAnswered();
             Assert.True(m_Window.Get(() => Settings("GUA3-0001").TriggerLineEnabled));
 
-            List<AsynchronSignal> signals = RecordSignals();
-            ToolStripItem button = m_Window.Get(() => m_Window.Form.Controls.OfType<ToolStripPanel>().SelectMany(p => p.Controls.OfType<ToolStrip>())
-                .SelectMany(s => s.Items.Cast<ToolStripItem>()).Single(i => i.Text == "Digital Out 1"));
+            List<AsynchronSignal> signals = MainWindow.RecordSignals();
+            ToolStripItem button = m_Window.Get(() => m_Window.ToolItemWithText("Digital Out 1"));
             m_Window.Do(() => button.PerformClick());
             Assert.True(m_Window.Get(() => Device("GUA3-0001").GetDigitalOutputs()[0].Value));
             m_Window.Do(() => button.PerformClick());
@@ -213,7 +193,7 @@ namespace Tests.GUsbAmp3
         [Fact]
         public void C_PlayBringsTheTestSignalToTheBufferAndTheViewerAndEachRisingEdgeOfTheTriggerLineBecomesAMarker()
         {
-            List<AsynchronSignal> signals = RecordSignals();
+            List<AsynchronSignal> signals = MainWindow.RecordSignals();
             m_Window.Click("PlayToolStripMenuItem");
             IDataBuffer buffer = DataBufferController.GetDataBuffer();
             Assert.True(SpinWait.SpinUntil(() => buffer.HighestValidSampleNumber > 768, 5000));
@@ -227,15 +207,13 @@ namespace Tests.GUsbAmp3
                 Assert.Equal(0, samples[2, s]);
             }
 
-            var scope = MainWindow.Find<ScopeControl>(((ViewerGComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("RawDataScope")).GetDisplayForm(), "rawDataScope");
-            Func<ScopeData> sdi = () => ScopeDataRegistry.Find(scope.SubsysId, scope.UniqueId);
             Assert.True(SpinWait.SpinUntil(() =>
             {
-                ScopeData data = sdi();
+                ScopeData data = MainWindow.RawViewerData;
                 long position = (long)Math.Round(data.RelativeTime * 512);
                 return data.Data != null && Enumerable.Range(0, data.Data.GetLength(1)).All(s => Math.Abs(data.Data[0, s] - Sine(position + s)) < 0.1);
             }, 3000));
-            Assert.True(SpinWait.SpinUntil(() => sdi().Markers?.Length > 0, 3000));
+            Assert.True(SpinWait.SpinUntil(() => MainWindow.RawViewerData.Markers?.Length > 0, 3000));
             m_Window.Click("PauseToolStripMenuItem");
             m_Window.AssertAnswered();
 

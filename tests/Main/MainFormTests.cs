@@ -184,14 +184,7 @@ namespace Tests.Main
             // hardware and markers are an administrator's settings
             Password("secret");
             m_Window.Click("administratorModeToolStripMenuItem");
-            m_Window.Answer("Select Hardware", f =>
-            {
-                TreeView available = MainWindow.Find<TreeView>(f, "AvailableHardwareTreeView");
-                available.SelectedNode = available.Nodes["DAQSimulator"];
-                MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
-                MainWindow.Find<Button>(f, "OkButton").PerformClick();
-            });
-            m_Window.Click("selectHardwareToolStripMenuItem");
+            m_Window.SelectHardware("DAQSimulator");
             m_Window.Answer("Marker Definition", f =>
             {
                 MainWindow.Find<TextBox>(f, "m_KeyTextBox").Text = "a";
@@ -202,8 +195,7 @@ namespace Tests.Main
             m_Window.Click("Markers...");
             m_Window.AssertAnswered();
 
-            var signals = new List<AsynchronSignal>();
-            AsynchronSignalController.GetInstance().NewAsynchronSignal += (source, signal) => signals.Add(signal);
+            List<AsynchronSignal> signals = MainWindow.RecordSignals();
             m_Window.Click("PlayToolStripMenuItem");
             try
             {

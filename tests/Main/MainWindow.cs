@@ -8,8 +8,10 @@ using System.Windows.Forms;
 using Alsabex.Utils;
 using DAQ;
 using FendaRel;
+using SDInet;
 using Tests.Framework;
 using Xunit;
+using ScopeControl = Bravofen.GScope.WinForms.SampledScope;
 
 namespace Tests.Main
 {
@@ -239,6 +241,71 @@ namespace Tests.Main
             });
         }
 
+        /// <summary>
+        /// Enters the administrator mode with the empty password of a first start.
+        /// </summary>
+        public void EnterAdministratorMode()
+        {
+            Answer("Administrator Mode", f => Find<Button>(f, "m_OKButton").PerformClick());
+            Click("administratorModeToolStripMenuItem");
+        }
+
+        /// <summary>
+        /// Chooses the hardware in the "Select Hardware" dialog (in administrator mode): the named
+        /// devices of the category one after the other, or the category itself if none is named.
+        /// </summary>
+        public void SelectHardware(string category, params string[] devices)
+        {
+            Answer("Select Hardware", f =>
+            {
+                TreeView available = Find<TreeView>(f, "AvailableHardwareTreeView");
+                IEnumerable<TreeNode> chosen = devices.Length == 0 ? new[] { available.Nodes[category] } : devices.Select(device => available.Nodes[category].Nodes[device]);
+                foreach (TreeNode node in chosen)
+                {
+                    available.SelectedNode = node;
+                    Find<Button>(f, "AddHardwareButton").PerformClick();
+                }
+                Find<Button>(f, "OkButton").PerformClick();
+            });
+            Click("selectHardwareToolStripMenuItem");
+        }
+
+        /// <summary>
+        /// The raw data viewer's window.
+        /// </summary>
+        public static Form RawViewer
+        {
+            get { return ((ViewerGComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("RawDataScope")).GetDisplayForm(); }
+        }
+
+        public static ScopeControl RawViewerScope
+        {
+            get { return Find<ScopeControl>(RawViewer, "rawDataScope"); }
+        }
+
+        /// <summary>
+        /// What the raw data viewer's scope was handed last, as the scope data interface keeps it.
+        /// </summary>
+        public static ScopeData RawViewerData
+        {
+            get
+            {
+                ScopeControl scope = RawViewerScope;
+                return ScopeDataRegistry.Find(scope.SubsysId, scope.UniqueId);
+            }
+        }
+
+        /// <summary>
+        /// The signals the signal controller raises from now on; lock the list to read it while
+        /// more may come.
+        /// </summary>
+        public static List<AsynchronSignal> RecordSignals()
+        {
+            var signals = new List<AsynchronSignal>();
+            AsynchronSignalController.GetInstance().NewAsynchronSignal += (source, signal) => { lock (signals) signals.Add(signal); };
+            return signals;
+        }
+
         private static object Member(object owner, string name)
         {
             return owner.GetType().GetField(name, Any).GetValue(owner);
@@ -284,13 +351,30 @@ namespace Tests.Main
 
         public ToolStripItem ToolItem(string name)
         {
-            return Form.Controls.OfType<ToolStripPanel>().SelectMany(p => p.Controls.OfType<ToolStrip>())
-                .SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Name == name);
+            return ToolItems().First(i => i.Name == name);
+        }
+
+        /// <summary>
+        /// The one item of the tool strips with the text (a digital output's button has no name).
+        /// </summary>
+        public ToolStripItem ToolItemWithText(string text)
+        {
+            return ToolItems().Single(i => i.Text == text);
+        }
+
+        private IEnumerable<ToolStripItem> ToolItems()
+        {
+            return Form.Controls.OfType<ToolStripPanel>().SelectMany(p => p.Controls.OfType<ToolStrip>()).SelectMany(s => s.Items.Cast<ToolStripItem>());
         }
 
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        public static Button ButtonWithText(Control parent, string text)
+        {
+            return Controls(parent).OfType<Button>().Single(b => b.Text == text);
         }
 
         public static IEnumerable<Control> Controls(Control parent)

@@ -31,13 +31,10 @@ namespace Tests.RawDataScope
         public RawDataScopeTests()
         {
             BehindLicence.ForgetEarlierViewers();
-            string file = TestFiles.NewPath("GComponentDescription.xml");
-            var descriptions = new ConfigurationCollection();
-            descriptions.Add(BehindLicence.Description("DAQSimulator", "DAQSimulator.dll", "DAQSimulator.DAQSimulatorComponent", GComponentClassification.DataConnector));
-            descriptions.Add(BehindLicence.Description("RawDataScope", "RawDataScope.dll", "RawDataScope.RawDataScopeComponent", GComponentClassification.Undefined));
-            descriptions.Add(BehindLicence.Description("Replay", System.IO.Path.GetFileName(typeof(ReplaySource).Assembly.Location), typeof(ReplaySource).FullName, GComponentClassification.IoGComponent));
-            ConfigurationStore.SaveConfiguration(file, descriptions);
-            _configurator = BehindLicence.Load(file);
+            _configurator = BehindLicence.Load(
+                BehindLicence.Description("DAQSimulator", "DAQSimulator.dll", "DAQSimulator.DAQSimulatorComponent", GComponentClassification.DataConnector),
+                BehindLicence.Description("RawDataScope", "RawDataScope.dll", "RawDataScope.RawDataScopeComponent", GComponentClassification.Undefined),
+                BehindLicence.Description("Replay", System.IO.Path.GetFileName(typeof(ReplaySource).Assembly.Location), typeof(ReplaySource).FullName, GComponentClassification.IoGComponent));
             _viewer = (Viewer)_configurator.GetGComponent("RawDataScope");
             _replay = (ReplaySource)_configurator.GetGComponent("Replay");
             _viewer.SetConfigDirectory(AppDomain.CurrentDomain.BaseDirectory);

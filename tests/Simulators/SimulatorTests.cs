@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
@@ -17,20 +16,12 @@ namespace Tests.Simulators
         /// </summary>
         private static GComponentConfigurator LoadSimulators()
         {
-            string file = TestFiles.NewPath("GComponentDescription.xml");
-            var descriptions = new ConfigurationCollection();
-            descriptions.Add(Description("DAQSimulator", "DAQSimulator.dll", "DAQSimulator.DAQSimulatorComponent"));
-            descriptions.Add(Description("DAQSimulator2", "DAQSimulator2.dll", "DAQSimulator2.DAQSimulator2Component"));
-            ConfigurationStore.SaveConfiguration(file, descriptions);
-            GComponentConfigurator configurator = BehindLicence.Load(file);
+            GComponentConfigurator configurator = BehindLicence.Load(
+                BehindLicence.Description("DAQSimulator", "DAQSimulator.dll", "DAQSimulator.DAQSimulatorComponent", GComponentClassification.DataConnector),
+                BehindLicence.Description("DAQSimulator2", "DAQSimulator2.dll", "DAQSimulator2.DAQSimulator2Component", GComponentClassification.DataConnector));
             configurator.InitializeGComponent("DAQSimulator");
             configurator.InitializeGComponent("DAQSimulator2");
             return configurator;
-        }
-
-        private static GComponentDescription Description(string name, string assembly, string className)
-        {
-            return new GComponentDescription { Name = name, AssemblyName = assembly, ClassName = className, NiceName = name, Classification = GComponentClassification.DataConnector, MenuDescriptionList = new List<MenuDescription>() };
         }
 
         private static void Select(DAQDeviceGComponent device, params string[] names)

@@ -114,16 +114,8 @@ namespace Tests.Video
         [Fact]
         public void C_RecordWritesTheVideoBesideTheRecordingWhileItRunsAndStopsWithIt()
         {
-            m_Window.Answer("Administrator Mode", f => MainWindow.Find<Button>(f, "m_OKButton").PerformClick());
-            m_Window.Click("administratorModeToolStripMenuItem");
-            m_Window.Answer("Select Hardware", f =>
-            {
-                TreeView available = MainWindow.Find<TreeView>(f, "AvailableHardwareTreeView");
-                available.SelectedNode = available.Nodes["DAQSimulator"].Nodes["Serial Number 1"];
-                MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
-                MainWindow.Find<Button>(f, "OkButton").PerformClick();
-            });
-            m_Window.Click("selectHardwareToolStripMenuItem");
+            m_Window.EnterAdministratorMode();
+            m_Window.SelectHardware("DAQSimulator", "Serial Number 1");
 
             VideoMode(2);
             Stopwatch recording = Stopwatch.StartNew();
@@ -174,7 +166,7 @@ namespace Tests.Video
                 typeof(ScrollBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(seekBar, new object[] { new ScrollEventArgs(ScrollEventType.SmallDecrement, 5) });
             });
-            ScopeControl scope = MainWindow.Find<ScopeControl>(Viewer("RawDataScope").GetDisplayForm(), "rawDataScope");
+            ScopeControl scope = MainWindow.RawViewerScope;
             Assert.Equal(0.5, m_Window.Get(() => scope.GetMovableCursorPosition()), 3);
             Assert.Equal(0.5, m_Window.Get(() => Video.GetPosition()).TotalSeconds, 3);
             m_Window.AssertAnswered();
