@@ -445,6 +445,39 @@ namespace FendaRel
 			PerformLayout();
 		}
 
+		/// <summary>
+		/// Shows a signal's description: name, description, colour, direction, edge and state.
+		/// </summary>
+		public void ShowSignal(AsynchronSignalDescription description)
+		 {
+			Name = description.Name;
+
+			Description = description.Description;
+
+			Color = description.Color;
+
+			Direction = description.Direction;
+
+			Edge = description.Edge;
+
+			IsEnabled = description.IsEnabled;
+		}
+
+		/// <summary>
+		/// Writes what a user sets in the row (state, edge, colour and description) into the
+		/// signal's description.
+		/// </summary>
+		public void ApplyTo(AsynchronSignalDescription description)
+		 {
+			description.IsEnabled = IsEnabled;
+
+			description.Edge = Edge;
+
+			description.Color = m_Color;
+
+			description.Description = Description;
+		}
+
 		private AsynchronSignalDescription GetAsynchronSignalDescription()
 		 {
 			AsynchronSignalDescription result = new AsynchronSignalDescription();

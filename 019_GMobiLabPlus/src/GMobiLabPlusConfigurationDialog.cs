@@ -87,12 +87,7 @@ namespace GMobiLabPlus
             foreach (AsynchronSignalDescription line in m_Configuration.DigitalIOSettings)
             {
                 AsynchronSignalDefinitionControl control = new AsynchronSignalDefinitionControl();
-                control.Name = line.Name;
-                control.Description = line.Description;
-                control.Color = line.Color;
-                control.Direction = line.Direction;
-                control.Edge = line.Edge;
-                control.IsEnabled = line.IsEnabled;
+                control.ShowSignal(line);
                 control.UserSelectableDirection = m_DigitalLineControls.Count < (int)DigitalIOIndexDescription.InOut1 ? DigitalIODirection.In : DigitalIODirection.InOut;
                 control.Location = new Point(5, 15 + m_DigitalLineControls.Count * 30);
                 DigitalLinesGroupBox.Controls.Add(control);
@@ -114,13 +109,8 @@ namespace GMobiLabPlus
             m_Configuration.EnableStreamOnSDCard = StreamOnSDCardCheckBox.Checked;
             for (int line = 0; line < m_DigitalLineControls.Count; line++)
             {
-                AsynchronSignalDescription definition = m_DigitalLineControls[line].SignalDefinition;
-                AsynchronSignalDescription description = m_Configuration.DigitalIOSettings[line];
-                description.IsEnabled = definition.IsEnabled;
-                description.Direction = definition.Direction;
-                description.Edge = definition.Edge;
-                description.Color = definition.Color;
-                description.Description = definition.Description;
+                m_DigitalLineControls[line].ApplyTo(m_Configuration.DigitalIOSettings[line]);
+                m_Configuration.DigitalIOSettings[line].Direction = m_DigitalLineControls[line].Direction;
             }
             m_Component.Configure(m_Configuration);
         }

@@ -28,14 +28,8 @@ namespace GHiAmpComponent.GHiAmp
             _panel.Controls.Add(new AsynchronSignalTitelControl());
             foreach (AsynchronSignalDescription description in deviceConfiguration.DigitalIoSettings)
             {
-                var signalControl = new AsynchronSignalDefinitionControl();
-                signalControl.Color = description.Color;
-                signalControl.Description = description.Description;
-                signalControl.Direction = description.Direction;
-                signalControl.UserSelectableDirection = description.Direction;
-                signalControl.Edge = description.Edge;
-                signalControl.IsEnabled = description.IsEnabled;
-                signalControl.Name = description.Name;
+                var signalControl = new AsynchronSignalDefinitionControl { UserSelectableDirection = description.Direction };
+                signalControl.ShowSignal(description);
                 _signalControls.Add(signalControl);
                 _panel.Controls.Add(signalControl);
             }
@@ -49,11 +43,7 @@ namespace GHiAmpComponent.GHiAmp
             }
             for (int i = 0; i < _signalControls.Count; i++)
             {
-                AsynchronSignalDescription description = _deviceConfiguration.DigitalIoSettings[i];
-                description.IsEnabled = _signalControls[i].IsEnabled;
-                description.Edge = _signalControls[i].Edge;
-                description.Color = _signalControls[i].Color;
-                description.Description = _signalControls[i].Description;
+                _signalControls[i].ApplyTo(_deviceConfiguration.DigitalIoSettings[i]);
             }
         }
 

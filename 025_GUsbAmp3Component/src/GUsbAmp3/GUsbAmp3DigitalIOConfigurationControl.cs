@@ -44,13 +44,7 @@ namespace GUsbAmp3Component.GUsbAmp3
         {
             for (int i = 0; i < _dIOControls.Count; i++)
             {
-                AsynchronSignalDescription description = _deviceConfiguration.DigitalIOSettings[i];
-                _dIOControls[i].Name = description.Name;
-                _dIOControls[i].Description = description.Description;
-                _dIOControls[i].Color = description.Color;
-                _dIOControls[i].Direction = description.Direction;
-                _dIOControls[i].Edge = description.Edge;
-                _dIOControls[i].IsEnabled = description.IsEnabled;
+                _dIOControls[i].ShowSignal(_deviceConfiguration.DigitalIOSettings[i]);
             }
         }
 
@@ -58,11 +52,7 @@ namespace GUsbAmp3Component.GUsbAmp3
         {
             for (int i = 0; i < _dIOControls.Count; i++)
             {
-                AsynchronSignalDescription description = _deviceConfiguration.DigitalIOSettings[i];
-                description.Description = _dIOControls[i].Description;
-                description.Color = _dIOControls[i].Color;
-                description.Edge = _dIOControls[i].Edge;
-                description.IsEnabled = _dIOControls[i].IsEnabled;
+                _dIOControls[i].ApplyTo(_deviceConfiguration.DigitalIOSettings[i]);
             }
         }
 
