@@ -214,8 +214,8 @@ namespace GNautilusComponent
 
 		private void MeasurementThread_Completed(object sender, AsyncCompletedEventArgs e)
 		{
-			// Hide is marshalled through this form's Invoke, because the progress dialog runs its
-			// message loop on another thread.
+			// Hide is marshalled through this form's Invoke, so it runs on the thread that shows
+			// the progress dialog.
 			this.Invoke((Delegate)new MethodInvoker(((Form)this.ProgressDlg).Hide));
 			((Control)this.TargetForm).Enabled = true;
 		}
