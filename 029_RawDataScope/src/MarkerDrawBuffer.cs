@@ -112,44 +112,48 @@ namespace RawDataScope
 			LinkedList<SampledScope.Marker> result = new LinkedList<SampledScope.Marker>();
 			LinkedList<UInt64> missedSampleNumbers = new LinkedList<UInt64>();
 
-			// Keys are copied so entries can be removed from the dictionary while looping.
-			UInt64[] sampleNumbers = _markerBuffer.Keys.ToArray();
-			UInt64 maxSampleNumberToDraw = sampleNumber + (UInt64)sampleCount;
-			foreach (UInt64 currentSampleNumber in sampleNumbers)
+			// The markers are read under the lock Add takes, since they arrive on another thread.
+			lock (_markerBufferLock)
 			{
-				// The sample is a sample we can draw since it count within the range of the current sample range to draw.
-				if (currentSampleNumber < maxSampleNumberToDraw)
+				// Keys are copied so entries can be removed from the dictionary while looping.
+				UInt64[] sampleNumbers = _markerBuffer.Keys.ToArray();
+				UInt64 maxSampleNumberToDraw = sampleNumber + (UInt64)sampleCount;
+				foreach (UInt64 currentSampleNumber in sampleNumbers)
 				{
-					// Iterate over all asynchron signal(s) for the current sample number.
-					foreach (KeyValuePair<UInt32, Int32> marker in _markerBuffer[currentSampleNumber])
+					// The sample is a sample we can draw since it count within the range of the current sample range to draw.
+					if (currentSampleNumber < maxSampleNumberToDraw)
 					{
-						// Samples before the range can no longer be drawn; they are only logged,
-						// but still update toggle state below.
-						if (currentSampleNumber >= sampleNumber)
+						// Iterate over all asynchron signal(s) for the current sample number.
+						foreach (KeyValuePair<UInt32, Int32> marker in _markerBuffer[currentSampleNumber])
 						{
-							result.AddLast(new SampledScope.Marker(marker.Key, (UInt32)(currentSampleNumber - sampleNumber), marker.Value));
-						}
-						else
-						{
-							// A sample number is added once per marker it holds, so it can repeat
-							// in the log.
-							missedSampleNumbers.AddLast(currentSampleNumber);
-						}
-
-						lock (_toggleMarkerStatesLock)
-						{
-							if (_toggleMarkerStates.ContainsKey(marker.Key))
+							// Samples before the range can no longer be drawn; they are only logged,
+							// but still update toggle state below.
+							if (currentSampleNumber >= sampleNumber)
 							{
-								// A nonzero value switches a known toggle marker on and zero
-								// switches it off; later samples in enumeration order win.
-								_toggleMarkerStates[marker.Key] = marker.Value != 0;
+								result.AddLast(new SampledScope.Marker(marker.Key, (UInt32)(currentSampleNumber - sampleNumber), marker.Value));
+							}
+							else
+							{
+								// A sample number is added once per marker it holds, so it can repeat
+								// in the log.
+								missedSampleNumbers.AddLast(currentSampleNumber);
+							}
+
+							lock (_toggleMarkerStatesLock)
+							{
+								if (_toggleMarkerStates.ContainsKey(marker.Key))
+								{
+									// A nonzero value switches a known toggle marker on and zero
+									// switches it off; later samples in enumeration order win.
+									_toggleMarkerStates[marker.Key] = marker.Value != 0;
+								}
 							}
 						}
-					}
-					// Remove the sample number from the list of sample numbers to draw markers for.
-					lock (_markerBufferLock)
-					{
-						_markerBuffer.Remove(currentSampleNumber);
+						// Remove the sample number from the list of sample numbers to draw markers for.
+						lock (_markerBufferLock)
+						{
+							_markerBuffer.Remove(currentSampleNumber);
+						}
 					}
 				}
 			}
