@@ -107,10 +107,11 @@ namespace SDInet
 		{
 			if (sampleCount > channelStride || (long)channelCount * channelStride > length)
 				return -1;
-			scope.Data = new double[channelCount, sampleCount];
+			var kept = new double[channelCount, sampleCount];
 			for (int c = 0; c < channelCount; c++)
 				for (int s = 0; s < sampleCount; s++)
-					scope.Data[c, s] = data(c * channelStride + s);
+					kept[c, s] = data(c * channelStride + s);
+			scope.Data = kept;
 			return 0;
 		}
 	}

@@ -101,13 +101,18 @@ namespace Tests.GMobiLabPlus
             Assert.True(DataBufferController.GetDataBuffer().HighestValidSampleNumber > 256);
             double[] peaks = Peaks();
             double[,] shown = MainWindow.RawViewerData.Data;
+            var buffered = new float[2, 256];
+            bool read = DataBufferController.GetDataBuffer().Read(buffered, DataBufferController.GetDataBuffer().HighestValidSampleNumber - 256, 256);
             m_Window.Click("PauseToolStripMenuItem");
 
             m_Window.AssertAnswered();
             Assert.InRange(peaks[1], ToneAmplitude * 0.99, ToneAmplitude * 1.01);
             Assert.InRange(peaks[0], 0, ToneAmplitude * 0.02);
             Assert.Equal(2, shown.GetLength(0));
-            Assert.InRange(Enumerable.Range(0, shown.GetLength(1)).Max(s => Math.Abs(shown[1, s])), ToneAmplitude * 0.95, ToneAmplitude * 1.01);
+            Assert.True(read && shown.GetLength(1) > 0);
+            // the block the viewer was handed last is a piece of both buffered channels
+            Assert.Contains(Enumerable.Range(0, 256 - shown.GetLength(1) + 1), offset => Enumerable.Range(0, shown.GetLength(1)).All(
+                s => Math.Abs(buffered[0, offset + s] - shown[0, s]) < 1e-3 && Math.Abs(buffered[1, offset + s] - shown[1, s]) < 1e-3));
         }
 
         [Fact]
