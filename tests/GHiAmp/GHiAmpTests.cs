@@ -138,15 +138,22 @@ namespace Tests.GHiAmp
         public void C_ADigitalOutToggledOnTheToolStripComesBackAsMarkersOfTheTriggerLineAndTheInput()
         {
             GHiAmpComponent.GHiAmpComponent hiAmp = HiAmp;
-            m_Window.Do(() =>
+            // the digital lines are set in their dialog: all of them cancelled, then three taken
+            Func<Form, IEnumerable<AsynchronSignalDefinitionControl>> lines = f => MainWindow.Controls(f).OfType<AsynchronSignalDefinitionControl>();
+            m_Window.Answer("Digital I/O Configuration", f =>
             {
-                // no dialog sets the digital lines: they come with loaded settings, which the
-                // program hands to Configure
-                var configuration = (ComponentConfiguration)hiAmp.GetConfiguration();
-                foreach (AsynchronSignalDescription line in configuration.DeviceConfiguration[0].DigitalIoSettings)
-                    line.IsEnabled = line.Name == "Trigger 1" || line.Name == "In 1" || line.Name == "Out 1";
-                hiAmp.Configure(configuration);
+                foreach (AsynchronSignalDefinitionControl line in lines(f))
+                    line.IsEnabled = true;
+                MainWindow.Find<Button>(f, "btnCancel").PerformClick();
             });
+            m_Window.Click("g.HIamp Digital I/O...");
+            m_Window.Answer("Digital I/O Configuration", f =>
+            {
+                foreach (AsynchronSignalDefinitionControl line in lines(f).Where(l => l.Name == "Trigger 1" || l.Name == "In 1" || l.Name == "Out 1"))
+                    line.IsEnabled = true;
+                MainWindow.Find<Button>(f, "btnOk").PerformClick();
+            });
+            m_Window.Click("g.HIamp Digital I/O...");
             List<AsynchronSignal> signals = MainWindow.RecordSignals();
             AsynchronSignalController controller = AsynchronSignalController.GetInstance();
             Func<string[]> names = () => { lock (signals) return signals.Select(s => controller.GetAsynchronSignalDescription(s.DescriptionID).Name).ToArray(); };
@@ -165,6 +172,8 @@ namespace Tests.GHiAmp
 
             m_Window.AssertAnswered();
             Assert.True(high && low);
+            // the setup keeps the three lines
+            Assert.Equal(3, ((ComponentConfiguration)hiAmp.GetConfiguration()).DeviceConfiguration[0].DigitalIoSettings.Count(l => l.IsEnabled));
             // the edges are rising ones: going low again gives no more markers
             Assert.Equal(new[] { "In 1", "Out 1", "Trigger 1" }, marked.OrderBy(n => n));
             Assert.All(signals, s => Assert.Equal(1, s.Value));

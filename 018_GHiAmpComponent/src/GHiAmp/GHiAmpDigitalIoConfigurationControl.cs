@@ -9,7 +9,7 @@ namespace GHiAmpComponent.GHiAmp
     /// </summary>
     public class GHiAmpDigitalIoConfigurationControl : DigitalIoConfigurationControl
     {
-        private readonly FlowLayoutPanel _panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, AutoScroll = true };
+        private readonly FlowLayoutPanel _panel = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown };
         private readonly List<AsynchronSignalDefinitionControl> _signalControls = new List<AsynchronSignalDefinitionControl>();
 
         public GHiAmpDigitalIoConfigurationControl()
@@ -33,6 +33,8 @@ namespace GHiAmpComponent.GHiAmp
                 _signalControls.Add(signalControl);
                 _panel.Controls.Add(signalControl);
             }
+            // sized to its rows, which the dialog measures before it is shown
+            Size = PreferredSize;
         }
 
         protected override void SetConfigurationValues()
