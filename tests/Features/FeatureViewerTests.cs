@@ -1,8 +1,14 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using DAQ;
 using FendaRel;
 using GFeaturePanes;
+using GFeatureViewer;
+using Tests.Main;
 using Xunit;
 
 namespace Tests.Features
@@ -78,6 +84,64 @@ namespace Tests.Features
 
             Assert.Empty(Viewer.AvailableFeatures);
             Assert.Empty(Viewer.GetDisplayForm().Controls[0].Controls);
+        }
+
+        [Fact]
+        public void FeaturesChosenInTheSettingsMenuAreComputedKeptInTheSetupAndRemoved()
+        {
+            string setup = Path.Combine(Dir, "setup.xml");
+            using (var window = new MainWindow())
+            {
+                window.EnterAdministratorMode();
+                window.SelectHardware("DAQSimulator", "Serial Number 1");
+                window.Answer("DAQ Simulator Configuration", f =>
+                {
+                    MainWindow.Find<ComboBox>(f, "SampleRateComboBox").Text = "256";
+                    MainWindow.Find<ComboBox>(f, "AmplitudeComboBox").Text = "50";
+                    MainWindow.Find<ComboBox>(f, "SignalFrequencyComboBox").Text = "10";
+                    MainWindow.Find<Button>(f, "OkButton").PerformClick();
+                });
+                window.Click("DAQ Simulator...");
+                // the CFM on channel 1, the CSA on channel 2
+                window.Answer("Feature Viewer Configuration", f =>
+                {
+                    foreach (string feature in new[] { "CFM", "CSA" })
+                    {
+                        MainWindow.Find<ListBox>(f, "m_AvailableChannelsListBox").SelectedIndex = feature == "CFM" ? 0 : 1;
+                        ComboBox features = MainWindow.Find<ComboBox>(f, "m_FeatureComboBox");
+                        features.SelectedIndex = features.FindStringExact(feature);
+                        MainWindow.Find<Button>(f, "m_AddButton").PerformClick();
+                    }
+                    MainWindow.Find<Button>(f, "m_OkButton").PerformClick();
+                });
+                window.Click("Features...");
+                var viewer = (Viewer)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GFeatureViewer");
+                GViewerPane[] panes = viewer.AvailableFeatures.Select(f => f.GetViewerPane()).ToArray();
+                Assert.Equal(new[] { typeof(GViewerValuesPane), typeof(GViewerSpectrumPane) }, panes.Select(p => p.GetType()));
+
+                window.Click("PlayToolStripMenuItem");
+                Assert.True(SpinWait.SpinUntil(() => window.Get(() => panes.All(p => PageValues(p).Count >= 2)), 10000));
+                window.Click("PauseToolStripMenuItem");
+                List<List<pair<float, uint>>>[] values = window.Get(() => panes.Select(p => PageValues(p).ToList()).ToArray());
+                // a 10 Hz sine of 50 uV: the CFM margins near sin(9 deg) and sin(81 deg) of it, the CSA's 10 Hz bin at the top of the map
+                Assert.All(values[0], o => Assert.InRange(o[0].first, 7, 8.5));
+                Assert.All(values[0], o => Assert.InRange(o[1].first, 49.5, 51.5));
+                Assert.Equal(Enumerable.Range(0, 31).Select(k => k == 10 ? 255u : 0u), values[1][1].Select(v => v.second));
+
+                window.ChooseFile(setup);
+                window.Click("SaveSetupAsToolStripMenuItem");
+                window.Answer("Feature Viewer Configuration", f =>
+                {
+                    MainWindow.Find<ListBox>(f, "m_SelectedFeaturesListBox").SelectedIndex = 0;
+                    MainWindow.Find<Button>(f, "m_RemoveButton").PerformClick();
+                    MainWindow.Find<Button>(f, "m_OkButton").PerformClick();
+                });
+                window.Click("Features...");
+
+                window.AssertAnswered();
+                Assert.Equal(new[] { panes[1] }, window.Get(() => viewer.GetDisplayForm().Controls[0].Controls.Cast<GViewerPane>().ToArray()));
+            }
+            Assert.Matches(@"<first>1</first>\s*<second>0 NORSAVIKComponent</second>\s*</\w+>\s*<\w+>\s*<first>2</first>\s*<second>1 VALBEBEXComponent</second>", File.ReadAllText(setup));
         }
     }
 }
