@@ -247,5 +247,26 @@ namespace Tests.GNautilus
             Assert.Equal("Total Chan.: 4", m_Window.Status(2));
             Assert.Equal(500u, Nautilus.GetDevice().GetConfiguration().SampleRate);
         }
+
+        [Fact]
+        public void G_OpenedAgainTheDialogShowsTheRateAndFiltersAndCancelChangesNothing()
+        {
+            Func<GNautilusDeviceConfiguration> stored = () => (GNautilusDeviceConfiguration)((ComponentConfiguration)Nautilus.GetConfiguration()).DeviceConfiguration[0].BasicConfiguration;
+            var shown = new List<object>();
+            m_Window.Answer("Device Configuration", f =>
+            {
+                shown.Add(MainWindow.Find<ComboBox>(f, "cbSampleRate").SelectedItem);
+                shown.Add(MainWindow.Find<ListView>(f, "lvChannelSettings").Items[1].SubItems[5].Text);
+                shown.Add(stored().SampleRate);
+                MainWindow.Find<Button>(f, "btnCancel").PerformClick();
+            });
+            m_Window.Click("g.Nautilus...");
+
+            m_Window.AssertAnswered();
+            Assert.Equal(new object[] { 500f, "0.1 Hz - 30 Hz", 500u }, shown);
+            Assert.Equal(500u, stored().SampleRate);
+            Assert.Equal("0.1 Hz - 30 Hz", stored().AnalogChannelsConfiguration[2].BandpassFilter.Description);
+            Assert.Equal(50, GNautilusDeviceWrapper.CalculateNotchFilterFrequency(stored().AnalogChannelsConfiguration[1].NotchFilter));
+        }
     }
 }

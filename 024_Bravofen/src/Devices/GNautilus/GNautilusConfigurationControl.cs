@@ -265,7 +265,12 @@ namespace Bravofen.Devices.GNautilus
             _networkChannels = networkChannels;
             _inputSources = inputSources;
             //Set the sample rates
+            // Bound without the handler: the binding selects the first rate, and Mono raises
+            // SelectedIndexChanged for it, which must not write it into the configuration. The
+            // configured rate is selected below, once the channel rows and their map are rebuilt.
+            cbSampleRate.SelectedIndexChanged -= cbSampleRate_SelectedIndexChanged;
             cbSampleRate.DataSource = sampleRates;
+            cbSampleRate.SelectedIndexChanged += cbSampleRate_SelectedIndexChanged;
             //Set Input Ranges
             cbInputRange.DataSource = sensitivities;
 
