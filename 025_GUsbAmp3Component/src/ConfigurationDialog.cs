@@ -226,10 +226,10 @@ namespace GUsbAmp3Component
             {
                 string name = _configuration.DeviceConfiguration[i].Name;
                 // Each device gets its own clone with its original name kept, so no two devices
-                // share one object or one name.
-                _configuration.DeviceConfiguration[i] = (GUsbAmpXDeviceConfiguration)deviceConfiguration.Clone();
-                _configuration.DeviceConfiguration[i].Name = (string)name.Clone();
-                _configurationControls[i].Configuration = _configuration.DeviceConfiguration[i];
+                // share one object or one name. Only its control holds the clone until OK, so
+                // Cancel discards it.
+                _configurationControls[i].Configuration = (GUsbAmpXDeviceConfiguration)deviceConfiguration.Clone();
+                _configurationControls[i].Configuration.Name = (string)name.Clone();
             }
             SetControlValues();
         }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
+using DAQ;
 using FendaRel;
 using GUsbAmp3Component;
 using GUsbAmp3Component.GUsbAmp3;
@@ -14,7 +16,8 @@ using Amplifier = GUsbAmp3Component.GUsbAmp3Component;
 namespace Tests.GUsbAmp3
 {
     /// <summary>
-    /// The component loaded behind the licence check without the main window.
+    /// The component loaded behind the licence check without the main window, and its
+    /// configuration dialog from the menu of a window of its own.
     /// </summary>
     public class GUsbAmp3ComponentTests
     {
@@ -76,6 +79,41 @@ namespace Tests.GUsbAmp3
             Select(amplifier, "GUA3-0001");
             Assert.Equal(512u, amplifier.Configuration.GetBackup("GUA2-0001").SampleRate);
             Assert.Equal(512u, Select(amplifier, "GUA2-0001").SampleRate);
+        }
+
+        [Fact]
+        public void CancelAfterApplyToAllKeepsTheSettingsAndOkAppliesThemToBoth()
+        {
+            using (var window = new MainWindow())
+            {
+                window.EnterAdministratorMode();
+                // both are masters at first
+                window.Press("Warning");
+                window.SelectHardware("GUsbAmp3Component", "GUA2-0001", "GUA3-0001");
+                Func<string> settings = () => string.Join(" ", ((GUsbAmpXConfiguration)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GUsbAmp3Component").GetConfiguration())
+                    .DeviceConfiguration.Select(d => d.Name + (d.IsSlave ? " slave " : " master ") + string.Join(",", d.AcquireChannels)));
+                string before = settings();
+                foreach (string button in new[] { "btnCancel", "btnOK" })
+                {
+                    window.Answer("Device Configuration", f =>
+                    {
+                        // the GUA3 tab's settings, channels 3 and 16 as slave, copied to both; GUA2 is made master again
+                        TabControl tabs = MainWindow.Find<TabControl>(f, "tabControl");
+                        tabs.SelectedIndex = 1;
+                        ListView channels = MainWindow.Find<ListView>(tabs.SelectedTab, "channelSelectionListView");
+                        for (int i = 0; i < 16; i++)
+                            channels.Items[i].Checked = i == 2 || i == 15;
+                        MainWindow.Find<CheckBox>(tabs.SelectedTab, "MasterCheckBox").Checked = false;
+                        MainWindow.Find<Button>(f, "btnApplyToAll").PerformClick();
+                        MainWindow.Find<CheckBox>(tabs.TabPages[0], "MasterCheckBox").Checked = true;
+                        MainWindow.Find<Button>(f, button).PerformClick();
+                    });
+                    window.Click("g.USBamp Configuration...");
+                    window.AssertAnswered();
+                    Assert.Equal(button == "btnOK" ? "GUA2-0001 master 3,16 GUA3-0001 slave 3,16" : before, window.Get(settings));
+                }
+                Assert.Equal("Total Chan.: 4", window.Status(2));
+            }
         }
 
         [Fact]
