@@ -247,6 +247,10 @@ namespace DAQ
 
             // register for configuration
             ApplicationConfigurator.OnConfigurationLoaded += new ConfigurationLoaded(ConfigurationLoadedHandler);
+
+            // register for replay
+            mainForm.OnStartReplay += StartReplayHandler;
+            mainForm.OnStopReplay += StopReplayHandler;
         }
 
         /// <summary>

@@ -292,6 +292,36 @@ namespace Tests.Main
             Assert.StartsWith("g.Recorder Version", version);
         }
 
+        [Fact]
+        public void I_AfterAFileIsClosedPlayShowsTheDeviceAgain()
+        {
+            // the simulators at another rate and channels than the file recorded in G (128 Hz, 192 channels)
+            m_Window.Answer("DAQ Simulator Configuration", f =>
+            {
+                foreach (ComboBox rate in MainWindow.Controls(f).OfType<ComboBox>().Where(c => c.Name == "SampleRateComboBox"))
+                    rate.Text = "200";
+                foreach (CheckBox channel in MainWindow.Controls(f).OfType<CheckBox>().Where(c => c.Name != "channel1CheckBox"))
+                    channel.Checked = false;
+                MainWindow.Find<Button>(f, "OkButton").PerformClick();
+            });
+            m_Window.Click("DAQ Simulator...");
+            m_Window.OpenBehindLicence(m_Window.Get(() => m_Window.MenuItem("FileMenu").DropDownItems.Cast<ToolStripItem>().Last(i => i.Name.EndsWith(".hdf5")).Name));
+            m_Window.Click("CloseToolStripMenuItem");
+
+            m_Window.Click("PlayToolStripMenuItem");
+            try
+            {
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => MainWindow.RawViewerData.Data != null && MainWindow.RawViewerData.SampleRate == 200, 3000));
+                Assert.Equal("Sampling[Hz]: 200", m_Window.Status(1));
+                Assert.Equal("Total Chan.: 12", m_Window.Status(2));
+            }
+            finally
+            {
+                m_Window.Click("PauseToolStripMenuItem");
+            }
+            m_Window.AssertAnswered();
+        }
+
         /// <summary>
         /// Without a licence (FeatureTest.Failed) the window closes without the question whether
         /// to close (MainForm_FormClosing); the settings are saved all the same.
