@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using System.IO;
 
@@ -973,7 +974,7 @@ namespace DAQ
             // The search covers all nested drop-downs and returns the first item with the given
             // name. Names come from menu descriptions and fixed strings such as "Channels...". It
             // returns null when nothing matches, and callers then skip the item.
-            ToolStripItem[] toolStripItems = Items.Find(name, true);
+            ToolStripItem[] toolStripItems = FindMenuItems(Items, name);
             if (toolStripItems.Length>0)
             {
                 return toolStripItems[0];
@@ -982,6 +983,16 @@ namespace DAQ
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// The items with the given name in the collection, then in its drop-downs, as
+        /// Find(name, true) gives them on .NET; under Mono that Find does not search drop-downs.
+        /// </summary>
+        private static ToolStripItem[] FindMenuItems(ToolStripItemCollection items, string name)
+        {
+            return items.Find(name, false).Concat(items.OfType<ToolStripDropDownItem>().Where(item => item.HasDropDownItems)
+                .SelectMany(item => FindMenuItems(item.DropDownItems, name))).ToArray();
         }
 
         /// <summary>Set all the menus according to the operation mode.</summary>

@@ -322,6 +322,22 @@ namespace Tests.Main
             m_Window.AssertAnswered();
         }
 
+        [Fact]
+        public void J_TheDevicesSettingsEntryIsDisabledWhilePlaying()
+        {
+            m_Window.Click("PlayToolStripMenuItem");
+            try
+            {
+                Assert.False(m_Window.Get(() => m_Window.MenuItem("DAQ Simulator...").Enabled));
+            }
+            finally
+            {
+                m_Window.Click("PauseToolStripMenuItem");
+            }
+            m_Window.AssertAnswered();
+            Assert.True(m_Window.Get(() => m_Window.MenuItem("DAQ Simulator...").Enabled));
+        }
+
         /// <summary>
         /// Without a licence (FeatureTest.Failed) the window closes without the question whether
         /// to close (MainForm_FormClosing); the settings are saved all the same.
