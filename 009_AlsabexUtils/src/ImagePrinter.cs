@@ -45,8 +45,9 @@ namespace Alsabex.Utils
                 {
                     m_ImageToPrint.RotateFlip(RotateFlipType.Rotate270FlipNone);
                 }
-                // DrawImage stretches the image to fill this whole area.
-                var dim = g.VisibleClipBounds;
+                // DrawImage stretches the image to fill this whole area. Mono's printer graphics
+                // have empty visible bounds; there the page is the area.
+                var dim = g.VisibleClipBounds.IsEmpty ? e.PageBounds : g.VisibleClipBounds;
                 g.DrawImage(m_ImageToPrint, dim);
             }
         }

@@ -1119,7 +1119,10 @@ namespace DAQ
             System.Windows.Forms.Form activeChild = ActiveMdiChild;
 
             Graphics memoryGraphics = activeChild.CreateGraphics();         
-            Bitmap bmp = new Bitmap(activeChild.ClientRectangle.Width, activeChild.ClientRectangle.Height, memoryGraphics);
+            // A bitmap made from a Graphics crashes libgdiplus when it is rotated for printing: a plain
+            // one takes the window's resolution instead.
+            Bitmap bmp = new Bitmap(activeChild.ClientRectangle.Width, activeChild.ClientRectangle.Height);
+            bmp.SetResolution(memoryGraphics.DpiX, memoryGraphics.DpiY);
             Graphics graphics = Graphics.FromImage(bmp);
             Point topLeftPoint = new Point(0,0);
             Point zeroPoint = new Point(0, 0);

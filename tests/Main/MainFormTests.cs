@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -336,6 +337,38 @@ namespace Tests.Main
             }
             m_Window.AssertAnswered();
             Assert.True(m_Window.Get(() => m_Window.MenuItem("DAQ Simulator...").Enabled));
+        }
+
+        /// <summary>
+        /// The PDF printer of .ci/run (cups-pdf) writes each job into PDF in the user's home as
+        /// /etc/passwd gives it; the features' print test may write there at the same time, so
+        /// this job is known by its picture.
+        /// </summary>
+        [Fact]
+        public void K_PrintActiveWindowPrintsTheViewersPictureOnOnePage()
+        {
+            string output = Path.Combine(File.ReadLines("/etc/passwd").Select(l => l.Split(':')).First(u => u[0] == Environment.UserName)[5], "PDF");
+            string[] earlier = Directory.Exists(output) ? Directory.GetFiles(output) : new string[0];
+            // the raw viewer, hidden by the setup loaded in D, is shown from the View menu and
+            // drawn on the screen
+            if (!m_Window.Get(() => m_Window.MenuItem("RawDataScope").Checked))
+                m_Window.Click("RawDataScope");
+            System.Threading.Thread.Sleep(1000);
+            Size size = m_Window.Get(() => m_Window.Form.ActiveMdiChild.ClientSize);
+            m_Window.Press("Print");
+            m_Window.Click("PrintActiveWindow");
+            m_Window.AssertAnswered();
+
+            // a whole PDF file ends with %%EOF
+            string printed = null, pdf = "";
+            for (int i = 0; i < 300 && printed == null; i++, System.Threading.Thread.Sleep(100))
+                printed = (Directory.Exists(output) ? Directory.GetFiles(output).Except(earlier) : new string[0])
+                    .FirstOrDefault(f => (pdf = File.ReadAllText(f)).Contains("/Subtype/Image") && pdf.TrimEnd().EndsWith("%%EOF"));
+            Assert.NotNull(printed);
+            File.Delete(printed);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(pdf, @"/Type\s*/Page\b(?!s)").Cast<System.Text.RegularExpressions.Match>());
+            // the window's picture, turned a quarter to the portrait page
+            Assert.Matches(@"/Subtype/Image\s[^>]*/Width " + size.Height + @"\s*/Height " + size.Width + @"\s", pdf);
         }
 
         /// <summary>
