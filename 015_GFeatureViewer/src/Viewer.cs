@@ -304,6 +304,19 @@ namespace GFeatureViewer
             }
         }
 
+        /// <summary>
+        /// Pause of the live display or of a replay stops the transfer that the next Play starts
+        /// again; a paused recording keeps it, since Play does not restart it then.
+        /// </summary>
+        public override void PauseDisplayHandler()
+        {
+            if (OperationMode != OperationModes.RecordPaused)
+            {
+                m_DataTransfer.Stop();
+                m_DisplayPaused = true;
+            }
+        }
+
         public override void StartReplayHandler()
         {
             if (m_Configuration.GetAvailableGFeatures().Count != 0)

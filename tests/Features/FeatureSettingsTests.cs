@@ -4,8 +4,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+using DAQ;
 using FendaRel;
+using GFeatureViewer;
 using Tests.Main;
 using VALBEBEX;
 using Xunit;
@@ -191,6 +194,46 @@ namespace Tests.Features
             // the 20 Hz bin of 2 Hz holds nothing of a 10 Hz sine
             Assert.Equal(new[] { 19f, 20f }, Outputs(csa, 10, 2)[0].Select(v => v.first));
             dialog.Dispose();
+        }
+
+        /// <summary>
+        /// Play, Pause and Play on the main tool strip with the simulator's 10 Hz sine of 50 uV at
+        /// 256 Hz: Pause stops the viewer's transfer, and after Play the viewer's CFM on channel 1
+        /// gives the margins a CFM computes from that sine.
+        /// </summary>
+        [Fact]
+        public void AfterPauseAndPlayTheViewersCfmGivesTheMarginsComputedFromTheSignal()
+        {
+            float[] expected = Outputs(NewFeature("NORSAVIKComponent"), 10, 4).Last().Select(v => v.first).ToArray();
+            using (var window = new MainWindow())
+            {
+                window.EnterAdministratorMode();
+                window.SelectHardware("DAQSimulator", "Serial Number 1");
+                window.Answer("DAQ Simulator Configuration", f =>
+                {
+                    MainWindow.Find<ComboBox>(f, "SampleRateComboBox").Text = "256";
+                    MainWindow.Find<ComboBox>(f, "AmplitudeComboBox").Text = "50";
+                    MainWindow.Find<ComboBox>(f, "SignalFrequencyComboBox").Text = "10";
+                    MainWindow.Find<Button>(f, "OkButton").PerformClick();
+                });
+                window.Click("DAQ Simulator...");
+                var viewer = (Viewer)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GFeatureViewer");
+                window.Do(() => viewer.Configure(new ViewerConfiguration { SelectedFeatures = { new pair<int, string>(1, "0 NORSAVIKComponent") } }));
+                GViewerPane pane = viewer.AvailableFeatures.Single().GetViewerPane();
+                ToolStripItem play = window.ToolItem("PlayToolStripButton"), pause = window.ToolItem("PauseToolStripButton");
+
+                window.Do(play.PerformClick);
+                Thread.Sleep(2500);
+                window.Do(pause.PerformClick);
+                Assert.True(SpinWait.SpinUntil(() => !Field<DataTransfer>(viewer, "m_DataTransfer").IsBusy, 5000));
+                int before = window.Get(() => PageValues(pane).Count);
+                window.Do(play.PerformClick);
+                Assert.True(SpinWait.SpinUntil(() => window.Get(() => PageValues(pane).Count) >= before + 6, 10000));
+                window.Do(pause.PerformClick);
+
+                window.AssertAnswered();
+                Assert.All(window.Get(() => PageValues(pane).Skip(before).ToList()), o => Assert.Equal(expected, o.Select(v => v.first), (a, b) => Math.Abs(a - b) < 1e-3));
+            }
         }
     }
 }
