@@ -328,6 +328,9 @@ namespace DAQ
             #endregion
             // next in line is the message resource controller
             m_ResourceController = ApplicationConfigurator.GetMessageResourceController();
+            // bootstrap fuse and license system; the feature components hear a loaded setup
+            // before the viewers, whose features take their settings from them
+            FeatureGComponentController.Init();
             // next is the viewer, we need a reference to the application main 
             // window here!
             m_ViewerController.OnViewerLoaded += ViewerLoadedHandler;
@@ -340,8 +343,6 @@ namespace DAQ
             m_IoController.OnReplayStopped += ReplayStoppedHandler;
             m_IoController.OnNewRecordFile += NewRecordingFileHandler;
             m_IoController.Init(this);
-            // bootstrap fuse and license system
-            FeatureGComponentController.Init();
             m_ElectrodeMontageController = new ElectrodeMontageController();
             m_ElectrodeMontageController.Init();
             // init the DAQ Board subsystem

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -233,6 +234,57 @@ namespace Tests.Features
 
                 window.AssertAnswered();
                 Assert.All(window.Get(() => PageValues(pane).Skip(before).ToList()), o => Assert.Equal(expected, o.Select(v => v.first), (a, b) => Math.Abs(a - b) < 1e-3));
+            }
+        }
+
+        /// <summary>
+        /// Opens the settings of the viewer's CFM from its pane's context menu, sets the
+        /// percentile (if given) and confirms; returns the percentile the dialog showed.
+        /// </summary>
+        private static decimal CfmPercentile(MainWindow window, Viewer viewer, decimal? percentile = null)
+        {
+            decimal shown = 0;
+            window.Answer("Cerebral Function Monitor Configuration", f =>
+            {
+                NumericUpDown value = MainWindow.Find<NumericUpDown>(f, "num_Percentice");
+                shown = value.Value;
+                value.Value = percentile ?? shown;
+                MainWindow.Find<Button>(f, "b_OK").PerformClick();
+            });
+            window.Do(() => viewer.AvailableFeatures.Single().GetViewerPane().ContextMenuStrip.Items[0].PerformClick());
+            return shown;
+        }
+
+        /// <summary>
+        /// Setups saved with the CFM at the 25th and at the 45th percentile, the CFM then set to
+        /// 40: after a single Load Setup each, the viewer's CFM has that setup's percentile in its
+        /// configuration and its dialog.
+        /// </summary>
+        [Fact]
+        public void ASingleLoadSetupGivesTheViewersCfmTheSettingsOfTheLoadedSetup()
+        {
+            string first = Path.Combine(Dir, "first.xml"), second = Path.Combine(Dir, "second.xml");
+            using (var window = new MainWindow())
+            {
+                window.EnterAdministratorMode();
+                var viewer = (Viewer)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GFeatureViewer");
+                window.Do(() => viewer.Configure(new ViewerConfiguration { SelectedFeatures = { new pair<int, string>(1, "0 NORSAVIKComponent") } }));
+                CfmPercentile(window, viewer, 25);
+                window.ChooseFile(first);
+                window.Click("SaveSetupAsToolStripMenuItem");
+                CfmPercentile(window, viewer, 45);
+                window.ChooseFile(second);
+                window.Click("SaveSetupAsToolStripMenuItem");
+                CfmPercentile(window, viewer, 40);
+
+                foreach (var setup in new[] { Tuple.Create(first, 25), Tuple.Create(second, 45) })
+                {
+                    window.ChooseFile(setup.Item1);
+                    window.Click("LoadSetupToolStripMenuItem");
+                    Assert.Equal(setup.Item2, window.Get(() => viewer.AvailableFeatures.Single().GetConfiguration().IntProperty("Percentile")));
+                    Assert.Equal(setup.Item2, CfmPercentile(window, viewer));
+                }
+                window.AssertAnswered();
             }
         }
     }
