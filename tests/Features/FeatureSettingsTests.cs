@@ -2,10 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+using DAQ;
 using FendaRel;
+using GFeatureViewer;
 using Tests.Main;
 using VALBEBEX;
 using Xunit;
@@ -191,6 +195,97 @@ namespace Tests.Features
             // the 20 Hz bin of 2 Hz holds nothing of a 10 Hz sine
             Assert.Equal(new[] { 19f, 20f }, Outputs(csa, 10, 2)[0].Select(v => v.first));
             dialog.Dispose();
+        }
+
+        /// <summary>
+        /// Play, Pause and Play on the main tool strip with the simulator's 10 Hz sine of 50 uV at
+        /// 256 Hz: Pause stops the viewer's transfer, and after Play the viewer's CFM on channel 1
+        /// gives the margins a CFM computes from that sine.
+        /// </summary>
+        [Fact]
+        public void AfterPauseAndPlayTheViewersCfmGivesTheMarginsComputedFromTheSignal()
+        {
+            float[] expected = Outputs(NewFeature("NORSAVIKComponent"), 10, 4).Last().Select(v => v.first).ToArray();
+            using (var window = new MainWindow())
+            {
+                window.EnterAdministratorMode();
+                window.SelectHardware("DAQSimulator", "Serial Number 1");
+                window.Answer("DAQ Simulator Configuration", f =>
+                {
+                    MainWindow.Find<ComboBox>(f, "SampleRateComboBox").Text = "256";
+                    MainWindow.Find<ComboBox>(f, "AmplitudeComboBox").Text = "50";
+                    MainWindow.Find<ComboBox>(f, "SignalFrequencyComboBox").Text = "10";
+                    MainWindow.Find<Button>(f, "OkButton").PerformClick();
+                });
+                window.Click("DAQ Simulator...");
+                var viewer = (Viewer)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GFeatureViewer");
+                window.Do(() => viewer.Configure(new ViewerConfiguration { SelectedFeatures = { new pair<int, string>(1, "0 NORSAVIKComponent") } }));
+                GViewerPane pane = viewer.AvailableFeatures.Single().GetViewerPane();
+                ToolStripItem play = window.ToolItem("PlayToolStripButton"), pause = window.ToolItem("PauseToolStripButton");
+
+                window.Do(play.PerformClick);
+                Thread.Sleep(2500);
+                window.Do(pause.PerformClick);
+                Assert.True(SpinWait.SpinUntil(() => !Field<DataTransfer>(viewer, "m_DataTransfer").IsBusy, 5000));
+                int before = window.Get(() => PageValues(pane).Count);
+                window.Do(play.PerformClick);
+                Assert.True(SpinWait.SpinUntil(() => window.Get(() => PageValues(pane).Count) >= before + 6, 10000));
+                window.Do(pause.PerformClick);
+
+                window.AssertAnswered();
+                Assert.All(window.Get(() => PageValues(pane).Skip(before).ToList()), o => Assert.Equal(expected, o.Select(v => v.first), (a, b) => Math.Abs(a - b) < 1e-3));
+            }
+        }
+
+        /// <summary>
+        /// Opens the settings of the viewer's CFM from its pane's context menu, sets the
+        /// percentile (if given) and confirms; returns the percentile the dialog showed.
+        /// </summary>
+        private static decimal CfmPercentile(MainWindow window, Viewer viewer, decimal? percentile = null)
+        {
+            decimal shown = 0;
+            window.Answer("Cerebral Function Monitor Configuration", f =>
+            {
+                NumericUpDown value = MainWindow.Find<NumericUpDown>(f, "num_Percentice");
+                shown = value.Value;
+                value.Value = percentile ?? shown;
+                MainWindow.Find<Button>(f, "b_OK").PerformClick();
+            });
+            window.Do(() => viewer.AvailableFeatures.Single().GetViewerPane().ContextMenuStrip.Items[0].PerformClick());
+            return shown;
+        }
+
+        /// <summary>
+        /// Setups saved with the CFM at the 25th and at the 45th percentile, the CFM then set to
+        /// 40: after a single Load Setup each, the viewer's CFM has that setup's percentile in its
+        /// configuration and its dialog.
+        /// </summary>
+        [Fact]
+        public void ASingleLoadSetupGivesTheViewersCfmTheSettingsOfTheLoadedSetup()
+        {
+            string first = Path.Combine(Dir, "first.xml"), second = Path.Combine(Dir, "second.xml");
+            using (var window = new MainWindow())
+            {
+                window.EnterAdministratorMode();
+                var viewer = (Viewer)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GFeatureViewer");
+                window.Do(() => viewer.Configure(new ViewerConfiguration { SelectedFeatures = { new pair<int, string>(1, "0 NORSAVIKComponent") } }));
+                CfmPercentile(window, viewer, 25);
+                window.ChooseFile(first);
+                window.Click("SaveSetupAsToolStripMenuItem");
+                CfmPercentile(window, viewer, 45);
+                window.ChooseFile(second);
+                window.Click("SaveSetupAsToolStripMenuItem");
+                CfmPercentile(window, viewer, 40);
+
+                foreach (var setup in new[] { Tuple.Create(first, 25), Tuple.Create(second, 45) })
+                {
+                    window.ChooseFile(setup.Item1);
+                    window.Click("LoadSetupToolStripMenuItem");
+                    Assert.Equal(setup.Item2, window.Get(() => viewer.AvailableFeatures.Single().GetConfiguration().IntProperty("Percentile")));
+                    Assert.Equal(setup.Item2, CfmPercentile(window, viewer));
+                }
+                window.AssertAnswered();
+            }
         }
     }
 }
