@@ -208,16 +208,7 @@ namespace Tests.Features
             float[] expected = Outputs(NewFeature("NORSAVIKComponent"), 10, 4).Last().Select(v => v.first).ToArray();
             using (var window = new MainWindow())
             {
-                window.EnterAdministratorMode();
-                window.SelectHardware("DAQSimulator", "Serial Number 1");
-                window.Answer("DAQ Simulator Configuration", f =>
-                {
-                    MainWindow.Find<ComboBox>(f, "SampleRateComboBox").Text = "256";
-                    MainWindow.Find<ComboBox>(f, "AmplitudeComboBox").Text = "50";
-                    MainWindow.Find<ComboBox>(f, "SignalFrequencyComboBox").Text = "10";
-                    MainWindow.Find<Button>(f, "OkButton").PerformClick();
-                });
-                window.Click("DAQ Simulator...");
+                SelectTheSimulatorsSine(window);
                 var viewer = (Viewer)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GFeatureViewer");
                 window.Do(() => viewer.Configure(new ViewerConfiguration { SelectedFeatures = { new pair<int, string>(1, "0 NORSAVIKComponent") } }));
                 GViewerPane pane = viewer.AvailableFeatures.Single().GetViewerPane();

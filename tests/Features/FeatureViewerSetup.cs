@@ -4,10 +4,12 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using FendaRel;
 using GFeatureViewer;
 using IoHdf5GComponent;
 using Tests.Framework;
+using Tests.Main;
 using Xunit;
 
 namespace Tests.Features
@@ -59,6 +61,23 @@ namespace Tests.Features
             foreach (string feature in features)
                 configuration.SelectedFeatures.Add(new pair<int, string>(1, feature));
             Viewer.Configure(configuration);
+        }
+
+        /// <summary>
+        /// In the main window, the DAQ Simulator chosen and set to a 10 Hz sine of 50 uV at 256 Hz.
+        /// </summary>
+        protected static void SelectTheSimulatorsSine(MainWindow window)
+        {
+            window.EnterAdministratorMode();
+            window.SelectHardware("DAQSimulator", "Serial Number 1");
+            window.Answer("DAQ Simulator Configuration", f =>
+            {
+                MainWindow.Find<ComboBox>(f, "SampleRateComboBox").Text = "256";
+                MainWindow.Find<ComboBox>(f, "AmplitudeComboBox").Text = "50";
+                MainWindow.Find<ComboBox>(f, "SignalFrequencyComboBox").Text = "10";
+                MainWindow.Find<Button>(f, "OkButton").PerformClick();
+            });
+            window.Click("DAQ Simulator...");
         }
 
         protected GFeature Feature(int index)

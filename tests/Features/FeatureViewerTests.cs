@@ -92,16 +92,7 @@ namespace Tests.Features
             string setup = Path.Combine(Dir, "setup.xml");
             using (var window = new MainWindow())
             {
-                window.EnterAdministratorMode();
-                window.SelectHardware("DAQSimulator", "Serial Number 1");
-                window.Answer("DAQ Simulator Configuration", f =>
-                {
-                    MainWindow.Find<ComboBox>(f, "SampleRateComboBox").Text = "256";
-                    MainWindow.Find<ComboBox>(f, "AmplitudeComboBox").Text = "50";
-                    MainWindow.Find<ComboBox>(f, "SignalFrequencyComboBox").Text = "10";
-                    MainWindow.Find<Button>(f, "OkButton").PerformClick();
-                });
-                window.Click("DAQ Simulator...");
+                SelectTheSimulatorsSine(window);
                 // the CFM on channel 1, the CSA on channel 2
                 window.Answer("Feature Viewer Configuration", f =>
                 {
