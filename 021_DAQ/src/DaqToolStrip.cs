@@ -1044,6 +1044,9 @@ namespace DAQ
 					// A provider whose GetToolStrip returns null stays subscribed but is not
 					// recorded. A later ToolStripChanged event will try to merge it again.
 					m_GComponentToolStrips.Add(toolStripProvider, toolStrip);
+					// Mono's Join ignores the point, and its row resizes a strip still at (0,0) before
+					// moving it, which leaves the strip's window at (0,0): it is put at the point first.
+					toolStrip.Location = nextToolStripLocation;
 					Join(toolStrip, nextToolStripLocation);
 				}
 				this.ResumeLayout();

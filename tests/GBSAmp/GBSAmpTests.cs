@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -206,6 +207,35 @@ namespace Tests.GBSAmp
             Assert.Equal("D2", AsynchronSignalController.GetInstance().GetAsynchronSignalDescription(input.DescriptionID).Name);
             Assert.Equal(1, input.Value);
             Assert.True(input.SampleNumberOfOccurence > 1);
+        }
+
+        /// <summary>
+        /// With D1 and D2 as outputs, the Digital Out strip stands beside the main and the
+        /// viewer's strips, its buttons inside the tool strip panel.
+        /// </summary>
+        [Fact]
+        public void E_TheDigitalOutStripStandsBesideTheOtherStripsWithItsButtonsInThePanel()
+        {
+            m_Window.Answer("Digital IO Settings", f =>
+            {
+                foreach (AsynchronSignalDefinitionControl line in MainWindow.Controls(f).OfType<AsynchronSignalDefinitionControl>().Take(2))
+                {
+                    line.IsEnabled = true;
+                    line.Direction = DigitalIODirection.Out;
+                }
+                MainWindow.Find<Button>(f, "m_OkButton").PerformClick();
+            });
+            m_Window.Click("Digital IO...");
+
+            m_Window.AssertAnswered();
+            ToolStrip strip = m_Window.Get(() => m_Window.ToolItemWithText("D2").Owner);
+            Rectangle bounds = m_Window.Get(() => strip.Bounds), panel = m_Window.Get(() => strip.Parent.ClientRectangle);
+            List<Rectangle> others = m_Window.Get(() => strip.Parent.Controls.OfType<ToolStrip>().Where(s => s != strip).Select(s => s.Bounds).ToList());
+            List<Rectangle> buttons = m_Window.Get(() => strip.Items.Cast<ToolStripItem>().Select(i => new Rectangle(bounds.Location + (Size)i.Bounds.Location, i.Size)).ToList());
+            Assert.True(m_Window.Get(() => strip.Visible));
+            Assert.Equal(2, others.Count);
+            Assert.DoesNotContain(others, other => other.IntersectsWith(bounds));
+            Assert.All(buttons, button => Assert.True(panel.Contains(button), button + " outside " + panel));
         }
     }
 }
