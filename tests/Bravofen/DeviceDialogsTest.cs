@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using Bravofen.Devices;
 using Bravofen.Devices.GHiAmp;
@@ -45,7 +46,7 @@ namespace Tests.Bravofen
         }
 
         [Fact]
-        public void ConfigurationDialogEditsTheConfigurationsItIsGiven()
+        public void ConfigurationDialogEditsCopiesOfTheConfigurationsItIsGiven()
         {
             var hiAmp = Configuration<GHiAmpDeviceConfiguration>("HA-1", 1, 2, 3);
             var nautilus = Configuration<GNautilusDeviceConfiguration>("NA-2", 1, 2);
@@ -58,8 +59,8 @@ namespace Tests.Bravofen
             hiAmpControl.CommonReferenceChannel = 2;
             Assert.Equal(2, hiAmpControl.CommonReferenceChannel);
             Assert.IsType<GNautilusConfigurationControl>(dialog[1]);
-            Assert.Same(hiAmp, dialog.DeviceConfigurations[0]);
-            Assert.Same(nautilus, dialog.DeviceConfigurations[1]);
+            Assert.NotSame(hiAmp, dialog.DeviceConfigurations[0]);
+            Assert.Equal(new[] { "HA-1", "NA-2" }, dialog.DeviceConfigurations.Select(c => c.SerialNumber));
             dialog.Close();
         }
     }

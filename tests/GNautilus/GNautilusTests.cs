@@ -47,7 +47,7 @@ namespace Tests.GNautilus
         /// <summary>
         /// What the user's choice in a combo box raises besides the selection.
         /// </summary>
-        private static void Commit(ComboBox comboBox, object item)
+        internal static void Commit(ComboBox comboBox, object item)
         {
             comboBox.SelectedItem = item;
             typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", Any).Invoke(comboBox, new object[] { EventArgs.Empty });
@@ -249,22 +249,31 @@ namespace Tests.GNautilus
         }
 
         [Fact]
-        public void G_OpenedAgainTheDialogShowsTheRateAndFiltersAndCancelChangesNothing()
+        public void G_OpenedAgainTheDialogShowsTheRateAndFiltersAndCancelDiscardsItsEdits()
         {
             Func<GNautilusDeviceConfiguration> stored = () => (GNautilusDeviceConfiguration)((ComponentConfiguration)Nautilus.GetConfiguration()).DeviceConfiguration[0].BasicConfiguration;
             var shown = new List<object>();
-            m_Window.Answer("Device Configuration", f =>
+            foreach (bool edit in new[] { true, false })
             {
-                shown.Add(MainWindow.Find<ComboBox>(f, "cbSampleRate").SelectedItem);
-                shown.Add(MainWindow.Find<ListView>(f, "lvChannelSettings").Items[1].SubItems[5].Text);
-                shown.Add(stored().SampleRate);
-                MainWindow.Find<Button>(f, "btnCancel").PerformClick();
-            });
-            m_Window.Click("g.Nautilus...");
+                m_Window.Answer("Device Configuration", f =>
+                {
+                    ComboBox rate = MainWindow.Find<ComboBox>(f, "cbSampleRate");
+                    ListView channels = MainWindow.Find<ListView>(f, "lvChannelSettings");
+                    shown.AddRange(new object[] { rate.SelectedItem, channels.Items[1].SubItems[5].Text, channels.Items[0].Checked, stored().SampleRate });
+                    if (edit)
+                    {
+                        Commit(rate, 250f);
+                        channels.Items[0].Checked = false;
+                    }
+                    MainWindow.Find<Button>(f, "btnCancel").PerformClick();
+                });
+                m_Window.Click("g.Nautilus...");
+            }
 
             m_Window.AssertAnswered();
-            Assert.Equal(new object[] { 500f, "0.1 Hz - 30 Hz", 500u }, shown);
+            Assert.Equal(new object[] { 500f, "0.1 Hz - 30 Hz", true, 500u, 500f, "0.1 Hz - 30 Hz", true, 500u }, shown);
             Assert.Equal(500u, stored().SampleRate);
+            Assert.True(stored().AnalogChannelsConfiguration[1].Acquire);
             Assert.Equal("0.1 Hz - 30 Hz", stored().AnalogChannelsConfiguration[2].BandpassFilter.Description);
             Assert.Equal(50, GNautilusDeviceWrapper.CalculateNotchFilterFrequency(stored().AnalogChannelsConfiguration[1].NotchFilter));
         }

@@ -8,8 +8,9 @@ using System.Xml.Serialization;
 namespace Bravofen.Devices
 {
     /// <summary>
-    /// One tab per device with the configuration control of its model. OK closes with
-    /// DialogResult.OK only after every control has accepted its settings.
+    /// One tab per device with the configuration control of its model, which edits a copy of
+    /// the configuration it is given. OK closes with DialogResult.OK only after every control has
+    /// accepted its settings.
     /// </summary>
     public class ConfigurationDialog : Form
     {
@@ -32,7 +33,7 @@ namespace Bravofen.Devices
                 _configurationControls = new ConfigurationControl[value == null ? 0 : value.Length];
                 for (int deviceIndex = 0; deviceIndex < _configurationControls.Length; ++deviceIndex)
                 {
-                    _configurationControls[deviceIndex] = ConfigurationControl.Create(value[deviceIndex]);
+                    _configurationControls[deviceIndex] = ConfigurationControl.Create((DeviceConfiguration)value[deviceIndex].Clone());
                     _configurationControls[deviceIndex].ReadOnly = _readOnly;
                 }
 
