@@ -9,6 +9,7 @@ namespace GBSAmp
     /// It's used for loading and saving the configuration.
     /// </summary>
     [Serializable]
+    [System.Xml.Serialization.XmlType("GBSAmpDeviceConfiguration")]
     public class DeviceConfiguration
     {
         #region properties

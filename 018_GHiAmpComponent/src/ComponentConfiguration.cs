@@ -9,9 +9,13 @@ namespace GHiAmpComponent
     /// <summary>
     /// XmlInclude lets the XML serializer handle the ComponentDeviceConfiguration items in both
     /// lists.
+    /// XmlType names set both apart from the g.Nautilus's classes of the same names in one setup
+    /// file; an XML namespace would not do: the serializer would map the classes they derive from
+    /// or hold anew in it, apart from the setup's own.
     /// </summary>
     [Serializable]
     [XmlInclude(typeof(ComponentDeviceConfiguration))]
+    [XmlType("GHiAmpComponentConfiguration")]
     public class ComponentConfiguration : ConfigurationDataBase
     {
         #region members

@@ -8,6 +8,7 @@ using System.Drawing;
 namespace GHiAmpComponent
 {
     [Serializable]
+    [System.Xml.Serialization.XmlType("GHiAmpComponentDeviceConfiguration")]
     public class ComponentDeviceConfiguration : ICloneable
     {
         #region members

@@ -43,7 +43,7 @@ namespace Tests.GBSAmp
             get { return (GBSAmpComponent)ApplicationConfigurator.GetGComponentConfigurator().GetGComponent("GBSAmpComponent"); }
         }
 
-        private static void Leave(Control control)
+        internal static void Leave(Control control)
         {
             typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
         }
