@@ -227,20 +227,8 @@ namespace Tests.GNautilus
         [Fact]
         public void F_ChosenAgainAfterTheSimulatorTheDeviceGetsItsSettingsBack()
         {
-            foreach (string[] board in new[] { new[] { "DAQSimulator", "Serial Number 1" }, new[] { "GNautilusComponent", Device } })
-            {
-                m_Window.Answer("Select Hardware", f =>
-                {
-                    TreeView selected = MainWindow.Find<TreeView>(f, "SelectedHardwareTreeView");
-                    selected.SelectedNode = selected.Nodes[0];
-                    MainWindow.Find<Button>(f, "RemoveHardwareButton").PerformClick();
-                    TreeView available = MainWindow.Find<TreeView>(f, "AvailableHardwareTreeView");
-                    available.SelectedNode = available.Nodes[board[0]].Nodes[board[1]];
-                    MainWindow.Find<Button>(f, "AddHardwareButton").PerformClick();
-                    MainWindow.Find<Button>(f, "OkButton").PerformClick();
-                });
-                m_Window.Click("selectHardwareToolStripMenuItem");
-            }
+            m_Window.SelectHardware("DAQSimulator", "Serial Number 1");
+            m_Window.SelectHardware("GNautilusComponent", Device);
 
             m_Window.AssertAnswered();
             Assert.Equal("Sampling[Hz]: 500", m_Window.Status(1));

@@ -251,13 +251,20 @@ namespace Tests.Main
         }
 
         /// <summary>
-        /// Chooses the hardware in the "Select Hardware" dialog (in administrator mode): the named
-        /// devices of the category one after the other, or the category itself if none is named.
+        /// Chooses the hardware in the "Select Hardware" dialog (in administrator mode) in place of
+        /// what was selected: the named devices of the category one after the other, or the
+        /// category itself if none is named.
         /// </summary>
         public void SelectHardware(string category, params string[] devices)
         {
             Answer("Select Hardware", f =>
             {
+                TreeView selected = Find<TreeView>(f, "SelectedHardwareTreeView");
+                if (selected.Nodes.Count > 0)
+                {
+                    selected.SelectedNode = selected.Nodes[0];
+                    Find<Button>(f, "RemoveHardwareButton").PerformClick();
+                }
                 TreeView available = Find<TreeView>(f, "AvailableHardwareTreeView");
                 IEnumerable<TreeNode> chosen = devices.Length == 0 ? new[] { available.Nodes[category] } : devices.Select(device => available.Nodes[category].Nodes[device]);
                 foreach (TreeNode node in chosen)
