@@ -335,9 +335,9 @@ namespace Alsabex.CustomControls
 
             Boolean DRAW = true;
 
-            // The step is the page length divided over the gaps between ticks, so a list with one
-            // entry divides by zero.
-            stepValue = (Single)secondsPerPage / (Single) (m_ScaleEntriesXPositions.Count - 1);
+            // The step is the page length divided over the gaps between ticks; a list with one
+            // entry takes the whole page as its step.
+            stepValue = (Single)secondsPerPage / (Single) Math.Max(1, m_ScaleEntriesXPositions.Count - 1);
 
             // Continues after the last caption drawn by DrawHorizontalCaption; StartFromZero
             // resets this index to -1 so all entries get drawn.
@@ -385,7 +385,7 @@ namespace Alsabex.CustomControls
 
             // Seconds between neighbouring ticks; the loop converts each offset into samples and
             // adds the start sample.
-            Double stepValue = (Double) (secondsPerPage / (Single) (m_ScaleEntriesXPositions.Count - 1 ));
+            Double stepValue = (Double) (secondsPerPage / (Single) Math.Max(1, m_ScaleEntriesXPositions.Count - 1 ));
 
             i = 0;
             if (0 < m_ScaleEntriesXPositions.Count)
@@ -421,7 +421,7 @@ namespace Alsabex.CustomControls
 
             TimeSpan dx;
             // Integer division of ticks; e.g. 10 s over 5 ticks gives 2.5 s per step.
-            TimeSpan step = new TimeSpan(timeOnScreen.Ticks / (Int64)(m_ScaleEntriesXPositions.Count - 1));
+            TimeSpan step = new TimeSpan(timeOnScreen.Ticks / (Int64)Math.Max(1, m_ScaleEntriesXPositions.Count - 1));
             TimeSpan zero = new TimeSpan(0);
             TimeSpan sum = zero;
              
