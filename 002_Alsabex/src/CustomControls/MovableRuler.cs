@@ -124,7 +124,7 @@ namespace Alsabex.CustomControls {
                 } else {
                     this.Left = xNewPos;
                 }
-                m_XPosition = xNewPos;
+                m_XPosition = this.Left;
                 if (OnRulerMove != null) OnRulerMove(this.Left);
             }
         }
