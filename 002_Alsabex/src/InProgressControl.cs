@@ -30,6 +30,7 @@ namespace Alsabex
     private Int32       m_CirclePosition;
     private Boolean     m_LeftToRightMode;
     private Boolean     m_Running;
+    private volatile Boolean m_ResetPending;
     private Point[]     m_CirclePoints;
     private delegate void DrawDelegate(Graphics  graphics, 
       Point     point);
@@ -250,6 +251,11 @@ namespace Alsabex
 
     void Step()
     {
+      if (m_ResetPending)
+      {
+        m_ResetPending = false;
+        m_CirclePosition = 0;
+      }
       // The direction turns at each end, so the highlight bounces between the first and last dot.
       if (m_LeftToRightMode)
       {
@@ -300,15 +306,17 @@ namespace Alsabex
     }
     public void Stop()
     {
-      // Join waits for the current step to finish; if the UI thread is blocked here while that
-      // step waits in Invoke, both stop.
+      // Join waits for the current step to finish; on the control's own thread messages are
+      // pumped meanwhile so a step waiting in Invoke can complete.
       m_Running = false;
-      m_InProgressThread.Join();
+      while (!m_InProgressThread.Join(10))
+        if (!InvokeRequired)
+          Application.DoEvents();
     }
     public void Reset()
     {
-      // Only the index is reset; the dots already drawn are not repainted.
-      m_CirclePosition = 0;
+      // Only the index is reset, by the worker at its next step; the dots already drawn are not repainted.
+      m_ResetPending = true;
     }
 
     private void InitializeComponent() 
@@ -337,6 +345,12 @@ namespace Alsabex
         {
           components.Dispose();
         }
+        if (m_InProgressThread != null)
+          Stop();
+        if (m_Circle != null)
+          m_Circle.Dispose();
+        if (m_HighlightedCircle != null)
+          m_HighlightedCircle.Dispose();
       }
 
       // Rendern Sie die Basisklasse frei.
