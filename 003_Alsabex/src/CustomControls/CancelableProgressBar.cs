@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -114,6 +115,7 @@ namespace Alsabex.CustomControls
 
                     object progressBarLock = new object();
                     bool progressBarClosed = false;
+                    Exception workerError = null;
 
                     // create progress bar
                     var progressBar = new CancelableProgressBar();
@@ -143,6 +145,7 @@ namespace Alsabex.CustomControls
                         // The timer is stopped before closing so no further tick reports progress
                         // into a closed dialog.
                         updateTimer.Stop();
+                        workerError = e.Error;
                         // The flag tells the showing code not to open a dialog that completion has
                         // already closed.
                         lock (progressBarLock)
@@ -216,6 +219,9 @@ namespace Alsabex.CustomControls
                             // if progress bar gets closed after the lock
                         }
                     }
+
+                    if (workerError != null && !(workerError is OperationCanceledException && cts.IsCancellationRequested))
+                        throw new TargetInvocationException(workerError);
 
                     // False whenever cancellation was requested, even if the operation then ran to
                     // the end.
