@@ -35,7 +35,7 @@ namespace Alsabex.Utils
             // disabled picker keeps the default erase.
             if (m.Msg == 0x0014 && this.Enabled) // WM_ERASEBKGND
             {
-                SolidBrush aBackgroundColor = new SolidBrush(Color.Red);
+                SolidBrush aBackgroundColor = new SolidBrush(_BackColor);
                 // For WM_ERASEBKGND, WParam carries the device context to paint into.
                 using (var g = Graphics.FromHdc(m.WParam))
                 {
