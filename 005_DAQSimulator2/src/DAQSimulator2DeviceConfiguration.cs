@@ -13,8 +13,8 @@ namespace DAQSimulator2
         private string _deviceName;
 
         /// <summary>
-        /// Stays null until a list is assigned, because the constructor creates none. Clone throws
-        /// on a null list.
+        /// Stays null until a list is assigned, because the constructor creates none. Clone keeps
+        /// a null list null.
         /// </summary>
         private List<int> _acquireChannels;
 
@@ -159,12 +159,13 @@ namespace DAQSimulator2
                 DCOffset = this.DCOffset,
                 SignalFrequency = this.SignalFrequency,
                 TimerInterval = this.TimerInterval,
-                AcquireChannels = new List<int>()
+                AcquireChannels = this.AcquireChannels == null ? null : new List<int>()
             };
 
             // Channel numbers are ints, so copying the elements makes a full deep copy. Duplicates
             // and order are kept as they are.
-            configuration.AcquireChannels.AddRange(this.AcquireChannels);
+            if (this.AcquireChannels != null)
+                configuration.AcquireChannels.AddRange(this.AcquireChannels);
             return configuration;
         }
     }
