@@ -40,8 +40,8 @@ namespace EPScope
 				}
 
 				// Locks are always taken in the order read, then write, then index, here and in
-				// Reset and Write. Keeping that order avoids deadlock against a concurrent Write
-				// that holds the write lock and then takes the read lock.
+				// Reset and Write. Keeping that order avoids deadlock against a concurrent Write,
+				// which takes the read lock before the write lock.
 				lock(_readLock)
 				{
 					lock(_writeLock)
@@ -237,10 +237,11 @@ namespace EPScope
 				return;
 			}
 
+			lock(_readLock)
 			lock(_writeLock)
 			{
-				// Overflow is decided before copying. If it overflows, the read lock is held so
-				// that no reader copies while old data is being overwritten.
+				// Overflow is decided before copying. The read lock is held for the whole write, so
+				// no reader copies while old data is being overwritten.
 				bool tail = FreeSpace < length;
 
 				/* Get read lock to move tail if necessary */
@@ -395,9 +396,8 @@ namespace EPScope
 
 			lock(_readLock)
 			{
-				// This check runs under the read lock only, and Write takes that lock only when it
-				// will overwrite data. A Write that does not overflow can still be in progress,
-				// but it only adds data and never reduces Size.
+				// This check runs under the read lock, which Write holds for its whole duration,
+				// so no Write can be in progress while this runs.
 				if(length > Size)
 				{
 					throw new ArgumentOutOfRangeException("length", "The circular buffer does not contain the requested number of elements.");
