@@ -190,31 +190,41 @@ namespace EPScope
 
 			lock (_rawDataBufferLock)
 			{
-				Dictionary<ulong, Tuple<ulong, T[,]>> triggersLeftInRange;
-				lock (_triggersLock)
-				{
-					// Takes a snapshot of the requests whose frame ends within this block, so
-					// requests can be added during the callbacks without disturbing the loop.
-					triggersLeftInRange = _triggers.Where(triggerEntry => triggerEntry.Value.Item1 <= _currentSamplePosition + (ulong)sampleCount).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
-				}
 				long totalSamplesWritten = 0;
 				long samplesToWrite = 0;
 				// Runs in trigger order; each step writes samples only up to the frame's end, so
 				// the buffer's newest FrameLength samples are exactly that frame when it is
 				// extracted.
-				foreach (KeyValuePair<ulong, Tuple<ulong, T[,]>> triggerEntry in triggersLeftInRange)
+				while (true)
 				{
-					// A frame end behind the current position means the request should already
-					// have been served by an earlier call.
-					if (triggerEntry.Value.Item1 < _currentSamplePosition)
-						throw new InvalidOperationException("A request has not been processed (internal error).");
-					if ((triggerEntry.Value.Item1 - _currentSamplePosition) > long.MaxValue)
-						throw new InvalidOperationException("The number of raw data samples to write exceeds the size of the internal data type (internal error).");
+					KeyValuePair<ulong, Tuple<ulong, T[,]>> triggerEntry;
+					lock (_triggersLock)
+					{
+						// Looks up the next request whose frame ends within this block each time,
+						// so requests added meanwhile are served as well. The samples up to its end,
+						// or the rest of the block, are written under the same lock, so a request
+						// cannot fall behind the position between its check and this write.
+						triggerEntry = _triggers.FirstOrDefault(entry => entry.Value.Item1 <= _currentSamplePosition + (ulong)(sampleCount - totalSamplesWritten));
+						if (triggerEntry.Value == null)
+							samplesToWrite = sampleCount - totalSamplesWritten;
+						else
+						{
+							// A frame end behind the current position means the request should already
+							// have been served by an earlier call.
+							if (triggerEntry.Value.Item1 < _currentSamplePosition)
+								throw new InvalidOperationException("A request has not been processed (internal error).");
+							if ((triggerEntry.Value.Item1 - _currentSamplePosition) > long.MaxValue)
+								throw new InvalidOperationException("The number of raw data samples to write exceeds the size of the internal data type (internal error).");
 
-					samplesToWrite = (long)(triggerEntry.Value.Item1 - _currentSamplePosition);
-					_rawDataBuffer.Write(rawData, sampleOffset + totalSamplesWritten, samplesToWrite, channelsToUse);
-					totalSamplesWritten += samplesToWrite;
-					_currentSamplePosition += (ulong)samplesToWrite;
+							samplesToWrite = (long)(triggerEntry.Value.Item1 - _currentSamplePosition);
+						}
+						if (samplesToWrite > 0)
+							_rawDataBuffer.Write(rawData, sampleOffset + totalSamplesWritten, samplesToWrite, channelsToUse);
+						totalSamplesWritten += samplesToWrite;
+						_currentSamplePosition += (ulong)samplesToWrite;
+					}
+					if (triggerEntry.Value == null)
+						break;
 
 					T[,] dataFrame = triggerEntry.Value.Item2;
 					ExtractDataFrame(ref dataFrame);
@@ -224,14 +234,6 @@ namespace EPScope
 					{
 						_triggers.Remove(triggerEntry.Key);
 					}
-				}
-				// Writes the remainder after the last completed frame.
-				if (totalSamplesWritten < sampleCount)
-				{
-					samplesToWrite = sampleCount - totalSamplesWritten;
-					_rawDataBuffer.Write(rawData, sampleOffset + totalSamplesWritten, samplesToWrite, channelsToUse);
-					totalSamplesWritten += samplesToWrite;
-					_currentSamplePosition += (ulong)samplesToWrite;
 				}
 			}
 		}
@@ -253,11 +255,13 @@ namespace EPScope
 			// Example: trigger 1000, offset -200, length 500 gives a frame from 800 to an end of
 			// 1300.
 			ulong endOfFrame = (ulong)((FrameOffset >= 0) ? ((long)triggerPosition + FrameOffset) : ((long)triggerPosition - Math.Abs((long)FrameOffset))) + FrameLength;
-			if (endOfFrame < _currentSamplePosition)
-				throw new ArgumentOutOfRangeException("triggerPosition", triggerPosition, "The requested frame lies entirely in the past.");
-
+			// The position moves only under this lock, so the check and the adding are one step.
+			// The raw data lock is not taken here: a frame's callback runs under it.
 			lock (_triggersLock)
 			{
+				if (endOfFrame < _currentSamplePosition)
+					throw new ArgumentOutOfRangeException("triggerPosition", triggerPosition, "The requested frame lies entirely in the past.");
+
 				// A second request for the same trigger position throws, since positions are
 				// dictionary keys.
 				_triggers.Add(triggerPosition, Tuple.Create(endOfFrame, targetBuffer));
