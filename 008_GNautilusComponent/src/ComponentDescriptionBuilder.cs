@@ -288,6 +288,9 @@ namespace GNautilusComponent
                 
                 this.AnalogChannelProperties.Add(validationChannelProperties);
             }
+            
+            // The next device's logical numbers start after this device's validation channel.
+            logicalChannelBase += currentAnalogChannelNumber + 7;
         }
 
         #endregion
