@@ -162,16 +162,19 @@ namespace GNautilusComponent
             {
                 // Reallocates every device array, discarding buffered samples. Keys not present in
                 // _channelsPerDevice are ignored.
-                _additionalChannelsPerDevice = value;
-                foreach (int deviceNumber in _channelsPerDevice.Keys)
+                lock (_bufferLock)
                 {
-                    uint numChannels = _channelsPerDevice[deviceNumber];
-                    if (_additionalChannelsPerDevice != null)
-                        numChannels += (_additionalChannelsPerDevice.ContainsKey(deviceNumber)) ? _additionalChannelsPerDevice[deviceNumber] : 0;
+                    _additionalChannelsPerDevice = value;
+                    foreach (int deviceNumber in _channelsPerDevice.Keys)
+                    {
+                        uint numChannels = _channelsPerDevice[deviceNumber];
+                        if (_additionalChannelsPerDevice != null)
+                            numChannels += (_additionalChannelsPerDevice.ContainsKey(deviceNumber)) ? _additionalChannelsPerDevice[deviceNumber] : 0;
 
-                    // For example, 32 channels plus 1 extra over 2500 slots gives 33 * 4 * 2500 =
-                    // 330000 bytes.
-                    _dataBuffer[deviceNumber] = new byte[numChannels * 4 * _maxSamplesInBuffer];
+                        // For example, 32 channels plus 1 extra over 2500 slots gives 33 * 4 * 2500 =
+                        // 330000 bytes.
+                        _dataBuffer[deviceNumber] = new byte[numChannels * 4 * _maxSamplesInBuffer];
+                    }
                 }
             }
         }
@@ -243,7 +246,10 @@ namespace GNautilusComponent
             // Created signalled, so the first wait returns at once even before any data. Each Set
             // then releases one waiter.
             AutoResetEvent evt = new AutoResetEvent(true);
-            _triggers.Add(evt);
+            lock (_triggers)
+            {
+                _triggers.Add(evt);
+            }
             return evt;
         }
 
@@ -273,10 +279,10 @@ namespace GNautilusComponent
         {
             lock (_bufferLock)
             {
-                // The valid range is start ≥ LowestValidSampleNumber and start + count ≤
+                // The valid range is start ≥ 1 and ≥ LowestValidSampleNumber, and start + count ≤
                 // HighestValidSampleNumber. The rows must match the acquired channel count
                 // exactly.
-                if (targetBuffer.GetLength(0) != _taskDescription.NumberOfAcquiredChannels || targetBuffer.GetLength(1) < numberOfSamples || startSampleNumber < LowestValidSampleNumber || startSampleNumber + numberOfSamples > HighestValidSampleNumber)
+                if (targetBuffer.GetLength(0) != _taskDescription.NumberOfAcquiredChannels || targetBuffer.GetLength(1) < numberOfSamples || startSampleNumber < 1 || startSampleNumber < LowestValidSampleNumber || startSampleNumber + numberOfSamples > HighestValidSampleNumber)
                 {
                     return false;
                 }
@@ -354,9 +360,12 @@ namespace GNautilusComponent
             }
 
             // release all triggers
-            foreach (AutoResetEvent evt in _triggers)
+            lock (_triggers)
             {
-                evt.Set();
+                foreach (AutoResetEvent evt in _triggers)
+                {
+                    evt.Set();
+                }
             }
         }
 
