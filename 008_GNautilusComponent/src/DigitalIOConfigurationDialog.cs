@@ -84,7 +84,7 @@ namespace GNautilusComponent
             _configuration = (ComponentConfiguration)_component.GetConfiguration();
 
             // update config controls
-            for (int i = 0; i < _configuration.DeviceConfiguration.Count(); i++)
+            for (int i = 0; _configuration.DeviceConfiguration != null && i < _configuration.DeviceConfiguration.Count() && i < _configurationControls.Count; i++)
             {
                 // get config control index
                 ComponentDeviceConfiguration dc = _configuration.DeviceConfiguration[i];
