@@ -160,8 +160,8 @@ namespace GNautilusComponent
         /// </summary>
         protected void SetConfigurationValues()
         {
-            // The rebuilt list holds only input trigger channels, so outputs and non-trigger
-            // entries are dropped from DigitalIoSettings.
+            // The rebuilt list takes input trigger channels from the controls and keeps outputs and
+            // non-trigger entries as stored, after them.
             List<AsynchronSignalDescription> digitalIOs = new List<AsynchronSignalDescription>();
 
             // Digital I/O is switched on for the device when at least one input trigger is
@@ -191,6 +191,17 @@ namespace GNautilusComponent
                 {
                     // No break here, since every channel still has to be copied into the list.
                     digitalIoEnabled = true;
+                }
+            }
+
+            if (_deviceConfiguration.DigitalIoSettings != null)
+            {
+                foreach (var storedIo in _deviceConfiguration.DigitalIoSettings)
+                {
+                    if (!(storedIo.Direction == DigitalIODirection.In && storedIo.IsTrigger))
+                    {
+                        digitalIOs.Add(storedIo);
+                    }
                 }
             }
 
