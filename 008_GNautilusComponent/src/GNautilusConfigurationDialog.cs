@@ -90,7 +90,7 @@ namespace GNautilusComponent
                 // Cloned before the edited settings are copied in, so it holds the last applied
                 // configuration.
                 ComponentConfiguration validationConfiguration = (ComponentConfiguration)TargetConfiguration.Clone();
-                for (int i=0; i < TargetConfiguration.DeviceConfiguration.Count; i++)
+                for (int i=0; i < TargetConfiguration.DeviceConfiguration.Count && i < TargetForm.DeviceConfigurations.Length; i++)
                 {
                     TargetConfiguration.DeviceConfiguration[i].BasicConfiguration = TargetForm.DeviceConfigurations[i]; 
                 }
