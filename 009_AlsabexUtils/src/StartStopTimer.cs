@@ -89,11 +89,20 @@ namespace Alsabex.Utils
 					TimeSpan span = DateTime.Now - m_StartTime;
 					m_CurrentTimerValue = span;
 
-					if(m_Control != null)
+					if(m_Control != null && !m_Control.IsDisposed)
 					{
 						// Invoke runs the update on the control's UI thread and blocks until it
 						// finishes. The control's handle must already exist.
-						m_Control.Invoke(new UpdateTimerDelegate(UpdateTimerHandler));
+						try
+						{
+							m_Control.Invoke(new UpdateTimerDelegate(UpdateTimerHandler));
+						}
+						catch(ObjectDisposedException)
+						{
+						}
+						catch(InvalidOperationException)
+						{
+						}
 					}
 					Thread.Sleep(1000);
 				}
