@@ -150,6 +150,7 @@ namespace GBSAmp
             if (configuration == null)
                 configuration = MakeDefaultDeviceConfiguration();
             ApplyDeviceConfiguration(configuration);
+            m_DeviceConfiguration = configuration;
         }
 
         public void SetUserConfiguration(UserConfiguration configuration)
