@@ -520,6 +520,7 @@ namespace NORSAVIK
             {
                 listViewItem = (ListViewItem)enumerator.Current;
                 listViewItem.SubItems[0].Text = tb_name.Text;
+                listViewItem.Name = tb_name.Text;
                 listViewItem.SubItems[1].Text = tb_LL_From.Text;
                 listViewItem.SubItems[2].Text = tb_LL_To.Text;
                 listViewItem.SubItems[3].Text = tb_UL_From.Text;
@@ -695,8 +696,8 @@ namespace NORSAVIK
 
         /// <summary>
         /// Splits a stored level string into its operator and number. Every '&lt;', '&gt;' and '='
-        /// is appended in the order found. Only digits form the number, so an entry without digits
-        /// gives a limit of 0.
+        /// is appended in the order found. Only digits and the decimal comma form the number, so an
+        /// entry without either gives a limit of 0.
         /// </summary>
         public LimitType ConvertToOperatorAndNumber(string In)
         {
@@ -714,7 +715,7 @@ namespace NORSAVIK
                         result.strOperator += In[i];
                     }
 
-                    if (char.IsDigit(In[i]))
+                    if (char.IsDigit(In[i]) || In[i] == ',')
                     {
                         text += In[i];
                     }
