@@ -609,14 +609,14 @@ namespace VALBEBEX
 			// While this flag is set, SetControls keeps the min-amplitude bound wide, because the
 			// values below are applied one at a time and each fires SetControls.
 			this.OnLoad = true;
-			decimal value = Convert.ToDecimal(configuration.IntProperty("NFFT"));
+			decimal value = Convert.ToDecimal(configuration.FloatProperty("Epoch"));
+			this.numericEpoch.Value = value;
+			value = Convert.ToDecimal(configuration.IntProperty("NFFT"));
 			this.numericNFFT.Value = value;
 			value = Convert.ToDecimal(configuration.IntProperty("Blockoverlap"));
 			this.numericBlockOverlap.Value = value;
 			value = Convert.ToDecimal(configuration.IntProperty("Overlap"));
 			this.numericOverlap.Value = value;
-			value = Convert.ToDecimal(configuration.FloatProperty("Epoch"));
-			this.numericEpoch.Value = value;
 			// End frequency is loaded before start frequency, so the start maximum, which depends
 			// on the end value, is already in place.
 			value = Convert.ToDecimal(configuration.DoubleProperty("EndFrequency"));
