@@ -43,11 +43,11 @@ namespace GFeaturePanes
             int outputWidth; int total;
             double rate = m_GViewerPaneConfig.SamplesPerSecond;
             // Samples on screen are TimeOnScreen times 60 times the rate. For example, 2 at 10 per
-            // second gives 1200. A total of 0 throws DivideByZeroException below.
+            // second gives 1200. A total of 0 leaves the output width at 0.
             total = (int)((m_GViewerPaneConfig.TimeOnScreen * 60) * rate);
             Size graphPanelSize = GetGraphPanelSize();
             // Integer division: a 600 px panel over 1200 samples gives 0.
-            outputWidth = ((int)graphPanelSize.Width) / total;
+            outputWidth = total == 0 ? 0 : ((int)graphPanelSize.Width) / total;
 
             m_GViewerPaneConfig.OutputDrawWidth = (uint)outputWidth;
             base.GViewerPane_Resize(sender, e);

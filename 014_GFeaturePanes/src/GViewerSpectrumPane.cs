@@ -89,7 +89,7 @@ namespace GFeaturePanes
             double rate = m_GViewerPaneConfig.SamplesPerSecond;
             total = (int)((m_GViewerPaneConfig.TimeOnScreen * 60) * rate);
             Size graphPanelSize = GetGraphPanelSize();
-            outputWidth = ((int)graphPanelSize.Width) / total;
+            outputWidth = total == 0 ? 0 : ((int)graphPanelSize.Width) / total;
 
             m_GViewerPaneConfig.OutputDrawWidth = (uint)outputWidth;
             base.GViewerPane_Resize(sender, e);
