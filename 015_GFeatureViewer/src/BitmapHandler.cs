@@ -67,25 +67,33 @@ namespace GFeatureViewer
             // The canvas is the screenshot plus a 55-pixel strip below it, e.g. an 800x600 view
             // gives 800x655.
             Bitmap annotatedBitmap = new Bitmap(contentBitmap.Width, contentBitmap.Height + BITMAP_INFO_HEIGHT);
-            Graphics graphics = Graphics.FromImage(annotatedBitmap);
-            Point point1 = new Point(0, 0);
-            graphics.DrawImageUnscaled(contentBitmap, point1);
-            Point point2 = new Point(0, annotatedBitmap.Height - BITMAP_INFO_HEIGHT);
-            // The info bitmap is as tall as the whole canvas, but drawn from 55 pixels above the
-            // bottom, so only its top 55 pixels show.
-            graphics.DrawImageUnscaled(MakeInfoBitmap(bitmapInfo, annotatedBitmap.Width, annotatedBitmap.Height), point2);
-            // The new file takes number counter + 1, so with 3 stored the next file is
-            // feature4.bmp; the counter is raised only after the save returns, so a failed save
-            // leaves it unchanged.
-            SaveBitmap(annotatedBitmap, m_BitmapCounter + 1);
-            m_BitmapCounter++; //Bitmap stored on harddrive -> so the counter is increased
-            EventArgs eventArgs = EventArgs.Empty;
-            EventHandler handler = this.NewBitmap;
-            if (handler != null)
-                handler(this, eventArgs); //notify that a new bitmap have been stored
-
-            if (graphics != null) 
-                graphics.Dispose();
+            Graphics graphics = null;
+            try
+            {
+                graphics = Graphics.FromImage(annotatedBitmap);
+                Point point1 = new Point(0, 0);
+                graphics.DrawImageUnscaled(contentBitmap, point1);
+                Point point2 = new Point(0, annotatedBitmap.Height - BITMAP_INFO_HEIGHT);
+                // The info bitmap is as tall as the whole canvas, but drawn from 55 pixels above the
+                // bottom, so only its top 55 pixels show.
+                using (Bitmap infoBitmap = MakeInfoBitmap(bitmapInfo, annotatedBitmap.Width, annotatedBitmap.Height))
+                    graphics.DrawImageUnscaled(infoBitmap, point2);
+                // The new file takes number counter + 1, so with 3 stored the next file is
+                // feature4.bmp; the counter is raised only after the save returns, so a failed save
+                // leaves it unchanged.
+                SaveBitmap(annotatedBitmap, m_BitmapCounter + 1);
+                m_BitmapCounter++; //Bitmap stored on harddrive -> so the counter is increased
+                EventArgs eventArgs = EventArgs.Empty;
+                EventHandler handler = this.NewBitmap;
+                if (handler != null)
+                    handler(this, eventArgs); //notify that a new bitmap have been stored
+            }
+            finally
+            {
+                if (graphics != null) 
+                    graphics.Dispose();
+                annotatedBitmap.Dispose();
+            }
         }
         public void DeleteBitmaps()
         {

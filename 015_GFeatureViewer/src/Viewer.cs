@@ -719,6 +719,7 @@ namespace GFeatureViewer
                     Rectangle rect = new Rectangle(0, 0, m_Form.Width, m_Form.Height);
                     m_Form.DrawToBitmap(pageContentBitmap, rect);
                     m_BitmapHandler.StoreFormContent(pageContentBitmap, info);
+                    pageContentBitmap.Dispose();
                     featurePane.EnablePreviousOutputLink = true;
                 }
                 catch(Exception e)
