@@ -59,6 +59,10 @@ namespace GFeatureViewer
 			{
 				try
 				{
+					if(m_BitmapHandler != null)
+					{
+						m_BitmapHandler.NewBitmap -= new EventHandler(NewImageHandler);
+					}
 					if(components != null)
 					{
 						components.Dispose();
@@ -173,7 +177,7 @@ namespace GFeatureViewer
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(884, 356);
-            this.Controls.Add(this.FeaturePictureBox);
+            this.FeaturePanel.Controls.Add(this.FeaturePictureBox);
             this.Controls.Add(this.FeaturePanel);
             this.Controls.Add(this.NextButton);
             this.Controls.Add(this.PreviousButton);
@@ -214,7 +218,7 @@ namespace GFeatureViewer
         private void CopyButton_Click(object sender, System.EventArgs e)
         {
             // Copies the image currently shown. The button is disabled if no bitmap existed when
-            // the window was shown.
+            // the window was shown, until Next shows one.
             System.Windows.Forms.Clipboard.SetDataObject(FeaturePictureBox.Image);
         }
 
@@ -233,6 +237,9 @@ namespace GFeatureViewer
             if (m_BitmapHandler.HasNext)
             {
                 FeaturePictureBox.Image = m_BitmapHandler.GetNextBitmap();
+                FeaturePictureBox.Visible = true;
+                CopyButton.Enabled = true;
+                PrintButton.Enabled = true;
                 PreviousButton.Enabled = true;
                 if (!m_BitmapHandler.HasNext) NextButton.Enabled = false;
             }

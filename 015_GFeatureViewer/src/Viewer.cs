@@ -749,6 +749,7 @@ namespace GFeatureViewer
                 outputs.ClientSize = newSize;
             }
             outputs.ShowDialog();
+            outputs.Dispose();
         }
         #endregion
     }
