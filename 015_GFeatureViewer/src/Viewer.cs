@@ -543,9 +543,9 @@ namespace GFeatureViewer
                 GFeatureConfig featureConfig = feature.GetConfiguration();
                 GViewerPane newPane = feature.GetViewerPane();
                 GViewerPaneConfig paneConfig = featureConfig.PaneConfiguration;
-                paneConfig.ChannelNumber = feature.ChannelToObserve();
                 if(paneConfig != null)
                 {
+                    paneConfig.ChannelNumber = feature.ChannelToObserve();
                     newPane.Config(paneConfig);
                 }
                 
@@ -555,7 +555,7 @@ namespace GFeatureViewer
 
                 // Every pane is compared with the first feature's time span. Any mismatch turns
                 // off page snapshots for the whole set.
-                if(featureConfig.PaneConfiguration.TimeOnScreen != features[0].GetConfiguration().PaneConfiguration.TimeOnScreen)
+                if(paneConfig != null && features[0].GetConfiguration().PaneConfiguration != null && featureConfig.PaneConfiguration.TimeOnScreen != features[0].GetConfiguration().PaneConfiguration.TimeOnScreen)
                 {
                     // a feature plot covering a different time interval than others forbids linking
                     m_EnablePreviousOutputLink = false;
