@@ -242,7 +242,7 @@ namespace FendaRel
 					}
 
 					Rectangle drawingRectangle = new Rectangle(0,0, drawingWidth, Height);
-					DrawBackBuffer(drawingRectangle, m_BackBuffer);
+					DrawBackBuffer(drawingRectangle, graphics);
 				}
 				else // use no back buffer
 				{
@@ -558,6 +558,14 @@ namespace FendaRel
 				m_ToggleRectangleHeight = Height;
 				m_ToggleRectangleYOffset = 0;
 
+				if (m_BackBuffer != null)
+				{
+					m_BackBuffer.Dispose();
+				}
+				if (m_BackBitMap != null)
+				{
+					m_BackBitMap.Dispose();
+				}
 				Bitmap bitMap = new Bitmap(Width, Height);
 				m_BackBitMap = bitMap;
 				m_BackBuffer = Graphics.FromImage(bitMap);
