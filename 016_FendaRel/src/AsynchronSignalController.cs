@@ -193,9 +193,14 @@ namespace FendaRel
 				m_AsynchronSignalDictionary.Remove(source);
 				raise_SignalDescriptionsUnregistered(source, descriptions);
 			}
+			foreach (KeyValuePair<object, List<AsynchronSignalDescription>> pair in new List<KeyValuePair<object, List<AsynchronSignalDescription>>>(m_AsynchronSignalDictionary))
+			{
+				raise_SignalDescriptionsUnregistered(pair.Key, pair.Value);
+			}
 			m_AsynchronSignalDictionary.Clear();
+			m_AsynchronSignalDictionaryBackup.Remove(source);
 
-      // Restores every source saved in the backup and raises Registered for each list, so painters
+      // Restores every other source saved in the backup and raises Registered for each list, so painters
       // rebuild their bitmaps.
       foreach (KeyValuePair<object, List<AsynchronSignalDescription>> pair in m_AsynchronSignalDictionaryBackup)
 			{
