@@ -158,6 +158,11 @@ namespace FendaRel
 
 			// freigeben
 			Monitor.Exit(this);
+
+			if (signalDescription.IsCombinedSignal)
+			{
+				labelBitmap.Dispose();
+			}
 		}
 
 		public virtual void Init(Rectangle drawingRectangle, Color color)
@@ -336,11 +341,17 @@ namespace FendaRel
 		}
 
 		/// <summary>
-		/// Rebuilds every bitmap, since both line and label heights depend on the rectangle height.
+		/// Rebuilds every bitmap, since both line and label heights depend on the rectangle height;
+		/// a height of 0 keeps them.
 		/// </summary>
 		private void SetDrawingRectangle(Rectangle drawingRectangle)
 		{
 			m_DrawingRectangle = drawingRectangle;
+
+			if (m_DrawingRectangle.Height == 0)
+			{
+				return;
+			}
 
 			foreach (AsynchronSignalDescription signalDescription in m_AsynchronSignalDescriptions.Values)
 			{
