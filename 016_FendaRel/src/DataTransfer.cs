@@ -210,7 +210,21 @@ namespace FendaRel
             if (m_PreviousSampleNumber == 0)
                 m_PreviousSampleNumber = 1;
             
-            m_TransferThread = new Thread (new ThreadStart (TransferThreadMethod));
+            Thread previousThread = m_TransferThread;
+            m_TransferThread = new Thread (new ThreadStart (delegate
+            {
+                try
+                {
+                    if (previousThread != null)
+                        previousThread.Join();
+                }
+                catch (ThreadInterruptedException)
+                {
+                    previousThread.Join();
+                    return;
+                }
+                TransferThreadMethod();
+            }));
             // Background thread, so an unstopped transfer does not keep the process alive.
             m_TransferThread.IsBackground = true;
             m_TransferThread.Name = m_ClientName;
@@ -270,13 +284,15 @@ namespace FendaRel
                             |ThreadState.Background))
                     {
                         m_TransferThread.Interrupt();
+                        m_TransferThread.Join(m_TransferFrequency);
                         threadName = m_ClientName;
                         Logger.GetInstance().LogMessage("Thread Interrupted: " + threadName);
                     }
 
                     // Samples that arrived after the last cycle are transferred once more, on the
-                    // calling thread, so data acquired just before Stop still reaches the target.
-                    if (m_PreviousSampleNumber < m_DataBuffer.HighestValidSampleNumber)
+                    // calling thread after the worker has ended, so data acquired just before Stop
+                    // still reaches the target.
+                    if (!m_TransferThread.IsAlive && m_PreviousSampleNumber < m_DataBuffer.HighestValidSampleNumber)
                     {
                         TransferMethod();
                     }
@@ -312,7 +328,7 @@ namespace FendaRel
             // An interrupt from Stop ends the loop quietly through the catch below.
             try
             {
-                while (m_Transferring)
+                while (m_Transferring && m_TransferThread == Thread.CurrentThread)
                 {
                     TransferMethod();
 
