@@ -220,7 +220,7 @@ namespace FendaRel
             bool gridPassed = false;
             int lastXCoordinate = m_LastPointXCoordinate;
             // With an empty list the lookup below throws. With a single entry, the check against
-            // entry 1 throws whenever the next index is zero.
+            // entry 1 is skipped.
             int lastIndex = _VerticalGridPositions.Count - 1;
             int nextIndex;
             // The passed index starts at minus one, so the first point checks entry zero. After
@@ -236,7 +236,7 @@ namespace FendaRel
             int gridPosition = _VerticalGridPositions[nextIndex];
             // Entry zero counts as passed when the previous x lay before entry 1, which covers a
             // sweep that has wrapped back to the left, or when the new x has reached it.
-            if (nextIndex == 0 && (lastXCoordinate < _VerticalGridPositions[1] || xCoordinate >= gridPosition))
+            if (nextIndex == 0 && ((lastIndex > 0 && lastXCoordinate < _VerticalGridPositions[1]) || xCoordinate >= gridPosition))
             {
                 gridPassed = true;
                 m_PassedGridPositionIndex = 0;
