@@ -143,7 +143,8 @@ namespace FendaRel
             // signaled. Being auto-reset, each Set then releases one wait on that event.
             AutoResetEvent dataReadyTriggerEvent = new AutoResetEvent(true);
 
-            m_TriggerEvents.Add(dataReadyTriggerEvent);
+            lock (m_TriggerEvents)
+                m_TriggerEvents.Add(dataReadyTriggerEvent);
 
             return dataReadyTriggerEvent;
         }
@@ -163,7 +164,7 @@ namespace FendaRel
 
             // See whether or not the sample range is inside the buffer.
 
-            if (LowestValidSampleNumber > startSampleNumber)
+            if (LowestValidSampleNumber > startSampleNumber || startSampleNumber < 1)
             {
                 return false;
             }
@@ -220,9 +221,12 @@ namespace FendaRel
             // Events are set only after every filter has returned, so woken readers see filtered
             // data. Each reader owns its own event, so one reader's wait does not consume another
             // reader's signal.
-            foreach (var triggerEvent in m_TriggerEvents)
+            lock (m_TriggerEvents)
             {
-                triggerEvent.Set();
+                foreach (var triggerEvent in m_TriggerEvents)
+                {
+                    triggerEvent.Set();
+                }
             }
         }
 

@@ -113,13 +113,16 @@ namespace GHiAmpComponent
             // × 4 × 2560 = 184320 bytes.
             set
             {
-                _additionalChannelsPerDevice = value;
-
-                // recreate buffer
-                foreach (int deviceNumber in _channelsPerDevice.Keys)
+                lock (_bufferLock)
                 {
-                    uint channelCount = _channelsPerDevice[deviceNumber] + ((_additionalChannelsPerDevice != null && _additionalChannelsPerDevice.ContainsKey(deviceNumber)) ? _additionalChannelsPerDevice[deviceNumber] : 0);
-                    _dataBuffer[deviceNumber] = new byte[channelCount * sizeof(float) * _maxSamplesInBuffer];
+                    _additionalChannelsPerDevice = value;
+
+                    // recreate buffer
+                    foreach (int deviceNumber in _channelsPerDevice.Keys)
+                    {
+                        uint channelCount = _channelsPerDevice[deviceNumber] + ((_additionalChannelsPerDevice != null && _additionalChannelsPerDevice.ContainsKey(deviceNumber)) ? _additionalChannelsPerDevice[deviceNumber] : 0);
+                        _dataBuffer[deviceNumber] = new byte[channelCount * sizeof(float) * _maxSamplesInBuffer];
+                    }
                 }
             }
         }
@@ -181,7 +184,8 @@ namespace GHiAmpComponent
         public AutoResetEvent GetTriggerEvent()
         {
             AutoResetEvent trigger = new AutoResetEvent(true);
-            _triggers.Add(trigger);
+            lock (_triggers)
+                _triggers.Add(trigger);
             return trigger;
         }
 
@@ -194,6 +198,7 @@ namespace GHiAmpComponent
                 // sample numbers.
                 if (targetBuffer.GetLength(0) != _taskDescription.NumberOfAcquiredChannels ||
                     targetBuffer.GetLength(1) < numberOfSamples ||
+                    startSampleNumber < 1 ||
                     startSampleNumber < LowestValidSampleNumber ||
                     startSampleNumber + numberOfSamples > HighestValidSampleNumber)
                     return false;
@@ -251,9 +256,12 @@ namespace GHiAmpComponent
             if (_filterFunctions != null)
                 _filterFunctions(startSampleNumber, numberOfSamples);
 
-            foreach (AutoResetEvent trigger in _triggers)
+            lock (_triggers)
             {
-                trigger.Set();
+                foreach (AutoResetEvent trigger in _triggers)
+                {
+                    trigger.Set();
+                }
             }
         }
 

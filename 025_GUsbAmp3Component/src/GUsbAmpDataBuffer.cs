@@ -162,7 +162,7 @@ namespace GUsbAmp3Component
             {
                 // Samples that have already been overwritten cannot be read. Samples newer than
                 // HighestValidSampleNumber are not checked.
-                if(LowestValidSampleNumber > startSampleNumber)
+                if(LowestValidSampleNumber > startSampleNumber || startSampleNumber < 1)
                 {
                     return false;
                 }
