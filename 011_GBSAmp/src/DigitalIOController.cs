@@ -204,14 +204,14 @@ namespace GBSAmp
             Rectangle rect = new Rectangle(5, 5, 35, 35);
             graphics.FillEllipse(solidBrush1, rect);
             SolidBrush solidBrush2 = new SolidBrush(textColor);
-            // font1 is never disposed here. The returned bitmap is owned by the caller and is set
-            // as the button image.
+            // The returned bitmap is owned by the caller and is set as the button image.
             Font font1 = new Font(FontFamily.GenericSansSerif, 30f, FontStyle.Bold, GraphicsUnit.Pixel);
             string s = isHigh ? "H" : "L";
             // Text is drawn without anti-aliasing; only the circle is smoothed.
             graphics.SmoothingMode = SmoothingMode.None;
             PointF point = new PointF(8f, 5f);
             graphics.DrawString(s, font1, solidBrush2, point);
+            font1.Dispose();
             if (solidBrush2 != null)
                 solidBrush2.Dispose();
             if (solidBrush1 != null)

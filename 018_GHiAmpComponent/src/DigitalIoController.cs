@@ -245,6 +245,11 @@ namespace GHiAmpComponent
             // high-quality smoothing.
             graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
             graphics.DrawString(text, font, textBrush, 8, 5);
+            font.Dispose();
+            textBrush.Dispose();
+            discPen.Dispose();
+            discBrush.Dispose();
+            graphics.Dispose();
 
             return image;
 

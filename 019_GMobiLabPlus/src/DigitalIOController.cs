@@ -290,7 +290,7 @@ namespace GMobiLabPlus
             textBrush.Dispose();
             brush.Dispose();
             pen.Dispose();
-            // The font is not disposed here, unlike the brushes, pen and graphics.
+            font.Dispose();
             g.Dispose();
             return img;
         }

@@ -271,6 +271,11 @@ namespace GUsbAmp3Component
                 // HighQuality.
                 graphics.SmoothingMode = SmoothingMode.None;
                 graphics.DrawString(textH, font, textBrush, 8, 5);
+                font.Dispose();
+                textBrush.Dispose();
+                pen.Dispose();
+                brush.Dispose();
+                graphics.Dispose();
             }
             return image;
         }
