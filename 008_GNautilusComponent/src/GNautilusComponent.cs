@@ -413,7 +413,7 @@ namespace GNautilusComponent
             // caller's thread. The acquisition thread uses it to post the abnormal-stop handling
             // back.
             SynchronizationContext synchronizationContext = SynchronizationContext.Current;
-            // Only one acquisition at a time; the flag is set by the acquisition thread itself.
+            // Only one acquisition at a time; the flag is set just before the acquisition thread starts.
             if (_acquisitionRunning)
                 throw new GComponentException("g.Nautilus: Acquisition already running!");
             if (synchronizationContext == null)
@@ -425,6 +425,7 @@ namespace GNautilusComponent
             // the loop.
             _acquisitionThread.IsBackground = false;
             _acquisitionThread.Priority = ThreadPriority.Highest;
+            _acquisitionRunning = true;
             _acquisitionThread.Start(synchronizationContext);
         }
 
@@ -455,7 +456,6 @@ namespace GNautilusComponent
         {
             SynchronizationContext synchronizationContext = parameter as SynchronizationContext;
 
-            _acquisitionRunning = true;
             // Sample numbers are 1-based; DataBuffer.Read maps sample n to slot (n - 1) %
             // capacity.
             CurrentSampleNumber = 1;

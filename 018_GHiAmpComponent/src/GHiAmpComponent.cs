@@ -32,7 +32,7 @@ namespace GHiAmpComponent
         /// </summary>
         private Thread _acquireThread;
         /// <summary>
-        /// Set true by the acquisition thread only after every device has started, and cleared by
+        /// Set true just before the acquisition thread is started, and cleared by
         /// stop or by an error; the loop in DoAcquisition runs while it is true.
         /// </summary>
         private bool _acquisitionRunning;
@@ -397,6 +397,7 @@ namespace GHiAmpComponent
                 _acquireThread.IsBackground = false;
                 _acquireThread.Priority = ThreadPriority.Highest;
 
+                _acquisitionRunning = true;
                 _acquireThread.Start();
             }
             catch (Exception ex)
@@ -719,7 +720,6 @@ namespace GHiAmpComponent
             try
             {
                 StartAcquisition();
-                _acquisitionRunning = true;
             }
             catch (Exception)
             {
@@ -815,7 +815,7 @@ namespace GHiAmpComponent
         }
 
         /// <summary>
-        /// Errors from ResetDevice are not caught, so one failing device prevents later devices and
+        /// Errors from ResetDevice are logged, so one failing device does not keep later devices and
         /// the buffer from being reset.
         /// </summary>
         private void ResetDevices()
@@ -823,7 +823,14 @@ namespace GHiAmpComponent
             var devices = _deviceController.GetCallSequenceEnumerator();
             while (devices.MoveNext() == true)
             {
-                devices.Current.ResetDevice();
+                try
+                {
+                    devices.Current.ResetDevice();
+                }
+                catch (Exception resetEx)
+                {
+                    Logger.GetInstance().LogMessage(String.Format("g.HIamp: device reset failed ({0})", resetEx.Message));
+                }
             }
             _dataBuffer.Reset();
         }

@@ -327,6 +327,7 @@ namespace GUsbAmp3Component
                 // StopSynchronDataAcquisition joins it.
                 _acquireThread.IsBackground = false;
                 _acquireThread.Priority = ThreadPriority.Highest;
+                _acquisitionRunning = true;
                 _acquireThread.Start();
             }
             catch (Exception e)
@@ -773,9 +774,6 @@ namespace GUsbAmp3Component
             try
             {
                 StartAcquisition();
-                // The flag is set only after every device has started, so a stop request that
-                // comes in before this point is overwritten.
-                _acquisitionRunning = true;
             }
             catch (Exception)
             {
