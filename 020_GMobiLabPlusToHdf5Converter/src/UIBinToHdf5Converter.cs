@@ -103,24 +103,29 @@ namespace GMobiLabPlusToHdf5Converter
             {
                 m_InProgressForm.Start();
                 m_Converter.Convert(m_SourcePath, m_TargetPath);
-                m_InProgressForm.Stop();
-                m_InProgressForm.Close();
+                StopProgressForm();
                 // This throws if no handler is attached, and the catch below then reports it as a
                 // conversion error.
                 ConversionFinished(m_SourcePath, m_TargetPath);
             }
             catch (FileFormatException fileFormatException)
             {
-                m_InProgressForm.Stop();
-                m_InProgressForm.Close();
+                StopProgressForm();
                 ShowError(m_FileFormatExceptionText, fileFormatException);
             }
             catch (Exception e)
             {
-                m_InProgressForm.Stop();
-                m_InProgressForm.Close();
+                StopProgressForm();
                 ShowError(m_ExceptionText, e);
             }
+        }
+
+        private void StopProgressForm()
+        {
+            if (m_InProgressForm.IsDisposed)
+                return;
+            m_InProgressForm.Stop();
+            m_InProgressForm.Close();
         }
 
         /// <summary>
