@@ -73,6 +73,16 @@ namespace DAQ
                 launchConfiguration.ConfiguredBoard = (DeviceInfo)this.ConfiguredBoard.Clone();
             }
             launchConfiguration.ShowDigitalInOut = this.ShowDigitalInOut ;
+            launchConfiguration.ChannelsToDisplay = this.ChannelsToDisplay;
+            launchConfiguration.CurrentDatabaseDirectory = this.CurrentDatabaseDirectory;
+            launchConfiguration.XAxisScaling = this.XAxisScaling;
+            launchConfiguration.ZoomIncrement = this.ZoomIncrement;
+            launchConfiguration.ZoomValue = this.ZoomValue;
+            launchConfiguration.AutoZoom = this.AutoZoom;
+            launchConfiguration.MainFormLocation = this.MainFormLocation;
+            launchConfiguration.MainFormSize = this.MainFormSize;
+            launchConfiguration.IsFullScreen = this.IsFullScreen;
+            launchConfiguration.FileVersion = this.FileVersion;
             // The list made by the new object's constructor is replaced here, while
             // RecentlyUsedFiles reuses the constructor's list.
             launchConfiguration.Viewers = new List<DaqViewerConfiguration>();
