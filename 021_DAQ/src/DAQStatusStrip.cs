@@ -38,9 +38,10 @@ namespace DAQ
 			}
 			catch
 			{
-				// This calls the base Dispose directly, so CleanUp never runs on a half-built
-				// strip whose timer may still be null.
+				// This calls the base Dispose directly and suppresses finalization, so CleanUp never
+				// runs on a half-built strip whose timer may still be null.
 				base.Dispose(true);
+				GC.SuppressFinalize(this);
 				throw;
 			}
 		}
