@@ -949,14 +949,19 @@ namespace DAQ
 
 		/// <summary>
 		/// Doubles the value currently shown, not m_ZoomFactor. For example, 150 becomes 300. The
-		/// step is skipped when the result would exceed ZoomMaxValue. A non-numeric text makes
-		/// float.Parse throw.
+		/// step is skipped when the result would exceed ZoomMaxValue. A non-numeric text shows an
+		/// error and changes nothing.
 		/// </summary>
 		public void IncrementZoomValue()
 		{
 			float newZoomfactor;
 			{
-				float currentZoomValue = float.Parse(m_ZoomToolStripTextBox.Text);
+				float currentZoomValue;
+				if (!float.TryParse(m_ZoomToolStripTextBox.Text, out currentZoomValue))
+				{
+					MessageBoxes.DisplayErrorMessageBox(m_MessageResourceController.GetStringResource("InvalidZoomFactor"));
+					return;
+				}
 				newZoomfactor = currentZoomValue * 2;
 			}
 			if (newZoomfactor <= ZoomMaxValue)
@@ -976,7 +981,12 @@ namespace DAQ
 		{
 			float newZoomfactor;
 			{
-				float currentZoomValue = float.Parse(m_ZoomToolStripTextBox.Text);
+				float currentZoomValue;
+				if (!float.TryParse(m_ZoomToolStripTextBox.Text, out currentZoomValue))
+				{
+					MessageBoxes.DisplayErrorMessageBox(m_MessageResourceController.GetStringResource("InvalidZoomFactor"));
+					return;
+				}
 				newZoomfactor = currentZoomValue * 0.5f;
 			}
 			if (newZoomfactor >= ZoomMinValue)
