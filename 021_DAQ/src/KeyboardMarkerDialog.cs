@@ -243,7 +243,7 @@ namespace DAQ
             // An index is only used when it lies inside the panel's current control list, so stale
             // or negative indices are ignored instead of throwing. For example, with 3 controls,
             // index 2 passes because 2 + 1 <= 3, while index 3 and index -1 are both skipped.
-            if ((((oldSelectionIndex) + 1) <= m_MarkerPanel.Controls.Count) & (m_MarkerPanel.Controls.Count > 0))
+            if ((oldSelectionIndex >= 0) & (((oldSelectionIndex) + 1) <= m_MarkerPanel.Controls.Count) & (m_MarkerPanel.Controls.Count > 0))
             {
                 KeyboardMarkerDefinitionControl keyboardMarkerDefinitionControl;
                 keyboardMarkerDefinitionControl = (KeyboardMarkerDefinitionControl)m_MarkerPanel.Controls[oldSelectionIndex];
@@ -386,8 +386,17 @@ namespace DAQ
                     // New markers always start enabled. Markers loaded in PreShow keep the enabled
                     // state stored in the configuration.
                     keyboardMarkerDefinitionControl.EnableMarker = true;
+                    KeyboardMarkerDefinitionControl selectedControl = null;
+                    if (m_SelectedDefinitionControlIndex >= 0 && m_SelectedDefinitionControlIndex < m_MarkerPanel.Controls.Count)
+                    {
+                        selectedControl = (KeyboardMarkerDefinitionControl)m_MarkerPanel.Controls[m_SelectedDefinitionControlIndex];
+                    }
                     m_KeyToControlDictionary.Add(keyboardMarkerDefinitionControl.Name, keyboardMarkerDefinitionControl);
                     DrawDefinitionControls();
+                    if (selectedControl != null)
+                    {
+                        m_SelectedDefinitionControlIndex = m_MarkerPanel.Controls.IndexOf(selectedControl);
+                    }
                 }
             }
             else
@@ -437,6 +446,12 @@ namespace DAQ
         {
             int currentIndex = m_SelectedDefinitionControlIndex;
 
+            // An empty list has nothing to select.
+            if (m_MarkerPanel.Controls.Count == 0)
+            {
+                return;
+            }
+
             // The selection wraps around: moving up from the first row selects the last one.
             if (currentIndex == 0)
             {
@@ -459,6 +474,12 @@ namespace DAQ
         {
             int currentIndex = m_SelectedDefinitionControlIndex;
             int nextIndex = currentIndex + 1;
+
+            // An empty list has nothing to select.
+            if (m_MarkerPanel.Controls.Count == 0)
+            {
+                return;
+            }
 
             // Moving down from the last row wraps around to the first one.
             if (nextIndex == m_MarkerPanel.Controls.Count)
