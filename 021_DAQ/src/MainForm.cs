@@ -100,6 +100,9 @@ namespace DAQ
                         if (new FileInfo(args[1]).Exists)
                             {
                                 ApplicationConfigurator.LoadConfiguration(args[1], false);
+                                // A conversion the user cancelled loads nothing; the last configuration is used then.
+                                if (ApplicationConfigurator.GComponentConfiguration == null)
+                                    ApplicationConfigurator.LoadInitialConfiguration();
                             }
                             else
                             {
@@ -945,7 +948,8 @@ namespace DAQ
         private void NewDataBufferReadyHandler(IDataBuffer dataBuffer)
         {
             // The channel selector's maximum follows the number of channels the new task acquires.
-            m_ToolStrip.ChannelsToDisplayMaxValue = dataBuffer.TaskDescription.NumberOfAcquiredChannels;
+            if (null != dataBuffer)
+                m_ToolStrip.ChannelsToDisplayMaxValue = dataBuffer.TaskDescription.NumberOfAcquiredChannels;
             // The montage is cleared on the first buffer, on a null buffer, or when the acquired
             // channels differ from the previous buffer. The same channel set keeps the loaded
             // montage.
