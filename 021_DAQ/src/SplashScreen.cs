@@ -16,6 +16,9 @@ public class SplashScreen : Form {
 	/// <summary>Splash screen thread.</summary>
 	private static Thread m_Thread = null;
 
+	/// <summary>Signalled once the splash thread has set the instance and created its handle.</summary>
+	private static readonly ManualResetEvent m_Ready = new ManualResetEvent(false);
+
 	/// <summary>Picture box displaying the image.</summary>
 	private PictureBox m_PictureBox;
 
@@ -51,6 +54,7 @@ public class SplashScreen : Form {
 	/// Shows the splash screen.
 	/// </summary>
 	public static void ShowSplashScreen() {
+		m_Ready.Reset();
 		m_Thread = new Thread(new ThreadStart(ShowForm));
 		// A background thread does not keep the process alive if the splash is never closed.
 		m_Thread.IsBackground = true;
@@ -62,6 +66,9 @@ public class SplashScreen : Form {
 	/// Closes the splash screen.
 	/// </summary>
 	public static void CloseSplashScreen() {
+		if (m_Thread != null) {
+			m_Ready.WaitOne();
+		}
 		if (m_SplashScreen != null) {
 			SplashScreen l_SplashScreenObject = m_SplashScreen;
 			// Invoke runs CloseForm on the splash thread that owns the form's handle and blocks
@@ -85,7 +92,14 @@ public class SplashScreen : Form {
 	/// Shows the form.
 	/// </summary>
 	private static void ShowForm() {
-		m_SplashScreen = new SplashScreen();
+		try {
+			m_SplashScreen = new SplashScreen();
+			// Creates the window handle on this thread so that Invoke can be used.
+			IntPtr l_Handle = m_SplashScreen.Handle;
+		}
+		finally {
+			m_Ready.Set();
+		}
 		// Runs this thread's message loop until the form closes, which then ends the thread.
 		Application.Run(m_SplashScreen);
     }
