@@ -233,11 +233,6 @@ namespace Bravofen.GScope.WinForms
 
             ((System.ComponentModel.ISupportInitialize)(this._drawingModule)).EndInit();
             this.ResumeLayout(false);
-
-            // The stored policy is reapplied because each new drawing module starts without it.
-            // The constructor calls this before _focusPolicy has been assigned, so the enum's
-            // default value is applied there.
-            FocusPolicy = _focusPolicy;
         }
 
         private void DrawingModule_HandleCreated(object sender, EventArgs e)
@@ -245,6 +240,10 @@ namespace Bravofen.GScope.WinForms
             // The root item is attached only while the drawing module has a handle. Before
             // Initialize, _scopeModule is still null, so no root item is set.
             SetDrawingModuleRootItem(_drawingModule, _scopeModule);
+            // The stored policy is reapplied because each new drawing module starts without it.
+            // It is applied only once the ActiveX object has been created with the handle, which
+            // is not yet the case when the constructor creates the drawing module.
+            FocusPolicy = _focusPolicy;
         }
 
         private void DrawingModule_HandleDestroyed(object sender, EventArgs e)
@@ -411,8 +410,10 @@ namespace Bravofen.GScope.WinForms
         public void SetFocusPolicy(FocusPolicy focusPolicy)
         {
             // The drawing module is updated before the field. If the COM call throws, the stored
-            // policy keeps its previous value.
-            _drawingModule.COMsetFocusPolicy((gSCOPE_qtLib.FocusPolicy)focusPolicy);
+            // policy keeps its previous value. Without a handle it gets the policy when its handle
+            // is created.
+            if (_drawingModule.IsHandleCreated)
+                _drawingModule.COMsetFocusPolicy((gSCOPE_qtLib.FocusPolicy)focusPolicy);
 
             _focusPolicy = focusPolicy;
         }
