@@ -159,6 +159,7 @@ namespace Bravofen.Devices.GHiAmp
                 cbFrameLength.DataSource = _frameLengths;
 
                 if (_frameLengths != null
+                 && base.DeviceConfiguration != null
                  && _frameLengths.Contains(((GHiAmpDeviceConfiguration)base.DeviceConfiguration).BufferSize))
                 {
                     cbFrameLength.SelectedItem = ((GHiAmpDeviceConfiguration)base.DeviceConfiguration).BufferSize;
@@ -466,7 +467,7 @@ namespace Bravofen.Devices.GHiAmp
                         }
 
                         //--- configure the channel view -----------------
-                        var viewItem = new ListViewItem(string.Format("Channel {0}  ({1} in group)", channelNumber, channelNumber - actualGroupPosition + 1), lvChannelSettings.Groups[groupIndex]);
+                        var viewItem = new ListViewItem(string.Format("Channel {0}  ({1} in group)", channelNumber, channelNumber - actualGroupPosition + 1), (groupIndex < lvChannelSettings.Groups.Count) ? lvChannelSettings.Groups[groupIndex] : null);
                         viewItem.Checked = channelInfo.Acquire;
                         // Column 1 is the Acquire check box column and stays empty text. The
                         // handlers rely on columns 2, 3 and 4 being bipolar, bandpass and notch. A
@@ -626,14 +627,20 @@ namespace Bravofen.Devices.GHiAmp
                  && channelConfiguration.Value.BandpassFilter.SampleRate != sampleRate)
                 {
                     channelConfiguration.Value.BandpassFilter = FilterInfo.CreateNoFilter();
-                    lvChannelSettings.Items[_channelIndexToListIndexMap[channelConfiguration.Key]].SubItems[3].Text = channelConfiguration.Value.BandpassFilter.Description;
+                    if (channelConfiguration.Value.Available)
+                    {
+                        lvChannelSettings.Items[_channelIndexToListIndexMap[channelConfiguration.Key]].SubItems[3].Text = channelConfiguration.Value.BandpassFilter.Description;
+                    }
                 }
 
                 if (!channelConfiguration.Value.NotchFilter.IsNoFilter
                  && channelConfiguration.Value.NotchFilter.SampleRate != sampleRate)
                 {
                     channelConfiguration.Value.NotchFilter = FilterInfo.CreateNoFilter();
-                    lvChannelSettings.Items[_channelIndexToListIndexMap[channelConfiguration.Key]].SubItems[4].Text = channelConfiguration.Value.NotchFilter.Description;
+                    if (channelConfiguration.Value.Available)
+                    {
+                        lvChannelSettings.Items[_channelIndexToListIndexMap[channelConfiguration.Key]].SubItems[4].Text = channelConfiguration.Value.NotchFilter.Description;
+                    }
                 }
             }
 

@@ -157,7 +157,7 @@ namespace Bravofen.Devices.GNautilus
                 // when the configured NumberOfScans is one of the offered lengths.
                 cbFrameLength.DataSource = _frameLengths;
                 //Only change below here when you set the framelengths list
-                if( _frameLengths != null ) {
+                if( _frameLengths != null && this._deviceConfiguration != null ) {
                     if( _frameLengths.Contains( ( (GNautilusDeviceConfiguration)this._deviceConfiguration ).NumberOfScans ) )
                         cbFrameLength.SelectedItem = ( (GNautilusDeviceConfiguration)this._deviceConfiguration ).NumberOfScans;
                 }

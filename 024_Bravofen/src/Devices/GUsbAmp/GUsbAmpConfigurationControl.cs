@@ -487,12 +487,14 @@ namespace Bravofen.Devices.GUsbAmp
 				if (!kvp.Value.BandpassFilter.IsNoFilter && (kvp.Value.BandpassFilter.SampleRate != sampleRate))
 				{
 					kvp.Value.BandpassFilter = FilterInfo.CreateNoFilter();
-					lvChannelSettings.Items[_channelIndexToListIndexMap[kvp.Key]].SubItems[3].Text = kvp.Value.BandpassFilter.Description;
+					if (kvp.Value.Available)
+						lvChannelSettings.Items[_channelIndexToListIndexMap[kvp.Key]].SubItems[3].Text = kvp.Value.BandpassFilter.Description;
 				}
 				if (!kvp.Value.NotchFilter.IsNoFilter && (kvp.Value.NotchFilter.SampleRate != sampleRate))
 				{
 					kvp.Value.NotchFilter = FilterInfo.CreateNoFilter();
-					lvChannelSettings.Items[_channelIndexToListIndexMap[kvp.Key]].SubItems[4].Text = kvp.Value.NotchFilter.Description;
+					if (kvp.Value.Available)
+						lvChannelSettings.Items[_channelIndexToListIndexMap[kvp.Key]].SubItems[4].Text = kvp.Value.NotchFilter.Description;
 				}
 			}
 
