@@ -306,7 +306,7 @@ namespace Bravofen.Devices.GHiAmp
                     // Calculate the first and the last channel of each group
                     ushort firstChannel = 1;
                     ushort lastChannel = 1;
-                    ushort[] channelsPerGroup = new ushort[1];
+                    ushort[] channelsPerGroup = new ushort[] { deviceConfiguration.AnalogChannelsConfiguration.Keys.Max() };
 
                     if (deviceConfiguration.ChannelsPerGroup != null && deviceConfiguration.ChannelsPerGroup.Length > 0)
                     {
@@ -349,7 +349,7 @@ namespace Bravofen.Devices.GHiAmp
                     pnlElectrodeTypes.Controls.Add(electrodeTypesControl);
 
                     // Create the channel display controls and add them to the grid.
-                    for (int group = 0; group < deviceConfiguration.ChannelsPerGroup.Length; group++)
+                    for (int group = 0; group < channelsPerGroup.Length; group++)
                     {
                         // lastChannel runs one past the group's last channel, and channels are
                         // 1-based. With groups {16, 16}, group 0 covers 1..16 (lastChannel 17) and
