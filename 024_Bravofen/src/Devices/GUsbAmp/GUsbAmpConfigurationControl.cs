@@ -124,7 +124,7 @@ namespace Bravofen.Devices.GUsbAmp
 				cbFrameLength.DataSource = _frameLengths;
 				// The frame length is preselected only when the configuration's current BufferSize
 				// is among the offered lengths.
-				if ((_frameLengths != null) && _frameLengths.Contains(((GUsbAmpDeviceConfiguration)DeviceConfiguration).BufferSize))
+				if ((_frameLengths != null) && (DeviceConfiguration != null) && _frameLengths.Contains(((GUsbAmpDeviceConfiguration)DeviceConfiguration).BufferSize))
 				{
 					cbFrameLength.SelectedItem = ((GUsbAmpDeviceConfiguration)DeviceConfiguration).BufferSize;
 				}
@@ -345,7 +345,7 @@ namespace Bravofen.Devices.GUsbAmp
 						}
 					}
 
-					ListViewItem item = new ListViewItem(string.Format("Channel {0}", ch), lvChannelSettings.Groups[groupIndex]);
+					ListViewItem item = new ListViewItem(string.Format("Channel {0}", ch), (groupIndex < lvChannelSettings.Groups.Count) ? lvChannelSettings.Groups[groupIndex] : null);
 					item.Checked = chConfig.Acquire;
 					// Column 1 holds the acquire checkbox (CheckBoxesColumnIndex = 1), so its text
 					// stays empty. Columns 2, 3 and 4 are bipolar, bandpass and notch, and other
