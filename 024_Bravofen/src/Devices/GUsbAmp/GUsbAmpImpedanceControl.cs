@@ -129,9 +129,10 @@ namespace Bravofen.Devices.GUsbAmp
             {
                 // Only available channels are touched, since the indexer throws for unavailable
                 // ones. The mode reaches only the channel controls that exist at this point.
-                foreach (var analogChannel in ((GUsbAmpDeviceConfiguration)DeviceConfiguration).AnalogChannelsConfiguration)
-                    if (analogChannel.Value.Available)
-                        this[analogChannel.Key].DisplayMode = value;
+                if (DeviceConfiguration != null)
+                    foreach (var analogChannel in ((GUsbAmpDeviceConfiguration)DeviceConfiguration).AnalogChannelsConfiguration)
+                        if (analogChannel.Value.Available)
+                            this[analogChannel.Key].DisplayMode = value;
 
                 _displayMode = value;
             }
@@ -280,6 +281,7 @@ namespace Bravofen.Devices.GUsbAmp
 
             // Old groups and reference controls are removed before rebuilding. With a null or
             // empty configuration, the panel stays empty.
+            _groupReferenceChannels = new ImpedanceChannelControl[0];
             pnlGroups.Controls.Clear();
 
             if (deviceConfiguration != null && deviceConfiguration.AnalogChannelsConfiguration != null && deviceConfiguration.AnalogChannelsConfiguration.Count > 0)
