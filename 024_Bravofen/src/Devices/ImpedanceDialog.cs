@@ -403,9 +403,12 @@ namespace Bravofen.Devices
             {
                 // Old readings are cleared before the host is told to start, so values from the
                 // earlier run are not shown with the new ones.
-                foreach (ImpedanceControl impedanceControl in _impedanceControls)
+                if (_impedanceControls != null)
                 {
-                    impedanceControl.Reset();
+                    foreach (ImpedanceControl impedanceControl in _impedanceControls)
+                    {
+                        impedanceControl.Reset();
+                    }
                 }
 
                 OnStartImpedanceMeasurement();
@@ -424,6 +427,11 @@ namespace Bravofen.Devices
 
         private void cbAcousticFeedback_CheckedChanged(object sender, System.EventArgs e)
         {
+            if (_impedanceControls == null)
+            {
+                return;
+            }
+
             foreach (ImpedanceControl impedanceControl in _impedanceControls)
             {
                 impedanceControl.AcousticFeedback = cbAcousticFeedback.Checked;
@@ -434,7 +442,7 @@ namespace Bravofen.Devices
         {
             // CheckedChanged fires both for the button being unchecked and for the one being
             // checked. Only the checked one acts, so the mode is applied once per switch.
-            if ((sender as RadioButton).Checked)
+            if ((sender as RadioButton).Checked && _impedanceControls != null)
             {
                 foreach (ImpedanceControl impedanceControl in _impedanceControls)
                 {
