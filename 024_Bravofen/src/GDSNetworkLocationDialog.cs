@@ -165,9 +165,23 @@ namespace Bravofen
 			}
 
 			IPAddress hostIP = IPAddress.Parse(tbIPHost.Text);
-			IPAddress localIP = IPAddress.Parse(cbIPLocal.Text);
-			int hostPort = Convert.ToInt32(tbPortHost.Text);
-			int localPort = Convert.ToInt32(tbPortLocal.Text);
+			IPAddress localIP;
+			if (!IPAddress.TryParse(cbIPLocal.Text, out localIP))
+			{
+				MessageBox.Show("Please provide a valid IPv4 address for the local computer (e.g.: 192.168.0.10).", "Invalid IP", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				this.DialogResult = DialogResult.None;
+				return;
+			}
+			int hostPort;
+			int localPort;
+			if (!int.TryParse(tbPortHost.Text, out hostPort) || !int.TryParse(tbPortLocal.Text, out localPort)
+				|| hostPort < IPEndPoint.MinPort || hostPort > IPEndPoint.MaxPort
+				|| localPort < IPEndPoint.MinPort || localPort > IPEndPoint.MaxPort)
+			{
+				MessageBox.Show("Please provide valid port numbers (" + IPEndPoint.MinPort + " to " + IPEndPoint.MaxPort + ").", "Invalid Port Addresses", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				this.DialogResult = DialogResult.None;
+				return;
+			}
 
 			// Only offered when both sides share one non-loopback address; an address that is
 			// already loopback needs no change.
