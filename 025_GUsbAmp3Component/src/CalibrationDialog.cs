@@ -108,6 +108,8 @@ namespace GUsbAmp3Component
                 _inProgressForm.Close();
                 // Runs in finally so the controls are refreshed even when reading failed.
                 SetControlValues();
+                // Apply and Cancel wait for the reading, as they do for a calibration.
+                Invoke(new MethodInvoker(EnableItems));
             }
         }
 
@@ -242,6 +244,7 @@ namespace GUsbAmp3Component
             _inProgressForm = new InProgressForm();
             _inProgressForm.HeaderText = ResourceController.GetResource("ReadingSettings");
             _inProgressForm.Show();
+            DisableItems();
             _calibrationThread = new Thread(new ThreadStart(ReadCalibrationValues));
             _calibrationThread.Name = "Calibration Dialog: ReadCalibrationValues Thread";
             _calibrationThread.IsBackground = true;
