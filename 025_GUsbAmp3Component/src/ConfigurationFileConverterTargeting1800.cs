@@ -141,7 +141,12 @@ namespace GUsbAmp3Component
                         // both the older and the 3.0-era element names.
                         XmlNodeList gUsbAmpDeviceConfigurationNodes =
                             gUsbAmpConfigurationNode.SelectNodes(".//GUsbAmpDeviceConfiguration | .//GUsbAmpDeviceConfiguration30", nsmgr);
-                        foreach (XmlNode gUsbAmpDeviceConfigurationNode in gUsbAmpDeviceConfigurationNodes)
+                        XmlNode[] gUsbAmpDeviceConfigurationNodeArray = new XmlNode[gUsbAmpDeviceConfigurationNodes.Count];
+                        for (int i = 0; i < gUsbAmpDeviceConfigurationNodeArray.Length; i++)
+                        {
+                            gUsbAmpDeviceConfigurationNodeArray[i] = gUsbAmpDeviceConfigurationNodes[i];
+                        }
+                        foreach (XmlNode gUsbAmpDeviceConfigurationNode in gUsbAmpDeviceConfigurationNodeArray)
                         {
                             // 1. Create a GUsbAmpXDeviceConfiguration node in order to be compatible with the new 
                             //    GUsbAmpXConfiguration
