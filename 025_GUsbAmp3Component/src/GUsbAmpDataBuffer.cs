@@ -96,8 +96,8 @@ namespace GUsbAmp3Component
 
             int referenceTimeLen = 10;
             // Bytes per channel for 10 s. For example, with 20 ms blocks of 40 bytes per channel
-            // (10 samples), this is 40*10*1000/20 = 20000 bytes.
-            _channelBufferSize = sourceBufferSizePerChannel * referenceTimeLen * 1000 / timeFrame;
+            // (10 samples), this is 40*(10*1000/20) = 20000 bytes.
+            _channelBufferSize = sourceBufferSizePerChannel * (referenceTimeLen * 1000 / timeFrame);
 
             _dataBuffer = new byte[_numberOfDevices][];
             for (int i = 0; i < _numberOfDevices; i++ )
@@ -146,7 +146,10 @@ namespace GUsbAmp3Component
         {
             // Each event starts signalled, so its first wait returns at once.
             AutoResetEvent triggerEvent = new AutoResetEvent(true);
-            _triggerEvents.Add(triggerEvent);
+            lock (_triggerEvents)
+            {
+                _triggerEvents.Add(triggerEvent);
+            }
 
             return triggerEvent;
         }
@@ -228,9 +231,12 @@ namespace GUsbAmp3Component
             }
 
             // Waiters are released only after the filters have run on the new block.
-            foreach (AutoResetEvent triggerEvent in _triggerEvents)
+            lock (_triggerEvents)
             {
-                triggerEvent.Set();
+                foreach (AutoResetEvent triggerEvent in _triggerEvents)
+                {
+                    triggerEvent.Set();
+                }
             }
         }
 
