@@ -137,6 +137,10 @@ namespace IoHdf5GComponent
         {
             // Flags are cleared and the replay file closed before the timer and controller are
             // disposed.
+            if (m_IsRecording)
+            {
+                StopRecording();
+            }
             m_IsRecording = false;
             m_IsReplaying = false;
             CloseReplay();
