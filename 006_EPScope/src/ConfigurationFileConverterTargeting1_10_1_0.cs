@@ -114,10 +114,11 @@ namespace EPScope
 				if(epScopeConfigurationNode != null)
 				{
 					var formatVersionNode = epScopeConfigurationNode.SelectSingleNode("AppearanceSettings/gSCOPEConfiguration/ProgramConfiguration/FileFormatVersion");
-					// The path is relative to the EPScope configuration node. A missing
-					// FileFormatVersion element makes this line throw a NullReferenceException,
-					// which ConversionNecessary avoids by returning false in that case.
-					formatVersionNode.InnerText = "1.3";
+					// The path is relative to the EPScope configuration node. The FileFormatVersion
+					// element is only updated when it exists: a file without an application
+					// FileVersion is converted whether or not it has one.
+					if(formatVersionNode != null)
+						formatVersionNode.InnerText = "1.3";
 				}
 			}
 

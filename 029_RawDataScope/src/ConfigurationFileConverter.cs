@@ -256,11 +256,14 @@ namespace RawDataScope
                         thresholdNode.AppendChild(thresholdValueNode);
                         channelConfigurationNode.AppendChild(thresholdNode);
                     }
-                    // This assumes the FileFormatVersion node exists. ConversionNecessary only
+                    // The FileFormatVersion node is only updated when it exists. ConversionNecessary only
                     // returns true when it does, but a file without a version node still reaches
                     // this point.
                     XmlNode fileFormatNode = rawDataScopeConfigurationNode.SelectSingleNode(@"AppearanceSettings/gSCOPEConfiguration/ProgramConfiguration/FileFormatVersion");
-                    fileFormatNode.InnerText = @"1.3";
+                    if (fileFormatNode != null)
+                    {
+                        fileFormatNode.InnerText = @"1.3";
+                    }
                 }
             }
 
