@@ -44,8 +44,11 @@ namespace Tests.Alsabex
       Assert.True(timer.GetLastTimerValue >= TimeSpan.FromSeconds(1));
       timer.Start();
       Assert.True(timer.CurrentTimerValue < TimeSpan.FromSeconds(1));
-      timer.Stop();
+      // the clock goes on ticking when its form is closed, and the process with it
+      while (label.Text != "00:00:00" && DateTime.Now < until.AddSeconds(3)) { Application.DoEvents(); Thread.Sleep(20); }
       form.Close();
+      Thread.Sleep(1500);
+      timer.Stop();
     }
   }
 }

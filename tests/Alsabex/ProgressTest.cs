@@ -22,6 +22,12 @@ namespace Tests.Alsabex
       for (int i = 0; i < 1000 && !form.IsDisposed; i++) { Application.DoEvents(); Thread.Sleep(10); }
       Assert.True(visibleWhenStopped);
       Assert.True(form.IsDisposed);
+
+      // Stopped on its own thread while the spinner waits there to draw a step
+      var owner = new Thread(() => { var own = new InProgressForm(); own.Show(); own.Start(); Thread.Sleep(200); own.Stop(); own.Close(); }) { IsBackground = true };
+      owner.SetApartmentState(ApartmentState.STA);
+      owner.Start();
+      Assert.True(owner.Join(5000), "Stop did not return");
     }
 
     [Fact]
@@ -45,6 +51,9 @@ namespace Tests.Alsabex
       }, null, true, "Working", 0);
       Assert.False(finished);
       Assert.True(cancelled);
+
+      // a failed operation is not reported as done
+      Assert.Throws<System.Reflection.TargetInvocationException>(() => CancelableProgressBar.ShowDialog(null, token => { throw new InvalidOperationException(); }, null, true, "Working", 0));
     }
   }
 }

@@ -113,8 +113,12 @@ namespace Tests.EndToEnd
         public void C_TimeScaleZoomAutoscaleAndChannelsSetOnTheMainToolStripReachTheViewer()
         {
             var renderer = (gSCOPE_qtLib.SampledScopeStandIn)typeof(global::Bravofen.GScope.WinForms.GScopeControl).GetMethod("GetScopeModule", Any).Invoke(MainWindow.RawViewerScope, null);
+            Func<string> invalidZoom = m_Window.Press("Error");
             m_Window.Do(() =>
             {
+                // a zoom factor that is no number is refused by Zoom In before the box is left
+                m_Window.ToolItem("ZoomToolStripTextBox").Text = "abc";
+                m_Window.ToolItem("ZoomInToolStripButton").PerformClick();
                 m_Window.UpDown("SecondsToolStripNumericUpDown").Value = 1;
                 m_Window.ToolItem("AutoScaleToolStripButton").PerformClick();
                 // a one-off autoscale sets the zoom back to 100 %
@@ -124,6 +128,7 @@ namespace Tests.EndToEnd
             });
 
             m_Window.AssertAnswered();
+            Assert.Equal("The zoom factor is not a valid number.", invalidZoom());
             Assert.Equal(1.0, MainWindow.RawViewerScope.GetDisplayedTime());
             Assert.Equal(2.0, renderer.ZoomFactors[0]);
             Assert.True(renderer.ContinuousAutoscale);

@@ -197,6 +197,17 @@ namespace Tests.Features
             dialog.Dispose();
         }
 
+        [Fact]
+        public void TheCsaDialogShowsAStoredEpochOfTwoSecondsWithItsNfftAndBlockOverlap()
+        {
+            var csa = (VALBEBEX.VALBEBEX)NewFeature("VALBEBEXComponent");
+            Apply(csa, c => { c.FloatProperty("Epoch", 2); c.IntProperty("NFFT", 512); c.IntProperty("Blockoverlap", 200); });
+            var dialog = (Form)csa.GetConfigurationDialog();
+            dialog.Show();
+            Assert.Equal(new decimal[] { 2, 512, 200 }, new[] { "numericEpoch", "numericNFFT", "numericBlockOverlap" }.Select(n => MainWindow.Find<NumericUpDown>(dialog, n).Value));
+            dialog.Dispose();
+        }
+
         /// <summary>
         /// Play, Pause and Play on the main tool strip with the simulator's 10 Hz sine of 50 uV at
         /// 256 Hz: Pause stops the viewer's transfer, and after Play the viewer's CFM on channel 1

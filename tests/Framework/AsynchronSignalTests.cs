@@ -62,5 +62,26 @@ namespace Tests.Framework
             Assert.Equal(0, received);
             Assert.Null(controller.GetAsynchronSignalDescription(description.ID));
         }
+
+        [Fact]
+        public void ASourceUnregisteredWhileARecordingsDescriptionsAreShownEndsThemAndIsNotRestored()
+        {
+            AsynchronSignalController controller = AsynchronSignalController.GetInstance();
+            var source = new Source();
+            var description = new AsynchronSignalDescription { Name = "D" };
+            controller.RegisterSignalSource(source);
+            controller.RegisterSignalDescription(source, new List<AsynchronSignalDescription> { description });
+            var stored = new List<AsynchronSignalDescription> { new AsynchronSignalDescription { Name = "stored" } };
+            controller.RegisterStoredSignalDescription(this, stored);
+            var unregistered = new List<List<AsynchronSignalDescription>>();
+            AsynchronSignalDescriptionChangedDelegate handler = (sender, list) => unregistered.Add(list);
+            controller.SignalDescriptionsUnregistered += handler;
+
+            controller.UnregisterSignalSource(source);
+            controller.SignalDescriptionsUnregistered -= handler;
+
+            Assert.Contains(stored, unregistered);
+            Assert.Null(controller.GetAsynchronSignalDescription(description.ID));
+        }
     }
 }

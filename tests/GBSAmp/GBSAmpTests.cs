@@ -135,6 +135,18 @@ namespace Tests.GBSAmp
             using (var writer = new StreamWriter(preset))
                 new XmlSerializer(typeof(DeviceConfiguration)).Serialize(writer, presetConfiguration);
 
+            // a preset loaded and cancelled is not taken by OK when the dialog is opened again
+            m_Window.Answer("g.BSamp", f =>
+            {
+                m_Window.ChooseFile(preset);
+                MainWindow.Controls(f).OfType<Button>().First(b => b.Name == "LoadButton").PerformClick();
+                MainWindow.Find<Button>(f, "CancelButton").PerformClick();
+            });
+            m_Window.Click("g.BSamp...");
+            m_Window.Answer("g.BSamp", f => MainWindow.Find<Button>(f, "OkButton").PerformClick());
+            m_Window.Click("g.BSamp...");
+            Assert.Equal(50f, ((GBSAmpConfiguration)Component.GetConfiguration()).DeviceConfigurationList[0].ChannelConfigurationList[0].NotchFrequency);
+
             m_Window.Answer("g.BSamp", f =>
             {
                 m_Window.ChooseFile(preset);

@@ -188,9 +188,12 @@ namespace Tests.Main
             m_Window.SelectHardware("DAQSimulator");
             m_Window.Answer("Marker Definition", f =>
             {
+                // Up on the empty list selects nothing, so Up after the marker is added still works
+                MainWindow.Find<Button>(f, "m_UpButton").PerformClick();
                 MainWindow.Find<TextBox>(f, "m_KeyTextBox").Text = "a";
                 MainWindow.Find<TextBox>(f, "m_DescriptionTextBox").Text = "Stimulus";
                 MainWindow.Find<Button>(f, "m_AddButton").PerformClick();
+                MainWindow.Find<Button>(f, "m_UpButton").PerformClick();
                 MainWindow.Find<Button>(f, "m_OKButton").PerformClick();
             });
             m_Window.Click("Markers...");

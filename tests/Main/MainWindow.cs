@@ -55,8 +55,9 @@ namespace Tests.Main
             Open(new string[0]);
         }
 
-        private MainWindow(string[] args)
+        private MainWindow(string[] args, Action<MainWindow> answers = null)
         {
+            answers?.Invoke(this);
             Open(args);
         }
 
@@ -66,6 +67,14 @@ namespace Tests.Main
         public static MainWindow Start(params string[] args)
         {
             return new MainWindow(args);
+        }
+
+        /// <summary>
+        /// A window started with the given command line, whose start's dialogs the answers take.
+        /// </summary>
+        public static MainWindow Start(Action<MainWindow> answers, params string[] args)
+        {
+            return new MainWindow(args, answers);
         }
 
         private void Open(string[] args)
@@ -179,7 +188,7 @@ namespace Tests.Main
 
         /// <summary>
         /// Answers the next file dialog (Mono's "Open" or "Save As", or the given caption) with
-        /// the given path.
+        /// the given path, or with Cancel for none.
         /// </summary>
         public void ChooseFile(string path, string caption = null)
         {
@@ -190,8 +199,9 @@ namespace Tests.Main
                 Control view = Controls(f).Single(c => c.GetType().Name == "MWFFileView");
                 object folder = view.GetType().GetField("vfs", Any).GetValue(view);
                 ((Thread)folder.GetType().GetField("worker", Any).GetValue(folder))?.Join(TimeSpan.FromSeconds(10));
-                Controls(f).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                Controls(f).OfType<Button>().Single(b => b.Text == "Open" || b.Text == "Save").PerformClick();
+                if (path != null)
+                    Controls(f).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Controls(f).OfType<Button>().Single(b => path == null ? b.Text == "Cancel" : b.Text == "Open" || b.Text == "Save").PerformClick();
             });
         }
 

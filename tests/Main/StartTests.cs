@@ -69,6 +69,27 @@ namespace Tests.Main
         }
 
         [Fact]
+        public void BackslashDWithAnOlderFileWhoseConversionIsCancelledStartsWithTheLastConfiguration()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "main-tests-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file,
+                "<ArrayOfConfigurationDataBase xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"><ConfigurationDataBase xsi:type=\"ApplicationConfiguration\">" +
+                "<Name>gRecorder</Name><XAxisScaling>6</XAxisScaling><FileVersion><Major>1</Major><Minor>9</Minor><Build>0</Build><Revision>0</Revision></FileVersion>" +
+                "</ConfigurationDataBase></ArrayOfConfigurationDataBase>");
+            File.WriteAllText(file + ConfigurationStore.TypeInfoFileNameSuffix,
+                "<ArrayOfTypeInfo><TypeInfo><AssemblyName>gRecorder.exe</AssemblyName><ClassName>DAQ.ApplicationConfiguration</ClassName></TypeInfo></ArrayOfTypeInfo>");
+            // a new process has no configuration yet
+            typeof(ApplicationConfigurator).GetField("m_Configuration", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+
+            using (MainWindow window = MainWindow.Start(w => w.ChooseFile(null, "Save converted configuration"), "\\d", file))
+            {
+                window.AssertAnswered();
+                // no user settings yet: the factory settings
+                Assert.Equal(10f, window.Get(() => ApplicationConfigurator.Configuration.XAxisScaling));
+            }
+        }
+
+        [Fact]
         public void BackslashQuestionMarkShowsTheUsageAndStartsWithTheLastConfiguration()
         {
             using (MainWindow window = MainWindow.Start("\\?"))

@@ -213,6 +213,9 @@ namespace Tests.RawDataScope
                 "<ConfigurationCollection xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">" +
                 "<ConfigurationDataBase xsi:type=\"ApplicationConfiguration\"><Viewers><DaqViewerConfiguration><Name>RawDataViewer</Name></DaqViewerConfiguration></Viewers></ConfigurationDataBase>" +
                 "<ConfigurationDataBase xsi:type=\"RawDataViewerConfiguration\"><Name>RawDataViewer</Name></ConfigurationDataBase>" +
+                // scope configurations without a file format version
+                "<ConfigurationDataBase xsi:type=\"RawDataScopeConfiguration\"><Name>RawDataScope</Name></ConfigurationDataBase>" +
+                "<ConfigurationDataBase xsi:type=\"EPScopeConfiguration\"><Name>EPScope</Name></ConfigurationDataBase>" +
                 "</ConfigurationCollection>");
             System.IO.File.WriteAllText(file + ConfigurationStore.TypeInfoFileNameSuffix,
                 "<ArrayOfTypeInfo><TypeInfo><AssemblyName>RawDataViewer.dll</AssemblyName><ClassName>RawDataViewer.RawDataViewerConfiguration</ClassName></TypeInfo></ArrayOfTypeInfo>");
