@@ -1,5 +1,5 @@
 // Stand-in for the amplifier's device library (outside code; no amplifier is attached to this host),
-// written from its callers in 025_GUsbAmp3Component (GUsbAmp3LibraryWrapper, GUsbAmp3DeviceWrapper).
+// written from its callers in GUsbAmp3Component (GUsbAmp3LibraryWrapper, GUsbAmp3DeviceWrapper).
 // Two amplifiers are attached: GUA2-0001 (hardware version 2.x) and GUA3-0001 (3.x). An open device
 // keeps the settings it is given and, once started, delivers its scans in real time at its sample
 // rate. Its inputs carry the test signal in test signal mode and 0 otherwise, each times the

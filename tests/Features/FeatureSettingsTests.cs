@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests.Features
 {
     /// <summary>
-    /// What the CFM (012) and CSA (013) features compute from a test signal under their settings,
+    /// What the CFM (NORSAVIK) and CSA (VALBEBEX) features compute from a test signal under their settings,
     /// and their dialogs. The features are made by their components, as the viewer makes them,
     /// and take the samples as the viewer hands them on.
     /// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests.Features
 {
     /// <summary>
-    /// The heart-rate library (017) as a caller uses it: ECG samples through the QRS detector,
+    /// The heart-rate library (MELSANIX) as a caller uses it: ECG samples through the QRS detector,
     /// the R-peak positions through the heart-rate calculator.
     /// </summary>
     public class HeartRateTests
