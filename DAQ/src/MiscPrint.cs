@@ -647,7 +647,7 @@ namespace DAQ
             if (dashed_pen != null) ((IDisposable)dashed_pen).Dispose();
         }
 
-        private void documentPrintPage(object __unnamed000, PrintPageEventArgs e)
+        private void documentPrintPage(object sender, PrintPageEventArgs e)
         {
             var graphics = e.Graphics;
             Rectangle bounds = e.MarginBounds;
@@ -664,7 +664,7 @@ namespace DAQ
             }
         }
 
-        private void documentPrintPageBegin(object __unnamed000, PrintEventArgs e)
+        private void documentPrintPageBegin(object sender, PrintEventArgs e)
         {
             System.Console.WriteLine(@"documentPrintPageBegin");
             

@@ -81,7 +81,7 @@ public class SplashScreen : Form {
 	/// <summary>
 	/// Releases the components.
 	/// </summary>
-	private void gc() {
+	private void DisposeComponents() {
 		// Release managed resources.
 		if (components != null) {
 			components.Dispose();
@@ -153,7 +153,7 @@ public class SplashScreen : Form {
 	protected override void Dispose(bool a_IsDisposing) {
 		if (a_IsDisposing) {
 			try {
-				gc();
+				DisposeComponents();
             }
 			finally {
 				// The base form is disposed even if releasing the components throws.

@@ -443,9 +443,9 @@ namespace FendaRel
         }
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-        protected override void Dispose(bool A_0)
+        protected override void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {
@@ -707,9 +707,9 @@ namespace FendaRel
         }
 
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions()]
-        protected override void Dispose(bool A_0)
+        protected override void Dispose(bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try
                 {

@@ -75,9 +75,9 @@ namespace GMobiLabPlus
     }
 
     [HandleProcessCorruptedStateExceptions]
-    protected unsafe virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+    protected unsafe virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
-      if (A_0)
+      if (disposing)
       {
         this.DisposeManaged();
       }

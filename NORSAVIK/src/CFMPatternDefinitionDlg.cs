@@ -92,24 +92,24 @@ namespace NORSAVIK
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             try
             {
-                if (A_0)
+                if (disposing)
                 {
-                    destroyDelegateFields();
+                    DisposeComponents();
                 }
             }
             finally
             {
                 // Runs in finally so the base form is disposed even when disposing the components
                 // throws.
-                base.Dispose(A_0);
+                base.Dispose(disposing);
             }
         }
 
-        private void destroyDelegateFields()
+        private void DisposeComponents()
         {
             if (components != null)
             {

@@ -325,9 +325,9 @@ namespace NORSAVIK
 
         #region Implementation - Windows
 		[HandleProcessCorruptedStateExceptions]
-		protected override void Dispose(bool A_0)
+		protected override void Dispose(bool disposing)
 		{
-		if (A_0)
+		if (disposing)
 		{
 			try
 			{

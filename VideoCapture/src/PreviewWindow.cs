@@ -181,9 +181,9 @@ namespace VideoCapture
 		}
 
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected override void Dispose([MarshalAsAttribute(UnmanagedType.U1)]bool A_0)
+		protected override void Dispose([MarshalAsAttribute(UnmanagedType.U1)]bool disposing)
 		{
-		if(A_0)
+		if(disposing)
 		{
 		try{
 
