@@ -828,11 +828,11 @@ namespace Bravofen.GScope.WinForms
             }
 
             var channelIndices = channelPaperColors.Keys.ToArray<uint>().GetBytes();
-            var channelDataColorsNative = channelPaperColors.Values.Select(x => Helpers.ToHex(x)).ToArray();
+            var channelPaperColorsNative = channelPaperColors.Values.Select(x => Helpers.ToHex(x)).ToArray();
             COM.InvokeCOM(
                 () =>
                 {
-                    GetScopeModule().COMsetPaperColor((uint)channelPaperColors.Count, channelIndices, channelDataColorsNative);
+                    GetScopeModule().COMsetPaperColor((uint)channelPaperColors.Count, channelIndices, channelPaperColorsNative);
                 }
             );
         }

@@ -474,9 +474,9 @@ namespace DAQ
             // local vars
             string settingsFile = DefaultSettingsFileName;
             string defaultConfigFile = Path.Combine(s_DefaultSettingsDirectory, settingsFile);
-            // Despite its name, this stays true until the user settings file has loaded. True
-            // means the factory fallback below still has to run.
-            bool configLoaded = true;
+            // This stays true until the user settings file has loaded: the factory fallback below
+            // still has to run.
+            bool loadFactorySettings = true;
             Exception ex1 = null;
             Exception ex2 = null;
             string sDefaultSettingsDirectory;
@@ -492,7 +492,7 @@ namespace DAQ
                     LoadDefaultConfiguration();
                     // This is cleared only after a load that did not throw, so any failure falls
                     // through to the factory settings.
-                    configLoaded = false;
+                    loadFactorySettings = false;
                 }
                 catch (Exception ex)
                 {
@@ -512,7 +512,7 @@ namespace DAQ
 
             // if we haven't found a way to load interesting
             // values from disk - try to load the factory settings
-            if (configLoaded)
+            if (loadFactorySettings)
             {
                 try
                 {

@@ -366,7 +366,7 @@ namespace DAQ
             // One tick step covers 1/cm_per_hour_ hours, which at 6 cm per hour is ten minutes.
             // Steps are placed HEIGHTYAXISANNOTATION units apart, which is one centimetre in
             // hundredths of an inch (39.37), so a step in time matches a centimetre on paper.
-            TimeSpan span_one_hour = new TimeSpan((long)(3600 * 1e+7f / cm_per_hour_));
+            TimeSpan span_per_cm = new TimeSpan((long)(3600 * 1e+7f / cm_per_hour_));
 
             // Nothing is drawn for an empty or reversed range; otherwise the do-while always draws
             // at least the first label at start.
@@ -383,7 +383,7 @@ namespace DAQ
                 float stop_x = start_x - 5.0f;
                 graphics.DrawLine(System.Drawing.Pens.Black, start_x, y, stop_x, y);
 
-                DateTime tmp = date_counter.Add(span_one_hour);
+                DateTime tmp = date_counter.Add(span_per_cm);
                 date_counter = tmp;
 
                 y = y + HEIGHTYAXISANNOTATION;
@@ -407,7 +407,7 @@ namespace DAQ
             TimeSpan loop_start = start - date_document_start_;
             TimeSpan loop_end = end - date_document_start_;
 
-            TimeSpan span_one_hour = new TimeSpan((long)(3600 * 1e+7f / cm_per_hour_));
+            TimeSpan span_per_cm = new TimeSpan((long)(3600 * 1e+7f / cm_per_hour_));
 
             if (loop_start >= loop_end)
                 return;
@@ -424,7 +424,7 @@ namespace DAQ
                 float stop_x = start_x - 5.0f;
                 graphics.DrawLine(System.Drawing.Pens.Black, start_x, y, stop_x, y);
 
-                TimeSpan tmp = loop_start.Add(span_one_hour);
+                TimeSpan tmp = loop_start.Add(span_per_cm);
                 loop_start = tmp;
 
                 y = y + HEIGHTYAXISANNOTATION;
@@ -627,7 +627,7 @@ namespace DAQ
             float x = 0.0f;
             const float y = 0.0f;
             TimeSpan temp_current = start; // current on the time axis
-            TimeSpan span_one_hour = new TimeSpan((long)(3600 * 1e+7f / cm_per_hour_));
+            TimeSpan span_per_cm = new TimeSpan((long)(3600 * 1e+7f / cm_per_hour_));
 
             System.Drawing.Pen dashed_pen = new System.Drawing.Pen(System.Drawing.Color.Gray);
             dashed_pen.Width = 0.5f;
@@ -638,7 +638,7 @@ namespace DAQ
 
                 graphics.DrawLine(dashed_pen, x, y, x, y_end);
 
-                TimeSpan tmp = temp_current + span_one_hour;
+                TimeSpan tmp = temp_current + span_per_cm;
                 temp_current = tmp;
 
                 x = x + HEIGHTYAXISANNOTATION;

@@ -7,7 +7,7 @@ namespace DAQSimulator
         /// <summary>
         /// Timer callback: computes one block of m_ChannelBufferSize samples of every acquired
         /// channel from its device's sine, writes it into the data buffer and signals it.
-        /// m_EllapsedTime counts the samples generated so far, so the phase stays continuous.
+        /// m_ElapsedSamples counts the samples generated so far, so the phase stays continuous.
         /// </summary>
         private void CollectData(object state)
         {
@@ -34,7 +34,7 @@ namespace DAQSimulator
                 {
                     for (int s = 0; s < m_ChannelBufferSize; s++)
                     {
-                        m_InternalDataBuffer[row, s] = SineGenerator((int)device.SignalFrequency, (m_EllapsedTime + (ulong)s) * m_TimeIncrement, device.DcOffset, device.Amplitude);
+                        m_InternalDataBuffer[row, s] = SineGenerator((int)device.SignalFrequency, (m_ElapsedSamples + (ulong)s) * m_TimeIncrement, device.DcOffset, device.Amplitude);
                     }
                 }
             }
@@ -44,7 +44,7 @@ namespace DAQSimulator
                 m_DataBuffer.Write(m_InternalDataBuffer, (long)CurrentSampleNumber, m_ChannelBufferSize);
                 m_DataBuffer.SignalDataReady((long)CurrentSampleNumber, m_ChannelBufferSize);
                 CurrentSampleNumber += (ulong)m_ChannelBufferSize;
-                m_EllapsedTime += (ulong)m_ChannelBufferSize;
+                m_ElapsedSamples += (ulong)m_ChannelBufferSize;
             }
 
             m_DataCollectionInProgress = false;

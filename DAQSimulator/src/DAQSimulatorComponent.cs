@@ -20,7 +20,7 @@ namespace DAQSimulator
         private float[,] m_InternalDataBuffer;
         private DataBuffer m_DataBuffer;
         private int m_SamplingFrequency;
-        private UInt64 m_EllapsedTime;
+        private UInt64 m_ElapsedSamples;
         private AcquisitionTaskDescription m_AcquisitionTaskInfo;
         private DAQDeviceDescription m_DeviceDescription;
         private DAQDeviceCapabilities m_DeviceCapabilities;
@@ -234,7 +234,7 @@ namespace DAQSimulator
 
         public override void StartSynchronDataAcquisition()
         {
-            m_EllapsedTime = 0;
+            m_ElapsedSamples = 0;
             CurrentSampleNumber = 1;
             m_AcquisitionRunning = true;
             // First tick fires at once, then every m_TimerInterval milliseconds on a thread-pool

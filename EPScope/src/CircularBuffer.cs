@@ -242,10 +242,10 @@ namespace EPScope
 			{
 				// Overflow is decided before copying. The read lock is held for the whole write, so
 				// no reader copies while old data is being overwritten.
-				bool tail = FreeSpace < length;
+				bool overflow = FreeSpace < length;
 
 				/* Get read lock to move tail if necessary */
-				if(tail)
+				if(overflow)
 				{
 					Monitor.Enter(_readLock);
 				}
@@ -291,7 +291,7 @@ namespace EPScope
 						_writeIndex = (_writeIndex + numElementsToWrite) % _capacity;
 
 						/* If there was not enough free space in the circular buffer for the new data, discard old data */
-						if(tail)
+						if(overflow)
 						{
 							// On overflow, the oldest remaining element sits right after the
 							// newest one written, so the buffer is full and the read index follows
@@ -305,7 +305,7 @@ namespace EPScope
 				finally
 				{
 					/* Release lock in case it was acquired */
-					if(tail)
+					if(overflow)
 					{
 						Monitor.Exit(_readLock);
 					}

@@ -108,7 +108,7 @@ namespace EPScope
             long m = means1.GetLongLength(0);
             long n = means1.GetLongLength(1);
             double tValue = 0.0f;
-            double pValue = 0.0f;
+            double criticalValue = 0.0f;
             int degreesOfFreedom = 0;
 
             if (   means1.GetLongLength(0) != m || means1.GetLongLength(1) != n 
@@ -195,10 +195,10 @@ namespace EPScope
                             throw new ArgumentOutOfRangeException("degreesOfFreedom", degreesOfFreedom, "The lookup table of the distribution does not contain an entry for the specified degrees of freedom.");
                         }
 
-                        pValue = StudentTDistributionLUT[u, k];
+                        criticalValue = StudentTDistributionLUT[u, k];
                         // A two-sided test: the window is significant when |t| exceeds the
                         // critical value. The output is stored as 1 or 0.
-                        significantDifferences[i, j] = Convert.ToSingle(tValue < -pValue || tValue > pValue);
+                        significantDifferences[i, j] = Convert.ToSingle(tValue < -criticalValue || tValue > criticalValue);
                     }
                     else
                     {

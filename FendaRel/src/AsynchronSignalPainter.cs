@@ -186,10 +186,10 @@ namespace FendaRel
 		#region protected methods
         protected virtual Bitmap DrawLabelBitmap(string description, System.Drawing.Color color)
         {
-            int bitHeight = TextHeight + 2;
+            int bitmapWidth = TextHeight + 2;
 			// The bitmap is TextHeight+2 wide and as tall as the drawing area, because
 			// DirectionVertical draws the text from top to bottom.
-			Bitmap bitmap = new Bitmap(bitHeight, m_DrawingRectangle.Height);
+			Bitmap bitmap = new Bitmap(bitmapWidth, m_DrawingRectangle.Height);
 			StringFormat format = new StringFormat();
 			format.FormatFlags = StringFormatFlags.DirectionVertical;
 			format.Alignment = StringAlignment.Near;

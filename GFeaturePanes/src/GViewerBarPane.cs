@@ -16,19 +16,18 @@ namespace GFeaturePanes
             // division can leave it at 0.
             if (m_GViewerPaneConfig.OutputDrawWidth < (uint)1) m_GViewerPaneConfig.OutputDrawWidth = (uint)1;
 
-            int curr_x, next_x;
-            curr_x = CalculateXValue(m_OldX);
+            int barX, barWidth;
+            barX = CalculateXValue(m_OldX);
             double width = (m_GViewerPaneConfig.OutputDrawWidth);
-            // Despite its name, next_x is the bar's pixel width: the screen x one OutputDrawWidth
-            // further on, minus curr_x.
-            next_x = CalculateXValue((float)(m_OldX + width)) - curr_x;
+            // The bar's pixel width: the screen x one OutputDrawWidth further on, minus the bar's x.
+            barWidth = CalculateXValue((float)(m_OldX + width)) - barX;
             // The bar runs from the value down to the MinValue line, so its height is y(MinValue)
             // minus y(value).
-            m_BackBuffer.DrawRectangle(GetPen((int)valueColorPair.second), curr_x, CalculateYValue(valueColorPair.first), next_x, CalculateYValue((float)m_GViewerPaneConfig.MinValue) - CalculateYValue(valueColorPair.first));
+            m_BackBuffer.DrawRectangle(GetPen((int)valueColorPair.second), barX, CalculateYValue(valueColorPair.first), barWidth, CalculateYValue((float)m_GViewerPaneConfig.MinValue) - CalculateYValue(valueColorPair.first));
 
             // Bars one pixel wide or less get only the outline.
-            if (next_x > 1)
-                m_BackBuffer.FillRectangle(GetPen((int)valueColorPair.second).Brush, curr_x, CalculateYValue(valueColorPair.first), next_x, CalculateYValue((float)m_GViewerPaneConfig.MinValue) - CalculateYValue(valueColorPair.first));
+            if (barWidth > 1)
+                m_BackBuffer.FillRectangle(GetPen((int)valueColorPair.second).Brush, barX, CalculateYValue(valueColorPair.first), barWidth, CalculateYValue((float)m_GViewerPaneConfig.MinValue) - CalculateYValue(valueColorPair.first));
 
 
         }

@@ -184,10 +184,10 @@ namespace GMobiLabPlusToHdf5Converter
         private void SearchRawDataBegin(FileStream fileStream)
         {
             int beginOfRawData = 0;
-            bool endOfLoop = true;
+            bool searchingForHeaderEnd = true;
             fileStream.Position = 0;
             TextReader textReader = new StreamReader(fileStream);
-            while (endOfLoop)
+            while (searchingForHeaderEnd)
             {
                 string header = textReader.ReadLine();
                 if (header == null)
@@ -197,7 +197,7 @@ namespace GMobiLabPlusToHdf5Converter
                 beginOfRawData += header.Length + 2;   // 2 for "CR" & "NL"  
                 if (header.EndsWith("EOH"))
                 {
-                    endOfLoop = false;
+                    searchingForHeaderEnd = false;
                 }
             }
             fileStream.Position = beginOfRawData;

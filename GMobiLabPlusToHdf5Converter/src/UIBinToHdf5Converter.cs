@@ -129,12 +129,11 @@ namespace GMobiLabPlusToHdf5Converter
         }
 
         /// <summary>
-        /// The parameter name hides the field; the caller passes whichever text matches the
-        /// exception.
+        /// The caller passes whichever text matches the exception.
         /// </summary>
-        private void ShowError(string m_FileFormatExceptionText, Exception e)
+        private void ShowError(string text, Exception e)
         {
-            MessageBox.Show(m_FileFormatExceptionText + "\n Exception: " + e,
+            MessageBox.Show(text + "\n Exception: " + e,
                             "Error",
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Exclamation);

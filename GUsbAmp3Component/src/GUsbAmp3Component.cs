@@ -760,7 +760,7 @@ namespace GUsbAmp3Component
             CurrentSampleNumber = _sampleNumber;
 
             int i   = 0;
-            int bytesRead = 0;
+            int scansRead = 0;
             // Device order is copied from the call sequence once, so the loop reads the devices in
             // that same order on every pass.
             GUsbAmpDeviceWrapper[] devices = new GUsbAmpDeviceWrapper[NumberOfConfiguredDevices];
@@ -790,13 +790,12 @@ namespace GUsbAmp3Component
                     {
                         if (devices[deviceIndex].NumberOfAcquireChannels > 0)
                         {
-                            // The return value is used as the number of samples in the block, even
-                            // though the variable is named bytesRead. A device with no acquire
-                            // channels keeps the previous device's count.
-                            bytesRead = devices[deviceIndex].WriteData(_dataBuffer);
+                            // The return value is the number of samples in the block. A device with
+                            // no acquire channels keeps the previous device's count.
+                            scansRead = devices[deviceIndex].WriteData(_dataBuffer);
                         }
 
-                        devices[deviceIndex].CurrentSampleNumber = _sampleNumber + (UInt64) bytesRead;
+                        devices[deviceIndex].CurrentSampleNumber = _sampleNumber + (UInt64) scansRead;
                     }
                     catch (Exception e)
                     {
@@ -808,9 +807,9 @@ namespace GUsbAmp3Component
 
                 // One ready signal per pass, after all devices have written their block at the
                 // same buffer position.
-                _dataBuffer.SignalDataReady((long)_sampleNumber, bytesRead);
+                _dataBuffer.SignalDataReady((long)_sampleNumber, scansRead);
 
-                _sampleNumber += (UInt64) bytesRead;
+                _sampleNumber += (UInt64) scansRead;
                 CurrentSampleNumber = _sampleNumber;
 
             }

@@ -191,7 +191,7 @@ namespace Hdf5Database
 
             ulong sampleCount = 0; 
 
-            bool isAnalog = false;
+            bool videoRecorded = false;
 
             try
             {
@@ -223,9 +223,9 @@ namespace Hdf5Database
             // An analog companion is a file of the same full name with ".asf" appended, e.g.
             // "a.hdf5.asf".
             if (System.IO.File.Exists(fileInfo.FullName + ".asf"))            
-                isAnalog = true;            
+                videoRecorded = true;            
 
-            return new DataFileInfo(subjectDescription.FirstName, subjectDescription.LastName, subjectDescription.DayOfBirth, taskDescription.RecordingDateBegin, recordingDuration, fileInfo, isAnalog);
+            return new DataFileInfo(subjectDescription.FirstName, subjectDescription.LastName, subjectDescription.DayOfBirth, taskDescription.RecordingDateBegin, recordingDuration, fileInfo, videoRecorded);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Hdf5Database
         /// Each value is also the column index in the grid. The order must match the columns added
         /// in InitializeComponent. Birthday is the DayOfBirth column.
         /// </summary>
-        private enum GridRowIndex
+        private enum GridColumnIndex
         {
             LastName,
             FirstName,
@@ -114,16 +114,16 @@ namespace Hdf5Database
 
             foreach (DataFileInfo d in newRows)
             {
-                newValues[(int)GridRowIndex.LastName] = d.LastName;
-                newValues[(int)GridRowIndex.FirstName] = d.FirstName;
+                newValues[(int)GridColumnIndex.LastName] = d.LastName;
+                newValues[(int)GridColumnIndex.FirstName] = d.FirstName;
                 // A default DateTime means no birthday and is shown as an empty cell.
-                newValues[(int)GridRowIndex.Birthday] = (d.Birthday == new DateTime() ? 
+                newValues[(int)GridColumnIndex.Birthday] = (d.Birthday == new DateTime() ? 
                     string.Empty :
                     d.Birthday.ToShortDateString());
-                newValues[(int)GridRowIndex.RecordingDate] = d.RecordingDate.ToString();
-                newValues[(int)GridRowIndex.Length] = d.Length.ToString();
-                newValues[(int)GridRowIndex.Filename] = GetRelativePath(d.FileInfo, m_DatabaseDirectory);
-                newValues[(int)GridRowIndex.VideoRecorded] = d.VideoRecorded ? "yes" : "no";
+                newValues[(int)GridColumnIndex.RecordingDate] = d.RecordingDate.ToString();
+                newValues[(int)GridColumnIndex.Length] = d.Length.ToString();
+                newValues[(int)GridColumnIndex.Filename] = GetRelativePath(d.FileInfo, m_DatabaseDirectory);
+                newValues[(int)GridColumnIndex.VideoRecorded] = d.VideoRecorded ? "yes" : "no";
                 m_MatchingDataSetsGridView.Rows.Add(newValues);
             }
         }
@@ -133,7 +133,7 @@ namespace Hdf5Database
             FileInfo selectedFile = null;
             if (m_MatchingDataSetsGridView.SelectedRows.Count == 1)
             {
-                DataGridViewTextBoxCell filenameCell = m_MatchingDataSetsGridView.SelectedRows[0].Cells[(int)GridRowIndex.Filename] as DataGridViewTextBoxCell;
+                DataGridViewTextBoxCell filenameCell = m_MatchingDataSetsGridView.SelectedRows[0].Cells[(int)GridColumnIndex.Filename] as DataGridViewTextBoxCell;
                 // Rebuilds the full path from the current DatabaseDirectory and the relative name
                 // in the Filename cell. The result is null unless exactly one row is selected.
                 selectedFile = new FileInfo(Path.Combine(DatabaseDirectory.FullName, (string)filenameCell.Value));

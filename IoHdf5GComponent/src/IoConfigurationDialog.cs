@@ -796,15 +796,15 @@ namespace IoHdf5GComponent {
     }
 
     void minutesChanged(object sender, System.EventArgs e) {
-      int MAXSECONDS = 59;
+      int MAXMINUTES = 59;
       int MINMINUTES = 1;
       int MINHOURS = 0;
       int minutes = System.Decimal.ToInt32(m_Minutes.Value);
 
-      // The 59 here is the minute ceiling, not seconds. Overflow past it is carried into hours, so
+      // Overflow past the minute ceiling is carried into hours, so
       // 75 becomes 15 minutes and 1 more hour. The designer caps m_Minutes at 59, so this only
       // runs if that maximum is raised.
-      if (m_Minutes.Value > MAXSECONDS) {
+      if (m_Minutes.Value > MAXMINUTES) {
         int hours = minutes/60;
         m_Minutes.Value = minutes - hours*60;
         m_Hours.Value += hours;
@@ -817,7 +817,7 @@ namespace IoHdf5GComponent {
       // minutes to 59. With the designer minimum of 0 it is not reached.
       if (m_Minutes.Value < MINHOURS)
         if (m_Hours.Value > MINHOURS) {
-          m_Minutes.Value = MAXSECONDS;
+          m_Minutes.Value = MAXMINUTES;
           m_Hours.Value--;
         }
     }

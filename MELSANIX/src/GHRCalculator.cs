@@ -57,11 +57,11 @@ namespace MELSANIX
                 {
                     if (rr[i] != 0)
                     {
-                        double hz = m_Configuration.Samplerate * 60d;
+                        double samplesPerMinute = m_Configuration.Samplerate * 60d;
                         // From here on the list holds beats per minute. At Samplerate 250, a
                         // 200-sample interval gives 15000 / 200 = 75. A zero interval from
                         // duplicate peaks is left as 0.
-                        rr[i] = hz / rr[i];
+                        rr[i] = samplesPerMinute / rr[i];
                     }
                     i = i + 1;
                 }

@@ -229,7 +229,7 @@ namespace MELSANIX
         {
             int pk;
 
-            int noPeak = 0; // Flag to show no peak 
+            int detectedPeak = 0; // The peak found, 0 for none
 
             if (init != 0)
             {
@@ -259,20 +259,20 @@ namespace MELSANIX
                 // Shifting right by 1 halves the peak, so falling under half ends it.
                 if (datum < pk >> 1)
                 {
-                    noPeak = pk;
+                    detectedPeak = pk;
                     max = 0;
                     timeSinceMax = 0;
                 }
                 else if (timeSinceMax > MS95)
                 {
-                    noPeak = pk;
+                    detectedPeak = pk;
                     max = 0;
                     timeSinceMax = 0;
                 }
             }
 
             lastDatum = datum;
-            return noPeak;
+            return detectedPeak;
         }
         #endregion
 

@@ -199,9 +199,9 @@ namespace RawDataScope
 
         private void ConfigureVisualizationFilterPipe()
         {
-            var selectNoneFilterOnError = new Action(() => _toolStripProvider.SelectedNotchFilter = DigitalFilterDescriptionList.GetNoneFilter(_toolStripProvider.NotchFilters));
-            var selectNoneFilterOnError1 = new Action(() => _toolStripProvider.SelectedLowpassFilter = DigitalFilterDescriptionList.GetNoneFilter(_toolStripProvider.LowpassFilters));
-            var selectNoneFilterOnError2 = new Action(() => _toolStripProvider.SelectedHighpassFilter = DigitalFilterDescriptionList.GetNoneFilter(_toolStripProvider.HighpassFilters));
+            var selectNoneNotchOnError = new Action(() => _toolStripProvider.SelectedNotchFilter = DigitalFilterDescriptionList.GetNoneFilter(_toolStripProvider.NotchFilters));
+            var selectNoneLowpassOnError = new Action(() => _toolStripProvider.SelectedLowpassFilter = DigitalFilterDescriptionList.GetNoneFilter(_toolStripProvider.LowpassFilters));
+            var selectNoneHighpassOnError = new Action(() => _toolStripProvider.SelectedHighpassFilter = DigitalFilterDescriptionList.GetNoneFilter(_toolStripProvider.HighpassFilters));
 
             _visualizationFilterPipe.Clear();
             try
@@ -209,9 +209,9 @@ namespace RawDataScope
                 // Registration order sets the processing order: notch, then highpass, then
                 // lowpass. If a filter fails, only its own selection is reset to "none" and the
                 // filters after it are not registered.
-                RegisterVisualizationFilter(_toolStripProvider.SelectedNotchFilter, selectNoneFilterOnError);
-                RegisterVisualizationFilter(_toolStripProvider.SelectedHighpassFilter, selectNoneFilterOnError2);
-                RegisterVisualizationFilter(_toolStripProvider.SelectedLowpassFilter, selectNoneFilterOnError1);
+                RegisterVisualizationFilter(_toolStripProvider.SelectedNotchFilter, selectNoneNotchOnError);
+                RegisterVisualizationFilter(_toolStripProvider.SelectedHighpassFilter, selectNoneHighpassOnError);
+                RegisterVisualizationFilter(_toolStripProvider.SelectedLowpassFilter, selectNoneLowpassOnError);
 
                 // pipe settling time
                 var registeredFilters = _visualizationFilterPipe.GetRegisteredFilters();

@@ -60,7 +60,7 @@ namespace VALBEBEX
 
 		private Button Colormap;
 
-		private bool OnLoad;
+		private bool m_Loading;
 
 		private Container components;
 
@@ -608,7 +608,7 @@ namespace VALBEBEX
 			FendaRel.GFeatureConfig configuration = this.m_Feature.GetConfiguration();
 			// While this flag is set, SetControls keeps the min-amplitude bound wide, because the
 			// values below are applied one at a time and each fires SetControls.
-			this.OnLoad = true;
+			this.m_Loading = true;
 			decimal value = Convert.ToDecimal(configuration.FloatProperty("Epoch"));
 			this.numericEpoch.Value = value;
 			value = Convert.ToDecimal(configuration.IntProperty("NFFT"));
@@ -631,7 +631,7 @@ namespace VALBEBEX
 			this.numericTimeOnScreen.Value = value;
 			this.numericColor.SelectedItem = configuration.StringProperty("DrawColors");
 			this.SetControls(null, null);
-			this.OnLoad = false;
+			this.m_Loading = false;
 		}
 
 		private void SetControls(object sender, EventArgs e)
@@ -718,7 +718,7 @@ namespace VALBEBEX
 			int value5;
 			// During Load, max amplitude may not yet hold its stored value, so min amplitude is
 			// bounded by the widest max instead, so the stored minimum can be applied.
-			if (this.OnLoad)
+			if (this.m_Loading)
 			{
 				value5 = Convert.ToInt32(this.numericAmplMax.Maximum);
 			}

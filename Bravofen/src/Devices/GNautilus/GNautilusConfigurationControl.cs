@@ -363,35 +363,33 @@ namespace Bravofen.Devices.GNautilus
 
         public override bool ValidateSettings() {
             GNautilusDeviceConfiguration deviceConfiguration = (GNautilusDeviceConfiguration)this.DeviceConfiguration;
-            // Both flags are inverted: they start true and are cleared on the first match.
-            // anyAcquire stays true only when no available channel is acquired.
-            // car_with_any_acquire_ stays true only when no acquired channel is used for CAR.
-            bool anyAcquire = true;
-            bool car_with_any_acquire_ = true;
+            // Both flags start true and are cleared on the first match.
+            bool noChannelAcquired = true;
+            bool noAcquiredChannelUsedForCar = true;
             uint numCAR = 0;
             // Channels that are not available are ignored entirely, both for the acquisition check
             // and for the CAR count.
             foreach( GNautilusAnalogChannelConfiguration channel in deviceConfiguration.AnalogChannelsConfiguration.Values ) {
                 if( channel.Available ) {
                     if( channel.Acquire )
-                        anyAcquire = false;
+                        noChannelAcquired = false;
                     if( channel.Used4CAR ) {
                         if( channel.Acquire )
-                            car_with_any_acquire_ = false;
+                            noAcquiredChannelUsedForCar = false;
                         // numCAR counts every available channel marked for CAR, whether or not it
                         // is acquired.
                         numCAR++;
                     }
                 }
             }
-            if( anyAcquire ) {
+            if( noChannelAcquired ) {
                 MessageBox.Show( this, string.Format( "At least one channel must be selected for acquisition for device '{0}'.", deviceConfiguration.SerialNumber ), string.Format( "{0} - Configuration Error", deviceConfiguration.SerialNumber ), MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
                 return false;
             }
             if( deviceConfiguration.CAR ) {
                 // Rejects CAR when no channel is marked for CAR, or when none of the marked
                 // channels is also acquired.
-                if( numCAR == 0 | car_with_any_acquire_ ) {
+                if( numCAR == 0 | noAcquiredChannelUsedForCar ) {
                     MessageBox.Show( this, string.Format( "At least one channel selected for acquisition must be enabled for CAR calculation if 'CAR' is enabled for device '{0}'", deviceConfiguration.SerialNumber ), string.Format( "{0} - Configuration Error", deviceConfiguration.SerialNumber ), MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
                     return false;
                 }
