@@ -95,7 +95,7 @@ namespace DAQSimulator2
             _acquisitionRunning = false;
             // A period of -1 disables the timer. A callback that is already running can still
             // finish after this call.
-            _timer.Change(-1, -1);
+            _timer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             // The abnormal flag is reported before it is cleared, so the notification goes out
             // only for a stop triggered by overlapping ticks.
             if (_abnormalAcquisitionStop)
@@ -379,8 +379,7 @@ namespace DAQSimulator2
                 // LogicalChannelNumber is 1-based and counts sixteen channels per device, so
                 // dividing by 16 and rounding up gives the 1-based device index. For example,
                 // channel 17 gives ceiling(17/16) = 2, which is the second device configuration.
-                // The literal 16 must stay equal to ChannelsPerDevice.
-                int deviceNumber = (int)Math.Ceiling(_acquisitionTaskInfo.ChannelProperties[ch].LogicalChannelNumber / (double)16);
+                int deviceNumber = (int)Math.Ceiling(_acquisitionTaskInfo.ChannelProperties[ch].LogicalChannelNumber / (double)ChannelsPerDevice);
                 float dcOffset = _configuration.DeviceConfiguration[deviceNumber - 1].DCOffset;
                 float amplitude = _configuration.DeviceConfiguration[deviceNumber - 1].Amplitude;
                 UInt32 signalFrequency = _configuration.DeviceConfiguration[deviceNumber - 1].SignalFrequency;

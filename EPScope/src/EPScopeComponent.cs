@@ -256,9 +256,8 @@ namespace EPScope
         _configurationManager.Configure((EPScopeConfiguration)_epReaderWriter.ReadConfiguration());
 
         this.Configure(_configurationManager.EPScopeConfiguration);
-        const string componentDataType = "AveragedFrames";
 
-        FramedDataReaderWriter.FrameData<float>[] frames = _epReaderWriter.ReadFrames(componentDataType);
+        FramedDataReaderWriter.FrameData<float>[] frames = _epReaderWriter.ReadFrames(FramedDataReaderWriter.AveragedFramesKey);
 
         // Only the last stored frame is shown because the writer stores the final average each
         // time a recording section closes.
@@ -715,11 +714,9 @@ namespace EPScope
           // Position 0 means no average has been produced yet, so nothing is written.
           if (_epScopeForm.CurrentFramePosition != 0UL)
           {
-            const String componentDataType = "AveragedFrames";
-
             var frames = new FramedDataReaderWriter.FrameData<float>[1];
             frames[0] = new FramedDataReaderWriter.FrameData<float>(_epScopeForm.CurrentFramePosition, _epScopeForm.CurrentFrame);
-            _epReaderWriter.WriteFrames(componentDataType, frames);
+            _epReaderWriter.WriteFrames(FramedDataReaderWriter.AveragedFramesKey, frames);
           }
         }
       }

@@ -339,7 +339,7 @@ namespace GBSAmp
                 DeviceNumber = m_DeviceNumber,
                 IsBipolar = false,
                 IsTriggerChannel = false,
-                LogicalChannelNumber = DeviceNumber * ConfigurationControl.NUMBER_OF_CHANNELS + channelNumber - 16,
+                LogicalChannelNumber = DeviceNumber * ConfigurationControl.NUMBER_OF_CHANNELS + channelNumber - ConfigurationControl.NUMBER_OF_CHANNELS,
                 PhysicalChannelNumber = channelNumber,
                 HighpassFilter = propertiesControl.Highpass,
                 LowpassFilter = propertiesControl.Lowpass,

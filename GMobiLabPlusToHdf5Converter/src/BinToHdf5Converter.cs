@@ -64,7 +64,7 @@ namespace GMobiLabPlusToHdf5Converter
                 BinFileMetaData metaData = ReadMetaData(sourceStream);
 
                 ioController = m_IoGComponent.GetIOController();
-                rawDataIOElement = ioController.openOverWrite(targetFilePath, "RawData");
+                rawDataIOElement = ioController.openOverWrite(targetFilePath, IoHdf5GComponent.IoHdf5GComponent.SECTIONNAME);
                 m_AsynchronSignalWriter = new AsynchronSignalWriter(targetFilePath, ioController, metaData);
                 m_AsynchronSignalWriter.Init();
                 SaveRawDataMetaData(rawDataIOElement, metaData);
@@ -96,15 +96,15 @@ namespace GMobiLabPlusToHdf5Converter
         /// </summary>
         private void SaveFeatureSection(IOControllerHdf5CLI ioController, string fileName)
         {
-            IOElementCLI ioElementCLI = ioController.openReadWrite(fileName, "SavedFeatues");
-            ioElementCLI.write("NumberOfFeatures", 0);
+            IOElementCLI ioElementCLI = ioController.openReadWrite(fileName, IoHdf5GComponent.IoHdf5GComponent.SAVEDFEATURESKEY);
+            ioElementCLI.write(IoHdf5GComponent.IoHdf5GComponent.NRFEATURESKEY, 0);
             ioElementCLI.close();
         }
 
         private void SaveFileVersionInfo(IOControllerHdf5CLI ioController, string fileName)
         {
-            IOElementCLI ioElementCLI = ioController.openReadWrite(fileName, "Version");
-            ioElementCLI.write("Version", "0.3");
+            IOElementCLI ioElementCLI = ioController.openReadWrite(fileName, IoHdf5GComponent.IoHdf5GComponent.VERSIONSECTION);
+            ioElementCLI.write(IoHdf5GComponent.IoHdf5GComponent.VERSIONSECTION, IoHdf5GComponent.IoHdf5GComponent.VERSION);
             ioElementCLI.close();
         }
 
@@ -171,7 +171,7 @@ namespace GMobiLabPlusToHdf5Converter
                     }
                     // Only the first numberOfSamples columns of dataBlock are new; z is the write
                     // offset in frames.
-                    rawDataIOElement.write("Samples", dataBlock, z, (ulong)numberOfSamples);
+                    rawDataIOElement.write(IoHdf5GComponent.IoHdf5GComponent.SAMPLES, dataBlock, z, (ulong)numberOfSamples);
                     z += (ulong)numberOfSamples;
                 }
             }
@@ -231,10 +231,10 @@ namespace GMobiLabPlusToHdf5Converter
         {
             rawDataIOElement.write(IoHdf5GComponent.IoHdf5GComponent.TASKDESCRIPTION,
                 GetAcquistionTaskDescription(metaData));
-            rawDataIOElement.write("DAQDeviceDescription", GetDeviceDescription(metaData));
-            rawDataIOElement.write("DAQDeviceCapabilities", GetDeviceCapabilities(metaData));
-            rawDataIOElement.write("SubjectDescription", GetSubjectDescription());
-            rawDataIOElement.write("SessionDescription", GetSessionDescription());
+            rawDataIOElement.write(IoHdf5GComponent.IoHdf5GComponent.DEVICEDESCRIPTION, GetDeviceDescription(metaData));
+            rawDataIOElement.write(IoHdf5GComponent.IoHdf5GComponent.DEVICECAPABILITIES, GetDeviceCapabilities(metaData));
+            rawDataIOElement.write(IoHdf5GComponent.IoHdf5GComponent.SUBJECTDESCRIPTION, GetSubjectDescription());
+            rawDataIOElement.write(IoHdf5GComponent.IoHdf5GComponent.SESSIONDESCRIPTION, GetSessionDescription());
         }
 
         private AcquisitionTaskDescription GetAcquistionTaskDescription(BinFileMetaData metaData)

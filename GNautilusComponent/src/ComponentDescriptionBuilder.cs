@@ -126,9 +126,9 @@ namespace GNautilusComponent
                 
                 // Filter index -1 means no filter; -1 is then stored instead of cutoff
                 // frequencies.
-                chanProperties.HighpassFilter = channelConfiguration.BandpassFilter.Index == -1 ? -1 : channelConfiguration.BandpassFilter.LowerCutoffFrequency;
-                chanProperties.LowpassFilter = channelConfiguration.BandpassFilter.Index == -1 ? -1 : channelConfiguration.BandpassFilter.UpperCutoffFrequency;
-                chanProperties.NotchFilter = channelConfiguration.NotchFilter.Index == -1 ? -1 : GNautilusDeviceWrapper.CalculateNotchFilterFrequency(channelConfiguration.NotchFilter);
+                chanProperties.HighpassFilter = channelConfiguration.BandpassFilter.Index == FilterInfo.NoFilterIndex ? -1 : channelConfiguration.BandpassFilter.LowerCutoffFrequency;
+                chanProperties.LowpassFilter = channelConfiguration.BandpassFilter.Index == FilterInfo.NoFilterIndex ? -1 : channelConfiguration.BandpassFilter.UpperCutoffFrequency;
+                chanProperties.NotchFilter = channelConfiguration.NotchFilter.Index == FilterInfo.NoFilterIndex ? -1 : GNautilusDeviceWrapper.CalculateNotchFilterFrequency(channelConfiguration.NotchFilter);
                 chanProperties.IsBipolar = channelConfiguration.BipolarFilter != 0;
                 
                 // description string is generated if the client needs a complete configuration

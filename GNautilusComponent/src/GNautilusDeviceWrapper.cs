@@ -744,7 +744,7 @@ namespace GNautilusComponent
             filterInfo.Index = index;
             // An index of -1 means no filter; the other fields then keep their defaults and the
             // array is not touched.
-            if (filterInfo.Index != -1)
+            if (filterInfo.Index != FilterInfo.NoFilterIndex)
             {
                 filterInfo.Order = gdsfilterInfo[index].Order;
                 filterInfo.SampleRate = gdsfilterInfo[index].SamplingRate;
@@ -760,7 +760,7 @@ namespace GNautilusComponent
         private int BravofenDevicesFilterInfoToGdsFilter(FilterInfo bravofenDevicesFilter)
         {
             int index;
-            if (bravofenDevicesFilter.Index == -1)
+            if (bravofenDevicesFilter.Index == FilterInfo.NoFilterIndex)
             {
                 index = -1;
             }

@@ -213,15 +213,14 @@ namespace Bravofen.Devices
             passiveImpedanceThresholdProperties.Add(ImpedanceGreenPassiveThreshold, new ImpedanceThresholdProperties(pbGreenPassive.BackColor, 1760, true));
             passiveImpedanceThresholdProperties.Add(ImpedanceYellowPassiveThreshold, new ImpedanceThresholdProperties(pbYellowPassive.BackColor, 880, true));
             passiveImpedanceThresholdProperties.Add(ImpedanceBluePassiveThreshold, new ImpedanceThresholdProperties(pbBluePassive.BackColor, 440, true));
-            // The double.MaxValue entry is the catch-all red band for anything above the blue
-            // threshold.
-            passiveImpedanceThresholdProperties.Add(double.MaxValue, new ImpedanceThresholdProperties(pbRedPassive.BackColor, 0, false));
+            // The red entry is the catch-all band for anything above the blue threshold.
+            passiveImpedanceThresholdProperties.Add(ImpedanceRedPassiveThreshold, new ImpedanceThresholdProperties(pbRedPassive.BackColor, 0, false));
 
             SortedDictionary<double, ImpedanceThresholdProperties> activeImpedanceThresholdProperties = new SortedDictionary<double, ImpedanceThresholdProperties>();
             activeImpedanceThresholdProperties.Add(ImpedanceGreenActiveThreshold, new ImpedanceThresholdProperties(pbGreenActive.BackColor, 1760, true));
             activeImpedanceThresholdProperties.Add(ImpedanceYellowActiveThreshold, new ImpedanceThresholdProperties(pbYellowActive.BackColor, 880, true));
             activeImpedanceThresholdProperties.Add(ImpedanceBlueActiveThreshold, new ImpedanceThresholdProperties(pbBlueActive.BackColor, 440, true));
-            activeImpedanceThresholdProperties.Add(double.MaxValue, new ImpedanceThresholdProperties(pbRedActive.BackColor, 0, false));
+            activeImpedanceThresholdProperties.Add(ImpedanceRedActiveThreshold, new ImpedanceThresholdProperties(pbRedActive.BackColor, 0, false));
 
             _impedanceThresholds.Add(ElectrodeTypes.Passive, passiveImpedanceThresholdProperties);
             _impedanceThresholds.Add(ElectrodeTypes.Active, activeImpedanceThresholdProperties);
