@@ -34,7 +34,7 @@ namespace GMobiLabPlus
   /// memory, compiled into a run (its own copy of the coefficients), and stepped through a buffer
   /// that holds the running state. Each piece is freed by its own function.
   /// </summary>
-  internal static unsafe class Module1
+  internal static unsafe class FidLib
   {
     /// <summary>
     /// Quality of the notch: its width between the -3 dB points is the notch frequency over Q.

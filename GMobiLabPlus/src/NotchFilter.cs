@@ -18,9 +18,9 @@ namespace GMobiLabPlus
     public unsafe NotchFilter(int frequency, double sampleRate)
     {
       this.m_Frequency = frequency;
-      this.m_Filter = Module1.fid_design_notch(sampleRate, frequency);
-      this.m_FilterRun = Module1.fid_run_new(this.m_Filter);
-      this.m_FilterBuffer = Module1.fid_run_newbuf(this.m_FilterRun);
+      this.m_Filter = FidLib.fid_design_notch(sampleRate, frequency);
+      this.m_FilterRun = FidLib.fid_run_new(this.m_Filter);
+      this.m_FilterBuffer = FidLib.fid_run_newbuf(this.m_FilterRun);
     }
 
     /// <summary>
@@ -29,7 +29,7 @@ namespace GMobiLabPlus
     public unsafe void Process(float[,] samples, int channel, int count)
     {
       for (int i = 0; i < count; i++)
-        samples[channel, i] = (float)Module1.fid_run_step(this.m_FilterBuffer, samples[channel, i]);
+        samples[channel, i] = (float)FidLib.fid_run_step(this.m_FilterBuffer, samples[channel, i]);
     }
 
     /// <summary>
@@ -38,8 +38,8 @@ namespace GMobiLabPlus
     /// </summary>
     public unsafe void Reset()
     {
-      Module1.fid_run_freebuf(this.m_FilterBuffer);
-      this.m_FilterBuffer = Module1.fid_run_newbuf(this.m_FilterRun);
+      FidLib.fid_run_freebuf(this.m_FilterBuffer);
+      this.m_FilterBuffer = FidLib.fid_run_newbuf(this.m_FilterRun);
     }
 
     private void DisposeManaged()
@@ -61,17 +61,17 @@ namespace GMobiLabPlus
       void* filterBuffer = this.m_FilterBuffer;
       if (filterBuffer != null)
       {
-        Module1.fid_run_freebuf(filterBuffer);
+        FidLib.fid_run_freebuf(filterBuffer);
         void* filterRun = this.m_FilterRun;
         if (filterRun != null)
-          Module1.fid_run_free(filterRun);
+          FidLib.fid_run_free(filterRun);
         FidFilter* filter = this.m_Filter;
         if (filter != null)
-          Module1.free(filter);
+          FidLib.free(filter);
         this.m_FilterBuffer = null;
       }
       // Cleared on every call, even when nothing was freed.
-      Module1.cp = null;
+      FidLib.cp = null;
     }
 
     [HandleProcessCorruptedStateExceptions]

@@ -298,32 +298,32 @@ namespace MELSANIX
             // 116 entries. The last four buffers hold 8 entries each.
             checked
             {
-                DDBuffer = (int*)Module1.gd((ulong)(unchecked(DER_DELAY * 4)));
-                LP_data = (int*)Module1.gd((ulong)(unchecked((long)LPBUFFER_LGTH * 4L)));
-                HP_data = (int*)Module1.gd((ulong)(unchecked((long)HPBUFFER_LGTH * 4L)));
-                MVW_data = (int*)Module1.gd((ulong)(unchecked((long)WINDOW_WIDTH * 4L)));
-                derBuff1 = (int*)Module1.gd((ulong)(unchecked((long)DERIV_LENGTH * 4L)));
-                derBuff2 = (int*)Module1.gd((ulong)(unchecked((long)DERIV_LENGTH * 4L)));
-                qrsbuf = (int*)Module1.gd((ulong)(unchecked(8L * 4L)));
-                noise = (int*)Module1.gd((ulong)(unchecked(8L * 4L)));
-                rrbuf = (int*)Module1.gd((ulong)(unchecked(8L * 4L)));
-                rsetBuff = (int*)Module1.gd((ulong)(unchecked(8L * 4L)));
+                DDBuffer = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked(DER_DELAY * 4)));
+                LP_data = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked((long)LPBUFFER_LGTH * 4L)));
+                HP_data = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked((long)HPBUFFER_LGTH * 4L)));
+                MVW_data = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked((long)WINDOW_WIDTH * 4L)));
+                derBuff1 = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked((long)DERIV_LENGTH * 4L)));
+                derBuff2 = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked((long)DERIV_LENGTH * 4L)));
+                qrsbuf = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked(8L * 4L)));
+                noise = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked(8L * 4L)));
+                rrbuf = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked(8L * 4L)));
+                rsetBuff = (int*)NativeMemory.AllocateZeroed((ulong)(unchecked(8L * 4L)));
             }
         }
 
         private unsafe void FreeBuffers()
         {
             // Releases exactly the pointers set in AllocBuffers; both lists must change together.
-            Module1.gc(DDBuffer);
-            Module1.gc(LP_data);
-            Module1.gc(HP_data);
-            Module1.gc(MVW_data);
-            Module1.gc(derBuff1);
-            Module1.gc(derBuff2);
-            Module1.gc(qrsbuf);
-            Module1.gc(noise);
-            Module1.gc(rrbuf);
-            Module1.gc(rsetBuff);
+            NativeMemory.Free(DDBuffer);
+            NativeMemory.Free(LP_data);
+            NativeMemory.Free(HP_data);
+            NativeMemory.Free(MVW_data);
+            NativeMemory.Free(derBuff1);
+            NativeMemory.Free(derBuff2);
+            NativeMemory.Free(qrsbuf);
+            NativeMemory.Free(noise);
+            NativeMemory.Free(rrbuf);
+            NativeMemory.Free(rsetBuff);
         }
         #endregion
         #endregion

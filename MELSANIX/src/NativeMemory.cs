@@ -4,12 +4,12 @@ using System.Runtime.InteropServices;
 namespace MELSANIX
 {
     /// <summary>
-    /// Native memory of the detector's buffers: gd gives a zeroed block of the given number of
-    /// bytes, gc releases it.
+    /// Native memory of the detector's buffers: AllocateZeroed gives a zeroed block of the given
+    /// number of bytes, Free releases it.
     /// </summary>
-    internal static unsafe class Module1
+    internal static unsafe class NativeMemory
     {
-        public static void* gd(ulong bytes)
+        public static void* AllocateZeroed(ulong bytes)
         {
             IntPtr block = Marshal.AllocHGlobal((IntPtr)(long)bytes);
             byte* bytePointer = (byte*)block;
@@ -18,7 +18,7 @@ namespace MELSANIX
             return bytePointer;
         }
 
-        public static void gc(void* block)
+        public static void Free(void* block)
         {
             Marshal.FreeHGlobal((IntPtr)block);
         }
