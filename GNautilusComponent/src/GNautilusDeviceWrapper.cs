@@ -29,7 +29,7 @@ namespace GNautilusComponent
         private const string GdsServiceName = "GDS";
 
         /// <summary>
-        /// Since #20887 the Parameter ExclusiveSession provided by GDS only provides the information
+        /// The Parameter ExclusiveSession provided by GDS only provides the information
         /// is any other client is already connected via the same remote port. There shouldn't be a limitation
         /// to communicate with the connected devices from another client so it's required to leave that value empty.
         /// </summary>

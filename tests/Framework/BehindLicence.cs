@@ -5,7 +5,7 @@ using FendaRel;
 namespace Tests.Framework
 {
     /// <summary>
-    /// Starts behind the licence check (PLAN.md ruling 1): the FeatureTest stand-in refuses every
+    /// Starts behind the licence check: the FeatureTest stand-in refuses every
     /// component, so GComponentConfigurator.LoadGComponents loads nothing. This helper does for a
     /// description file what LoadGComponents does after the FeatureTest line, through the real
     /// configurator: create, name, describe, state, SetGComponentConfigurator, add to the

@@ -16,7 +16,7 @@ using ScopeControl = Bravofen.GScope.WinForms.SampledScope;
 namespace Tests.Main
 {
     /// <summary>
-    /// The real main window behind the licence check (PLAN.md ruling 1): the components of the
+    /// The real main window behind the licence check: the components of the
     /// shipped GComponentDescription.xml are loaded by the BehindLicence helper, then MainForm is
     /// built as Program does and runs its message loop on a thread of its own. Tests act through
     /// Do, which runs on that thread, and answer the dialogs the program opens with Answer. The
