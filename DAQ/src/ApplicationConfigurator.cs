@@ -226,32 +226,32 @@ namespace DAQ
             set { s_DefaultRecordingDirectory = value; }
         }
 
-        protected static void raise_OnConfigurationLoaded(ConfigurationCollection value0)
+        protected static void raise_OnConfigurationLoaded(ConfigurationCollection configuration)
         {
             // The delegate is copied first so a handler that unsubscribes between the check and
             // the call cannot cause a null invocation.
             ConfigurationLoaded ev = OnConfigurationLoaded;
             if (null != ev)
             {
-                ev(value0);
+                ev(configuration);
             }
         }
 
-        protected static void raise_OnPreConfigurationSave(ConfigurationCollection value0)
+        protected static void raise_OnPreConfigurationSave(ConfigurationCollection configuration)
         {
             PreConfigurationSave ev = OnPreConfigurationSave;
             if (null != ev)
             {
-                ev(value0);
+                ev(configuration);
             }
         }
 
-        protected static void raise_OnGComponentLoaded(GComponent value0)
+        protected static void raise_OnGComponentLoaded(GComponent gComponent)
         {
             GComponentStateChangedHandler ev = OnGComponentLoaded;
             if (ev != null)
             {
-                ev(value0);
+                ev(gComponent);
             }
         }
 

@@ -27,25 +27,25 @@ namespace FendaRel
 
 		public virtual event AsynchronSignalDescriptionChangedDelegate SignalDescriptionsRegistered;
 
-		protected virtual void raise_SignalDescriptionsRegistered(object value0, List<AsynchronSignalDescription> value1)
+		protected virtual void raise_SignalDescriptionsRegistered(object source, List<AsynchronSignalDescription> descriptions)
 		{
 			// Copies the delegate to a local first, so a subscriber removed between the null check
 			// and the call cannot cause a null invocation.
 			AsynchronSignalDescriptionChangedDelegate tmpDelegate = SignalDescriptionsRegistered;
 			if (tmpDelegate != null)
 			{
-				tmpDelegate(value0, value1);
+				tmpDelegate(source, descriptions);
 			}
 		}
 
 		public virtual event AsynchronSignalDescriptionChangedDelegate SignalDescriptionsUnregistered;
 
-		protected virtual void raise_SignalDescriptionsUnregistered(object value0, List<AsynchronSignalDescription> value1)
+		protected virtual void raise_SignalDescriptionsUnregistered(object source, List<AsynchronSignalDescription> descriptions)
 		{
 			AsynchronSignalDescriptionChangedDelegate tmpDelegate = SignalDescriptionsUnregistered;
 			if (tmpDelegate != null)
 			{
-				tmpDelegate(value0, value1);
+				tmpDelegate(source, descriptions);
 			}
 		}
 		//statics...

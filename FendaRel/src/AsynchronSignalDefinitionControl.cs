@@ -575,7 +575,7 @@ namespace FendaRel
 		/// Copies the delegate first so a handler removed on another thread cannot null it between
 		/// the check and the call.
 		/// </summary>
-		protected void raise_IsEnabledChanged(object value0, EventArgs value1)
+		protected void raise_IsEnabledChanged(object sender, EventArgs e)
 		 {
 			var eventHandler = this.IsEnabledChanged;
 
@@ -585,11 +585,11 @@ namespace FendaRel
 
 			if (flag)
 			 {
-				eventHandler2.Invoke(value0, value1);
+				eventHandler2.Invoke(sender, e);
 			}
 		}
 
-		protected void raise_IsEnabledChanging(object value0, CancelEventArgs value1)
+		protected void raise_IsEnabledChanging(object sender, CancelEventArgs e)
 		 {
 			var cancelEventHandler = this.IsEnabledChanging;
 
@@ -599,7 +599,7 @@ namespace FendaRel
 
 			if (flag)
 			 {
-				cancelEventHandler2.Invoke(value0, value1);
+				cancelEventHandler2.Invoke(sender, e);
 			}
 		}
 

@@ -296,7 +296,7 @@ namespace FendaRel
 			ResumeLayout(false);
 		}
 
-		protected void raise_CombineTriggerEventsChanged(object value0, EventArgs value1)
+		protected void raise_CombineTriggerEventsChanged(object sender, EventArgs e)
 		 {
 			var eventHandler = this.CombineTriggerEventsChanged;
 
@@ -306,11 +306,11 @@ namespace FendaRel
 
 			if (flag)
 			 {
-				eventHandler2.Invoke(value0, value1);
+				eventHandler2.Invoke(sender, e);
 			}
 		}
 
-		protected void raise_CombineTriggerEventsChanging(object value0, CancelEventArgs value1)
+		protected void raise_CombineTriggerEventsChanging(object sender, CancelEventArgs e)
 		 {
 			var cancelEventHandler = this.CombineTriggerEventsChanging;
 
@@ -320,7 +320,7 @@ namespace FendaRel
 
 			if (flag)
 			 {
-				cancelEventHandler2.Invoke(value0, value1);
+				cancelEventHandler2.Invoke(sender, e);
 			}
 		}
 

@@ -91,23 +91,23 @@ namespace FendaRel
         #endregion
 
         #region Event Handler Methods
-        protected virtual void raise_AbnormalAcquisitionStop(string value0)
+        protected virtual void raise_AbnormalAcquisitionStop(string reason)
         {
             AbnormalAcquisitionStopEventHandler evt = AbnormalAcquisitionStop;
             if (evt != null)
-                evt(value0);
+                evt(reason);
         }
-        protected virtual void raise_StandaloneRecordingPropertyChanged(object value0, EventArgs value1)
+        protected virtual void raise_StandaloneRecordingPropertyChanged(object sender, EventArgs e)
         {
             EventHandler evt = StandaloneRecordingPropertyChanged;
             if (evt != null)
-                evt(value0, value1);
+                evt(sender, e);
         }
-        protected virtual void raise_RecordingAllowedPropertyChanged(object value0, EventArgs value1)
+        protected virtual void raise_RecordingAllowedPropertyChanged(object sender, EventArgs e)
         {
             EventHandler evt = RecordingAllowedPropertyChanged;
             if (evt != null)
-                evt(value0, value1);
+                evt(sender, e);
         }
         #endregion
 

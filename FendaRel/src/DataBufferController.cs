@@ -23,11 +23,11 @@ namespace FendaRel
         /// Copies the event to a local first, so a handler removed on another thread cannot leave a
         /// null delegate between the check and the call.
         /// </summary>
-        protected static void raise_OnNewDataBufferReady(IDataBuffer value0)
+        protected static void raise_OnNewDataBufferReady(IDataBuffer dataBuffer)
         {
             NewDataBufferReady evt = OnNewDataBufferReady;
             if (evt != null)
-                evt(value0);
+                evt(dataBuffer);
         }
 
         /// <summary>

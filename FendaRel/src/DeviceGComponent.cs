@@ -50,11 +50,11 @@ namespace FendaRel
         /// Copies the event to a local, so a handler removed on another thread cannot leave a null
         /// delegate between the check and the call.
         /// </summary>
-        protected void raise_OnDeviceSelectionChanged(DeviceGComponent value0, DeviceInfo value1)
+        protected void raise_OnDeviceSelectionChanged(DeviceGComponent device, DeviceInfo deviceInfo)
         {
             DeviceSelectionChangedDelegate evt = OnDeviceSelectionChanged;
             if (evt != null)
-                evt(value0, value1);
+                evt(device, deviceInfo);
         }
         #endregion
     }

@@ -53,7 +53,7 @@ namespace GBSAmp
         {
             // If any step throws, the finally disposes the partly built control before the
             // exception propagates, so no half-initialised handle is left behind.
-            bool flag = false;
+            bool initialized = false;
             try
             {
                 m_ChannelPropertiesControls = new List<ChannelPropertiesControl>(ConfigurationControl.NUMBER_OF_CHANNELS);
@@ -72,11 +72,11 @@ namespace GBSAmp
                 // next line also sets it directly.
                 GBSampConnectedCheckBox.Checked = true;
                 m_gBSampConnected = true;
-                flag = true;
+                initialized = true;
             }
             finally
             {
-                if (!flag)
+                if (!initialized)
                     base.Dispose(true);
             }
         }

@@ -30,13 +30,13 @@ namespace GBSAmp
         }
 
         [SpecialName]
-        protected void raise_ToolStripChanged(ToolStrip value0)
+        protected void raise_ToolStripChanged(ToolStrip toolStrip)
         {
             // Handlers are copied to a local first, so one removed by another thread between the
             // null check and the call is still safe to invoke.
             GBSAmpToolStripChangedDelegate handler = m_ToolStripChanged;
             if (handler != null)
-                handler(value0);
+                handler(toolStrip);
         }
 
         private GBSAmpToolStripChangedDelegate m_ToolStripChanged;
@@ -55,11 +55,11 @@ namespace GBSAmp
         }
 
         [SpecialName]
-        protected void raise_DigitalOutButtonClicked(ToolStripButton value0, AsynchronSignalDescription value1)
+        protected void raise_DigitalOutButtonClicked(ToolStripButton button, AsynchronSignalDescription signalDescription)
         {
             DigitalOutButtonClickedDelegate handler = m_DigitalOutButtonClicked;
             if (handler != null)
-                handler(value0, value1);
+                handler(button, signalDescription);
         }
 
         private DigitalOutButtonClickedDelegate m_DigitalOutButtonClicked;

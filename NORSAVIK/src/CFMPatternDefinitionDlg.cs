@@ -443,23 +443,23 @@ namespace NORSAVIK
         private void b_Add_Click(object sender, System.EventArgs e)
         {
             ListViewItem listViewItem = new ListViewItem();
-            string text = tb_name.Text;
-            string text2 = tb_LL_From.Text;
-            string text3 = tb_LL_To.Text;
-            string text4 = tb_UL_From.Text;
-            string text5 = tb_UL_To.Text;
-            string text6 = "FALSE";
+            string name = tb_name.Text;
+            string lowerLevelFrom = tb_LL_From.Text;
+            string lowerLevelTo = tb_LL_To.Text;
+            string upperLevelFrom = tb_UL_From.Text;
+            string upperLevelTo = tb_UL_To.Text;
+            string visible = "FALSE";
             if (cb_Visible.Checked)
             {
-                text6 = "TRUE";
+                visible = "TRUE";
             }
 
             // Level boxes left empty are not normalised by their Validating handlers, so this
             // check still sees them as missing.
-            if (text != string.Empty && text2 != string.Empty && text3 != string.Empty && text4 != string.Empty &&
-                text5 != string.Empty)
+            if (name != string.Empty && lowerLevelFrom != string.Empty && lowerLevelTo != string.Empty && upperLevelFrom != string.Empty &&
+                upperLevelTo != string.Empty)
             {
-                if (listView_Pattern.Items.ContainsKey(text))
+                if (listView_Pattern.Items.ContainsKey(name))
                 {
                     MessageBox.Show("Name must be unique.", "Info", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
@@ -467,17 +467,17 @@ namespace NORSAVIK
                 {
                     // Name doubles as the collection key, so ContainsKey above can find
                     // duplicates.
-                    listViewItem.Name = text;
-                    listViewItem.Text = text;
+                    listViewItem.Name = name;
+                    listViewItem.Text = name;
                     // Subitem order must match the column order, because Change and the selection
                     // handler read these by index: 1-4 levels, 5 colour, 6 visibility.
-                    listViewItem.SubItems.Add(text2);
-                    listViewItem.SubItems.Add(text3);
-                    listViewItem.SubItems.Add(text4);
-                    listViewItem.SubItems.Add(text5);
+                    listViewItem.SubItems.Add(lowerLevelFrom);
+                    listViewItem.SubItems.Add(lowerLevelTo);
+                    listViewItem.SubItems.Add(upperLevelFrom);
+                    listViewItem.SubItems.Add(upperLevelTo);
                     // The colour column shows no text, only its back colour.
                     listViewItem.SubItems.Add("");
-                    listViewItem.SubItems.Add(text6);
+                    listViewItem.SubItems.Add(visible);
                     // Without this the subitem BackColor set below would be ignored and the row
                     // style used instead.
                     listViewItem.UseItemStyleForSubItems = false;

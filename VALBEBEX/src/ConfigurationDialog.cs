@@ -68,16 +68,16 @@ namespace VALBEBEX
 		{
 			// If building the controls throws, the half-built form is disposed before the
 			// exception escapes.
-			bool flag = false;
+			bool initialized = false;
 			try
 			{
 				this.InitializeComponent();
 				this.m_Feature = feature;
-				flag = true;
+				initialized = true;
 			}
 			finally
 			{
-				if (!flag)
+				if (!initialized)
 				{
 					base.Dispose(true);
 				}
