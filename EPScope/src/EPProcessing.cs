@@ -161,7 +161,7 @@ namespace EPScope
                 {
                     // The old framer's position is captured before the framer is replaced, so that
                     // it can be restored when resetCurrentSamplePosition is false.
-                    UInt64 currentSamplePosition = (UInt64)(_framer != null ? _framer.CurrentSamplePosition : 0);
+                    UInt64 currentSamplePosition = _framer != null ? _framer.CurrentSamplePosition : 0;
 
                     _channelCount = channelCount;
                     _separateTargetAndNonTargetsByEvenAndOddTrials = epConfiguration.SeparateTargetsAndNonTargetsByOddAndEvenTrials;

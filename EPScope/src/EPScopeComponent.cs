@@ -920,7 +920,7 @@ namespace EPScope
       this.PreTriggerWindowMilliseconds = configuration.PreTriggerWindowMilliseconds;
       this.PostTriggerWindowMilliseconds = configuration.PostTriggerWindowMilliseconds;
       this.PostTriggerOffsetMilliseconds = configuration.PostTriggerOffsetMilliseconds;
-      this.BandpassFilter = configuration.BandpassFilter != null ? configuration.BandpassFilter : null;
+      this.BandpassFilter = configuration.BandpassFilter;
       this.BaselineCorrection = configuration.BaselineCorrection;
       this.FramesToAverage = configuration.FramesToAverage;
       this.CalculateSignificance = configuration.CalculateSignificance;

@@ -171,8 +171,7 @@ namespace FendaRel
 				if (occurenceTime.Ticks >= startTime.Ticks &&
 					occurenceTime.Ticks <= endTime.Ticks)
 				{
-					AsynchronSignal copy = m_ToggleSignalBuffer[i];
-					signalsInRange.Add(copy);
+					signalsInRange.Add(m_ToggleSignalBuffer[i]);
 				}
 			}
 

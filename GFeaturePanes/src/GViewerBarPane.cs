@@ -14,7 +14,7 @@ namespace GFeaturePanes
         {
             // OutputDrawWidth is raised to at least 1 here, because the resize handler's integer
             // division can leave it at 0.
-            if (m_GViewerPaneConfig.OutputDrawWidth < (uint)1) m_GViewerPaneConfig.OutputDrawWidth = (uint)1;
+            if (m_GViewerPaneConfig.OutputDrawWidth < 1) m_GViewerPaneConfig.OutputDrawWidth = 1;
 
             int barX, barWidth;
             barX = CalculateXValue(m_OldX);

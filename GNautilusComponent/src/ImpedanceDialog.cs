@@ -46,7 +46,7 @@ namespace GNautilusComponent
 			base.PreShow();
 			// One basic configuration per configured device, in the same order, so tab index i
 			// matches device configuration i.
-			Bravofen.Devices.DeviceConfiguration[] deviceConfigurations = new Bravofen.Devices.DeviceConfiguration[(int)base.TargetConfiguration.DeviceConfiguration.Count];
+			Bravofen.Devices.DeviceConfiguration[] deviceConfigurations = new Bravofen.Devices.DeviceConfiguration[base.TargetConfiguration.DeviceConfiguration.Count];
 			for (int index = 0; index < deviceConfigurations.Length; ++index)
 				deviceConfigurations[index] = base.TargetConfiguration.DeviceConfiguration[index].BasicConfiguration;
 			((Control)this.TargetForm).Dock = DockStyle.None;
@@ -58,11 +58,11 @@ namespace GNautilusComponent
 			((Form)this.TargetForm).DialogResult = DialogResult.None;
 			this.TargetForm.StartImpedanceMeasurement += new EventHandler(this.TargetForm_StartImpedanceMeasurement);
 			this.TargetForm.StopImpedanceMeasurement += new EventHandler(this.TargetForm_StopImpedanceMeasurement);
-			for (int index = 0; index < (int)this.TargetForm.DeviceConfigurations.Length; ++index)
+			for (int index = 0; index < this.TargetForm.DeviceConfigurations.Length; ++index)
 			{
 				this.TargetForm[index].MeasureImpedance = new ImpedanceControl.MeasureImpedancesDelegate(this.TargetForm_MeasureImpedance);
 				AcquisitionTaskDescription acquisitionTaskInfo = this.TargetComponent.AcquisitionTaskInfo;
-				ushort[] numArray = new ushort[(int)acquisitionTaskInfo.NumberOfAcquiredChannels];
+				ushort[] numArray = new ushort[acquisitionTaskInfo.NumberOfAcquiredChannels];
 				for (int j = 0; j < numArray.Length; ++j)
 					numArray[j] = (ushort)acquisitionTaskInfo.ChannelProperties[j].PhysicalChannelNumber;
 				// The first call clears any earlier selection; the second call then selects only
@@ -195,7 +195,7 @@ namespace GNautilusComponent
 							{
 								// A device error ends the loop without waiting for a stop request;
 								// the finally block still stops the measurement.
-								MessageBox.Show(((Exception)ex).Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+								MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 								return;
 							}
 						}
@@ -216,7 +216,7 @@ namespace GNautilusComponent
 		{
 			// Hide is marshalled through this form's Invoke, so it runs on the thread that shows
 			// the progress dialog.
-			this.Invoke((Delegate)new MethodInvoker(((Form)this.ProgressDlg).Hide));
+			this.Invoke(new MethodInvoker(((Form)this.ProgressDlg).Hide));
 			((Control)this.TargetForm).Enabled = true;
 		}
 
@@ -230,7 +230,7 @@ namespace GNautilusComponent
 		private void InitializeComponent()
 		{
 			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(ImpedanceDialog));
-			((Control)this).SuspendLayout();
+			this.SuspendLayout();
 			this.ControlBox = false;
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
 			this.AutoScaleMode = AutoScaleMode.Font;
@@ -241,7 +241,7 @@ namespace GNautilusComponent
 			this.Text = "Impedance Measurement";
 			this.FormClosed += new FormClosedEventHandler(this.ImpedanceDialog_FormClosed);
 			this.FormClosing += new FormClosingEventHandler(this.ImpedanceDialog_FormClosing);
-			((Control)this).ResumeLayout(false);
+			this.ResumeLayout(false);
 		}
 	}
 }
