@@ -244,13 +244,6 @@ namespace EPScope
 				// no reader copies while old data is being overwritten.
 				bool overflow = FreeSpace < length;
 
-				/* Get read lock to move tail if necessary */
-				if(overflow)
-				{
-					Monitor.Enter(_readLock);
-				}
-
-				try
 				{
 					/* Don't write more data than the circular buffer can accommodate */
 					long numElementsToWrite = Math.Min(length, _capacity);
@@ -300,14 +293,6 @@ namespace EPScope
 						}
 
 						_empty = false;
-					}
-				}
-				finally
-				{
-					/* Release lock in case it was acquired */
-					if(overflow)
-					{
-						Monitor.Exit(_readLock);
 					}
 				}
 			}

@@ -801,9 +801,8 @@ namespace IoHdf5GComponent {
       int MINHOURS = 0;
       int minutes = System.Decimal.ToInt32(m_Minutes.Value);
 
-      // Overflow past the minute ceiling is carried into hours, so
-      // 75 becomes 15 minutes and 1 more hour. The designer caps m_Minutes at 59, so this only
-      // runs if that maximum is raised.
+      // Overflow past the minute ceiling is carried into hours, so 75 becomes 15 minutes and 1
+      // more hour. The designer caps m_Minutes at 59, so this only runs if that maximum is raised.
       if (m_Minutes.Value > MAXMINUTES) {
         int hours = minutes/60;
         m_Minutes.Value = minutes - hours*60;
