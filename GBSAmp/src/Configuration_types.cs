@@ -251,11 +251,11 @@ namespace GBSAmp
         public override object Clone()
         {
             GBSAmpConfiguration copy = new GBSAmpConfiguration();
-            // Name, DeviceId and NiCardName must be non-null here, or Clone throws
-            // NullReferenceException; DeviceId and NiCardName are never set by the constructor.
+            // Name must be non-null here, or Clone throws NullReferenceException; DeviceId and
+            // NiCardName stay null until a card is selected.
             copy.Name = (string)this.Name.Clone();
-            copy.DeviceId = (string)this.DeviceId.Clone();
-            copy.NiCardName = (string)this.NiCardName.Clone();
+            copy.DeviceId = (string)this.DeviceId?.Clone();
+            copy.NiCardName = (string)this.NiCardName?.Clone();
             copy.InputRangeHighValue = this.InputRangeHighValue;
             copy.InputRangeLowValue = this.InputRangeLowValue;
             copy.SamplingFrequency = this.SamplingFrequency;

@@ -165,7 +165,7 @@ namespace MELSANIX
             }
             t = t / data.Count;
             f = f / data.Count;
-            return (double)(f / Math.Pow(t, 2) - 5);
+            return (double)(f / Math.Pow(t, 2) - 3);
         }
         #endregion
 

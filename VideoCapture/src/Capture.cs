@@ -105,14 +105,12 @@ namespace VideoCapture
         /// </summary>
         public void stop()
         {
-            if (is_running_)
+            // A paused graph is stopped too, so a recording paused before is ended.
+            if (media_ctrl_ != null)
             {
-                if (media_ctrl_ != null)
-                {
-                    // The flag is cleared before Stop, matching pause; a second stop is a no-op.
-                    is_running_ = false;
-                    DsError.ThrowExceptionForHR(media_ctrl_.Stop());
-                }
+                // The flag is cleared before Stop, matching pause.
+                is_running_ = false;
+                DsError.ThrowExceptionForHR(media_ctrl_.Stop());
             }
         }
 
@@ -198,7 +196,7 @@ namespace VideoCapture
         public void showPropertyPageCameraPins()
         {
             // The pin pages are for the first enumerated camera, not device_video_. Afterwards the
-            // graph is stopped, which only has an effect if it was running.
+            // graph is stopped, running or paused.
             displayPropertyPageCameraPins();
             if (capture_filter_ != null)
             {
@@ -661,8 +659,16 @@ namespace VideoCapture
                 DsError.ThrowExceptionForHR(hr);
 
                 IntPtr fetched = (IntPtr)0;
-                enum_filters.Next(1, filters, fetched);
-                Marshal.PtrToStructure<uint>(fetched, 0);
+                // The page is shown for each filter of the graph that has the given name.
+                while (enum_filters.Next(1, filters, fetched) == 0)
+                {
+                    FilterInfo filter_info;
+                    DsError.ThrowExceptionForHR(filters[0].QueryFilterInfo(out filter_info));
+                    if (filter_info.achName == name)
+                    {
+                        displayPropertyPage(IntPtr.Zero, filters[0]);
+                    }
+                }
             }
         }
 
@@ -714,8 +720,15 @@ namespace VideoCapture
             IPin[] pins = new IPin[1];
             DsError.ThrowExceptionForHR(graph.EnumFilters(out enum_filters));
             IntPtr fetched = (IntPtr)0;
-            enum_filters.Next(1, filters, fetched);
-            Marshal.PtrToStructure<uint>(fetched, 0);
+            while (enum_filters.Next(1, filters, fetched) == 0)
+            {
+                IEnumPins enum_pins;
+                DsError.ThrowExceptionForHR(filters[0].EnumPins(out enum_pins));
+                while (enum_pins.Next(1, pins, fetched) == 0)
+                {
+                    displayPropertyPagePin(pins[0]);
+                }
+            }
         }
 
 
@@ -756,8 +769,10 @@ namespace VideoCapture
                 IntPtr p_int = default;
                 fetched = 0;
 
-                enum_pins.Next(1, pins, p_int);
-                Marshal.PtrToStructure<uint>(p_int, 0u);
+                while (enum_pins.Next(1, pins, p_int) == 0)
+                {
+                    displayPropertyPagePin(pins[0]);
+                }
             }
             catch (Exception ex)
             {

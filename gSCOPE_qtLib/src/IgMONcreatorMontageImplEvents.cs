@@ -7,7 +7,7 @@ namespace gSCOPE_qtLib {
 /// </summary>
 [
  Guid("28298C3A-4DA1-49FC-8E0B-8B03B55D88ED"),
- InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
+ InterfaceType(ComInterfaceType.InterfaceIsIDispatch),
  TypeLibType(TypeLibTypeFlags.FHidden)
 ]
 public interface IgMONcreatorMontageImplEvents

@@ -35,12 +35,16 @@ namespace Tests.Features
             // 75 beats per minute: one beat every 200 samples, for 30 s
             var peaks = new List<long>();
             using (var detector = new QRSDetector(Rate))
+            {
                 for (int n = 0; n < 30 * Rate; n++)
                 {
                     int delay = detector.ProcessSample(Ecg(n, 200));
                     if (delay != 0)
                         peaks.Add(n - delay);
                 }
+                // the excess kurtosis of a square wave
+                Assert.Equal(-2, detector.kurtosis(new List<double> { 1, -1, 1, -1 }));
+            }
 
             Assert.InRange(peaks.Count, 18, 30);
             for (int i = 1; i < peaks.Count; i++)

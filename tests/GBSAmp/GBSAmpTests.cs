@@ -61,6 +61,8 @@ namespace Tests.GBSAmp
         public void A_TheCardIsChosenAndConfiguredThroughItsDialogWhichVerifiesTheTaskFirst()
         {
             m_Window.EnterAdministratorMode();
+            // no card chosen yet
+            Assert.Null(m_Window.Get(() => ((GBSAmpConfiguration)Component.GetConfiguration()).DeviceId));
             m_Window.SelectHardware("GBSAmpComponent", "Stand-in Card:Dev1");
 
             // all 32 channels at 50 kHz are more than the card converts: the rate is set to its maximum
